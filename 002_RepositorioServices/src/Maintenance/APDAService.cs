@@ -33,7 +33,7 @@ namespace Repositorio.Services.Maintenance
             {
                 // The service code links this class to its gerenciamentoservico row and to every
                 // parameter read below.
-                int nCodigoServico = (int)Enuns.Servico.APDA;
+                int nCodigoServico = (int)enuCodigoServico.APDAService;
                 ConsultaParametro apda = new ConsultaParametro();
                 // Runs before any repository access, so the schema exists before the service row
                 // is queried or inserted.

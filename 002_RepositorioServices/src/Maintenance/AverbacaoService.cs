@@ -37,7 +37,7 @@ namespace Repositorio.Services.Maintenance
         {
             try
             {
-                int nCodigoServico = (int)CodigosServicos.AverbacaoService;
+                int nCodigoServico = (int)enuCodigoServico.AverbacaoService;
 
                 #region Verificar se o banco de dados está com a última atualização
                 ConsultaParametro WS_Parametros = new ConsultaParametro();

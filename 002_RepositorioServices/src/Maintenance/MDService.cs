@@ -51,7 +51,8 @@ namespace Repositorio.Services.Maintenance
             Debug = 1,
             Error = 2,
             Warning = 3,
-            SQL = 4
+            SQL = 4,
+            Informacao = 5
         }
 
         /// <summary>
@@ -120,7 +121,7 @@ namespace Repositorio.Services.Maintenance
         /// Integer, throws FormatException. A null stored value gives 0, false or DateTime.MinValue
         /// instead of throwing.
         /// </summary>
-        public object RetornaValor(int nCodigoServico, enuFormatoCampo FormatoCampo, string NomeParametro, string DescricaoParametro, string ValorPadrao, bool Visivel)
+        public object RetornaValor(int nCodigoServico, enuFormatoCampo FormatoCampo, string NomeParametro, string DescricaoParametro, string ValorPadrao, bool apareceInterface)
         {
             // A format outside the switch returns this bare object, not null.
             object retorno = new object();
@@ -143,7 +144,7 @@ namespace Repositorio.Services.Maintenance
                         formatoparametro = (int)FormatoCampo,
                         valorparametro = ValorPadrao,
                         lista = 2,
-                        visivel = Visivel ? 1 : 2
+                        visivel = apareceInterface ? 1 : 2
                     });
                     // Saved at once, so a later conversion failure does not undo the insert; the
                     // default is kept even if it can't be converted.
@@ -385,7 +386,7 @@ namespace Repositorio.Services.Maintenance
         /// The file line is written whenever file logging is on, before and regardless of the
         /// per-type flags. The table row is written only when the flag for this log type is on.
         /// </summary>
-        public void GravarLog(enuTipoLog pTipoLog, string pRotina, string pMensagem, string pContexto, int? pTipoDocumento, int? pGrupo, int? pEmpresa, int? pFilial, int? pUnidade, int? pDiferenciadorNumero, int? pSerie, long? pNumeroSequencia, string pCnpjCpfCodigoEmissor, DateTime? pDtEmissao, string pChaveAcesso)
+        public void GravarLog(enuTipoLog pTipoLog, string pRotina, string pMensagem, string pContexto = null, int? pTipoDocumento = null, int? pGrupo = null, int? pEmpresa = null, int? pFilial = null, int? pUnidade = null, int? pDiferenciadorNumero = null, int? pSerie = null, long? pNumeroSequencia = null, string pCnpjCpfCodigoEmissor = null, DateTime? pDtEmissao = null, string pChaveAcesso = null)
         {
             if (bLogArquivo) Arquivo.GravarArquivo(cCaminhoLog, cNomeArquivo, "Data: " + DateTime.Now.ToString("dd/MM/yyyy - HH:mm:ss") + " - " + pMensagem);
 
@@ -441,6 +442,25 @@ namespace Repositorio.Services.Maintenance
                     spr.SaveAll();
                 }
             }
+        }
+
+        /// <summary>
+        /// The forms its callers use with named arguments: the document number, the document's
+        /// key, and a process code with the row's key.
+        /// </summary>
+        public void GravarLog(enuTipoLog pTipoLog, string pRotina, string pMensagem, string pContexto, int? pTipoDocumento, long? numeroDocumento)
+        {
+            GravarLog(pTipoLog, pRotina, pMensagem, pContexto, pTipoDocumento, null, null, null, null, null, null, numeroDocumento);
+        }
+
+        public void GravarLog(enuTipoLog pTipoLog, string pRotina, string pMensagem, int? tipodocumento, int? grupo, int? empresa, int? filial, int? unidade, int? diferenciadornumero, int? serie, long? numero)
+        {
+            GravarLog(pTipoLog, pRotina, pMensagem, null, tipodocumento, grupo, empresa, filial, unidade, diferenciadornumero, serie, numero);
+        }
+
+        public void GravarLog(enuTipoLog pTipoLog, string pRotina, string pMensagem, int? iEnumProcesso, int? gGrupo, int? gEmpresa, long? gSequencia)
+        {
+            GravarLog(pTipoLog, pRotina, pMensagem, null, iEnumProcesso, gGrupo, gEmpresa, null, null, null, null, gSequencia);
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace Repositorio.Services.Maintenance
             {
                 // This service code is the key for both the service-table row and every setting
                 // read below, so it must stay unique among the services.
-                int nCodigoServico = (int)CodigosServicos.PelvivioProcessaDocumentoPendente;
+                int nCodigoServico = (int)enuCodigoServico.PelvivioNotaFiscalSimples;
 
                 #region Verificar se o banco de dados está com a última atualização
                 ConsultaParametro WS_Parametros = new ConsultaParametro();

@@ -40,7 +40,7 @@ namespace Repositorio.Services.Maintenance
         {
             try
             {
-                int nCodigoServico = (int)CodigosServicos.PelvivioProcessarNumeracao;
+                int nCodigoServico = (int)enuCodigoServico.PelvivioProcessarNumeracao;
 
                 #region Verificar se o banco de dados está com a última atualização
                 // The schema must be brought up to date before the service table or the settings

@@ -37,7 +37,7 @@ namespace Repositorio.Services.Maintenance
             {
                 // The service code links this class to its gerenciamentoservico row and to every
                 // parameter read below.
-                int nCodigoServico = (int)Enuns.Servico.Pelvivio_DFE4;
+                int nCodigoServico = (int)enuCodigoServico.Pelvivio_DFE4Service;
                 ConsultaParametro avadfe4 = new ConsultaParametro();
                 // Runs before any repository access, so the schema exists before the service row
                 // is queried or inserted.

@@ -36,7 +36,7 @@ namespace Repositorio.Services.Maintenance
         {
             try
             {
-                int nCodigoServico = (int)CodigosServicos.Pelvivio_Doc;
+                int nCodigoServico = (int)enuCodigoServico.Pelvivio_Doc;
 
                 #region Verificar se o banco de dados está com a última atualização
                 ConsultaParametro WS_Parametros = new ConsultaParametro();

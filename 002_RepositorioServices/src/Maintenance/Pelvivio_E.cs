@@ -43,7 +43,7 @@ namespace Repositorio.Services.Maintenance
             {
                 // The service code links this class to its gerenciamentoservico row and to every
                 // parameter read below.
-                int nCodigoServico = (int)Enuns.Servico.PELVIVIO_E;
+                int nCodigoServico = (int)enuCodigoServico.Pelvivio_E;
                 ConsultaParametro pelvivio_E = new ConsultaParametro();
                 // Runs before any repository access, so the schema exists before the service row
                 // is queried or inserted.

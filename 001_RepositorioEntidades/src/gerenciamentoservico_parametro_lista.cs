@@ -1,0 +1,27 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Repositorio.Entidades
+{
+	[Table("gerenciamentoservico_parametro_lista", Schema = "manutencao")]
+	public class gerenciamentoservico_parametro_lista
+	{
+		[Key]
+		[Column(Order = 0)]
+		[DatabaseGenerated(DatabaseGeneratedOption.None)] 
+		public int codigoservico { get; set;}
+
+		[Key]
+		[Column(Order = 1)]
+		[DatabaseGenerated(DatabaseGeneratedOption.None)] 
+		[StringLength(100, ErrorMessage="O tamanho máximo são 100 caracteres.")]
+		public string nomeparametro { get; set;}
+
+		[Key]
+		[Column(Order = 2)]
+		[DatabaseGenerated(DatabaseGeneratedOption.None)] 
+		public string valorparametro { get; set;}
+
+	}
+}

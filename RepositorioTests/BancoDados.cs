@@ -1,0 +1,46 @@
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using Npgsql;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Repositorio.Tests
+{
+    /// <summary>
+    /// The tests' database, on the tests' own "ConnDB": built again from RepositorioDAL/sql for
+    /// each test, and reached directly for the test's own data and checks.
+    /// </summary>
+    public static class BancoDados
+    {
+        public static void Recriar()
+        {
+            var scripts = Directory.GetFiles(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "sql"), "*.sql").OrderBy(x => x);
+            Executar("drop schema if exists manutencao cascade; drop schema public cascade; create schema public;");
+            foreach (var script in scripts) Executar(File.ReadAllText(script));
+        }
+
+        public static void Executar(string sql, params object[] valores)
+        {
+            using (var conexao = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString))
+            using (var comando = new NpgsqlCommand(sql, conexao))
+            {
+                conexao.Open();
+                for (int i = 0; i < valores.Length; i++) comando.Parameters.AddWithValue("p" + i, valores[i]);
+                comando.ExecuteNonQuery();
+            }
+        }
+
+        public static T Valor<T>(string sql, params object[] valores)
+        {
+            using (var conexao = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString))
+            using (var comando = new NpgsqlCommand(sql, conexao))
+            {
+                conexao.Open();
+                for (int i = 0; i < valores.Length; i++) comando.Parameters.AddWithValue("p" + i, valores[i]);
+                return (T)comando.ExecuteScalar();
+            }
+        }
+    }
+}
