@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Repositorio.Services.AgendamentoCleanService;
+using Repositorio.Services.Auditoria;
 using Repositorio.Services.Maintenance;
 
 namespace Repositorio.Servicos
@@ -33,6 +34,9 @@ namespace Repositorio.Servicos
                 case Enums.enuCodigoServico.CleanService:
                     var agendamento = new Agendamento();
                     return new List<Turno> { new Turno(agendamento.VerificarAgendamentos, agendamento.ParametroSistema.TempoPadraoProcessamento) };
+                case Enums.enuCodigoServico.PelvivioAuditoria:
+                    var auditoria = new Auditoria_Detalhada();
+                    return new List<Turno> { new Turno(auditoria.ExecutarProcedimento, auditoria.ParametroSistema.TempoPadraoProcessamento) };
                 default:
                     throw new ArgumentException("Serviço sem turno: " + pServico);
             }
