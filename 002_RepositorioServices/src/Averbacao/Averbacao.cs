@@ -71,7 +71,7 @@ namespace Repositorio.Services.Averbacao
                         situacaoAverbar = new Int32[] { 1 };
                     }
 
-                    foreach (var averbacao in repAverbacaoSeguro.Get(x => x.tipodocumento == (int)Maintenance.Enums.enuTipoDocumento.Cte &&
+                    foreach (var averbacao in repAverbacaoSeguro.Get(x => x.tipodocumento == (int)Maintenance.Enums.enuTipoDocumento.CTe &&
                                                                           x.dtemissaodocumento >= dtEmissaoFiltro &&
                                                                           x.dtinc <= dtInclusaoFiltro &&
                                                                           situacaoAverbar.Contains(x.situacao)))
@@ -135,7 +135,7 @@ namespace Repositorio.Services.Averbacao
                             // A CT-e already listed in a manifest composition with the same group,
                             // company, branch, unit, differentiator, series and number is not
                             // endorsed; only a debug entry is written.
-                            var manifestoComposicao = repManifestoComposicao.Get(x => x.tipodocumento == (int)Maintenance.Enums.enuTipoDocumento.Cte &&
+                            var manifestoComposicao = repManifestoComposicao.Get(x => x.tipodocumento == (int)Maintenance.Enums.enuTipoDocumento.CTe &&
                                                                                       x.grupo == averbacao.grupo &&
                                                                                       x.empresa == averbacao.empresa &&
                                                                                       x.filialdocumento == averbacao.filialdocumento &&

@@ -10,7 +10,7 @@ using System.Security.Cryptography.X509Certificates;
 using Repositorio.DAL.Repositorios;
 using Repositorio.Entidades;
 using Repositorio.Services.Maintenance;
-using Repositorio.Services.Maintenance.Enums;
+using static Repositorio.Services.Maintenance.Enums;
 using Repositorio.Util;
 using Repositorio.DAL.Funcoes;
 

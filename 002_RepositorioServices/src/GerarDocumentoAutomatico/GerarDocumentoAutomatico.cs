@@ -3,7 +3,7 @@ using Repositorio.DAL.Funcoes;
 using Repositorio.DAL.Repositorios;
 using Repositorio.Entidades;
 using Repositorio.Services.Maintenance;
-using Repositorio.Services.Maintenance.Enums;
+using static Repositorio.Services.Maintenance.Enums;
 using Repositorio.Services.WS.PEF;
 using System;
 using System.Collections.Generic;

@@ -660,7 +660,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                 }
                 else
                 {
-                    tipoDocumento = (int)TipoDocumento.CTE;
+                    tipoDocumento = (int)TipoDocumento.Conhecimento;
                     versao = xmlNode.Attributes["versao"].Value;
                     chaveacesso = xmlNode.Attributes["Id"].Value;
                     chaveacesso = chaveacesso.Replace("CTe", "");

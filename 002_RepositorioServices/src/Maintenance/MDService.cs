@@ -67,6 +67,124 @@ namespace Repositorio.Services.Maintenance
             Numeric = 4,
             DateTime = 5
         }
+
+        /// <summary>
+        /// Document type codes, stored as tipodocumento. CT-e, NF-e and manifest are the codes the
+        /// other files use as literals (6, 12, 23); nothing gives MDF-e's, so it takes the first
+        /// code that no document type of this project uses.
+        /// </summary>
+        public enum enuTipoDocumento
+        {
+            CTe = 6,
+            NFe = 12,
+            Manifesto = 23,
+            MDFe = 2
+        }
+
+        /// <summary>
+        /// Document type of the CT-e as the automatic document requests store it.
+        /// </summary>
+        public enum enuTipoConhecimento
+        {
+            CTE = 6
+        }
+
+        /// <summary>
+        /// Process codes, written to the log's document type slot.
+        /// </summary>
+        public enum enuProcessos
+        {
+            ReprocessarAverbacaoAutomaticamente = 1
+        }
+
+        /// <summary>
+        /// documentoeletronicolote.situacao (and pagamentoeletronicofrete.situacao for Pendente).
+        /// The receipt of a batch is asked for at Enviado, which Processamento reads as 2.
+        /// </summary>
+        public enum enuSituacaoDocumentoLote
+        {
+            Pendente = 1,
+            Enviado = 2,
+            Finalizado = 3
+        }
+
+        public enum enuSituacaoSemaforoPagamentoEletronicoFrete
+        {
+            ControleDeFluxo = 1
+        }
+
+        /// <summary>
+        /// unidade_parametro.emitirdocumentoeletronico; Processamento tests the same 4 as a literal.
+        /// </summary>
+        public enum enuEmitirDocumentoEletronico
+        {
+            Nao = 4
+        }
+
+        /// <summary>
+        /// unidade_parametro.modalidadecontingencia; Processamento defaults to the same 2.
+        /// </summary>
+        public enum enuModalidadeContingencia
+        {
+            SVC_SP = 2
+        }
+
+        /// <summary>
+        /// unidade_parametro.contingenciadocumentoeletronico; Processamento tests the same 1.
+        /// </summary>
+        public enum enuIndicadorContingencia
+        {
+            Contingencia = 1
+        }
+
+        /// <summary>
+        /// unidade_parametro.utilizarseriedistinta; Processamento tests the same 1.
+        /// </summary>
+        public enum enuUtilizarSerieDistinta
+        {
+            Sim = 1
+        }
+
+        /// <summary>
+        /// manifesto.pagamentoeletronicofrete: the two third-party modalities.
+        /// </summary>
+        public enum enuModalidadeTransporteManifesto
+        {
+            TransporteCargaPorContaTerceirosNaoEventual = 1,
+            TransporteCargaPorContaTerceirosEventual = 2
+        }
+
+        /// <summary>
+        /// Third key part of empresa_parametro for company-wide parameters.
+        /// </summary>
+        public enum enuparametro_geral
+        {
+            permitirinformardebitosmotoristapreviacapffronteira = 1
+        }
+
+        public enum enuPermitirVeracidadeTacEquiparado
+        {
+            PermitirVeracidade = 1
+        }
+
+        public enum enuTipoModalMDFe
+        {
+            Rodoviario = 1
+        }
+
+        public enum enuSimNao
+        {
+            Sim = 1
+        }
+
+        /// <summary>
+        /// documentoeletronicoeventoregistrado.situacaoeventoespecifico, a short: constants, not an
+        /// enum, so that it compares with the column as written.
+        /// </summary>
+        public static class LoteDocumentoEventoSituacao
+        {
+            public const short Pendente = 1;
+        }
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using System.Linq;
 using Repositorio.DAL.Repositorios;
 using Repositorio.Entidades;
 using Repositorio.Services.Maintenance;
-using Repositorio.Services.Maintenance.Enums;
+using static Repositorio.Services.Maintenance.Enums;
 using Repositorio.Services.WS.Drateviovirtual2;
 using Repositorio.Util;
 

@@ -11,7 +11,7 @@ using Repositorio.DAL.Funcoes;
 using Repositorio.Services.Maintenance;
 using Repositorio.Entidades;
 using Repositorio.Util;
-using Repositorio.Services.Maintenance.Enums;
+using static Repositorio.Services.Maintenance.Enums;
 
 namespace Repositorio.Services.Omnilink_IAS
 {
@@ -83,7 +83,7 @@ namespace Repositorio.Services.Omnilink_IAS
             {
                 erro = string.Format("Não foi possível se conectar ao servidor.");
 
-                log.GravarLog(enuTipoLog.Information, this.ToString() + ".ExecutarProcedimento", erro);
+                log.GravarLog(enuTipoLog.Informacao, this.ToString() + ".ExecutarProcedimento", erro);
                 return;
             }
 
@@ -110,7 +110,7 @@ namespace Repositorio.Services.Omnilink_IAS
                             else
                             {
                                 erro = fnc_omnilink_tratamento_xml.mensagem;
-                                log.GravarLog(enuTipoLog.Information, this.ToString() + ".ExecutarProcedimento", erro);
+                                log.GravarLog(enuTipoLog.Informacao, this.ToString() + ".ExecutarProcedimento", erro);
 
                                 textoSobra = fnc_omnilink_tratamento_xml.textosobra;
                             }
@@ -148,14 +148,14 @@ namespace Repositorio.Services.Omnilink_IAS
                 if (TcpClient.Connected)
                 {
                     erro = "Desconectando do server.";
-                    log.GravarLog(enuTipoLog.Information, this.ToString() + ".ExecutarProcedimento", erro);
+                    log.GravarLog(enuTipoLog.Informacao, this.ToString() + ".ExecutarProcedimento", erro);
 
                     TcpClient.Close();
                 }
                 else
                 {
                     erro = "Concluindo processo.";
-                    log.GravarLog(enuTipoLog.Information, this.ToString() + ".ExecutarProcedimento", erro);
+                    log.GravarLog(enuTipoLog.Informacao, this.ToString() + ".ExecutarProcedimento", erro);
                 }
             }
         }

@@ -1,6 +1,6 @@
 using Repositorio.DAL.Repositorios;
 using Repositorio.Entidades;
-using Repositorio.Services.Maintenance.Enums;
+using static Repositorio.Services.Maintenance.Enums;
 using Repositorio.Util;
 using System;
 using System.Collections.Generic;

@@ -14,7 +14,7 @@ namespace Repositorio.Services.ProcessarNumeracao
     using Repositorio.DAL.Repositorios;
     using Repositorio.Services.Maintenance;
     using Repositorio.DAL.SQLConsts;
-    using Repositorio.Services.Maintenance.Enums;
+    using static Repositorio.Services.Maintenance.Enums;
     using Repositorio.DAL.Repositorios.Base;
     using Repositorio.DAL.Funcoes;
     using Repositorio.Services.Averbacao;

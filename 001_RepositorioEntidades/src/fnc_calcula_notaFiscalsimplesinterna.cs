@@ -1,0 +1,18 @@
+namespace Repositorio.Entidades
+{
+	/// <summary>
+	/// Result of fnc_calcula_notafiscalsimplesinterna, under the name its caller spells.
+	/// </summary>
+	public class fnc_calcula_notaFiscalsimplesinterna
+	{
+		public decimal quantidadetotalcombustivel { get; set;}
+
+		public decimal mediaconsumo { get; set;}
+
+		public decimal mediaconsumorefrigeracao { get; set;}
+
+		public int marcadorveiculo { get; set;}
+
+		public int diferencamarcadorrefrigeracao { get; set;}
+	}
+}
