@@ -1,0 +1,33 @@
+// Starts a stand-in for an outside server by name and keeps it running until the process is
+// stopped. The database is ConnDB of this program's App.config.
+//   Repositorio.Stubs.exe EDIWS <prefix-url> [request-file] [routes-file]
+//   e.g. Repositorio.Stubs.exe EDIWS http://localhost:8930/ /tmp/ediws.txt
+// request-file: each request received is appended to it; routes-file: the toll routes that
+// BuscarValorValePedagio knows, one "trajeto;tarifa" per line.
+using System;
+using System.Threading;
+
+namespace Repositorio.Stubs
+{
+    public static class Programa
+    {
+        public static int Main(string[] args)
+        {
+            switch (args.Length >= 2 ? args[0] : "")
+            {
+                case "EDIWS":
+                    var ediws = new EDIWS(args[1], null, args.Length > 2 ? args[2] : null);
+                    if (args.Length > 3)
+                        ediws.CarregarTarifas(args[3]);
+                    ediws.Iniciar();
+                    break;
+                default:
+                    Console.Error.WriteLine("Uso: Repositorio.Stubs.exe EDIWS <prefixo-url> [arquivo-requisicoes] [arquivo-trajetos]");
+                    return 1;
+            }
+            Console.WriteLine(args[0] + " stand-in em " + args[1]);
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+    }
+}
