@@ -94,7 +94,7 @@ namespace Repositorio.DAL.Repositorios.Base
 
         public IQueryable<T> TransactionGet(RepositorioContexto contexto, Expression<Func<T, bool>> filtro)
         {
-            return contexto.Set<T>().Where(filtro);
+            return contexto.Set<T>().Where((Expression<Func<T, bool>>)new ListaContains().Visit(filtro));
         }
 
         public T TransactionFind(RepositorioContexto contexto, params object[] chaves)
@@ -125,6 +125,21 @@ namespace Repositorio.DAL.Repositorios.Base
         public void Dispose()
         {
             ctx.Dispose();
+        }
+
+        /// <summary>
+        /// EF Core does not translate a list built inside a filter,
+        /// "new List&lt;string&gt; { x.a, x.b }.Contains(v)": it becomes "x.a == v || x.b == v".
+        /// </summary>
+        private class ListaContains : ExpressionVisitor
+        {
+            protected override Expression VisitMethodCall(MethodCallExpression node)
+            {
+                var lista = node.Object as ListInitExpression;
+                if (node.Method.Name != "Contains" || lista == null) return base.VisitMethodCall(node);
+                var valor = Visit(node.Arguments[0]);
+                return lista.Initializers.Select(i => (Expression)Expression.Equal(Visit(i.Arguments[0]), valor)).Aggregate(Expression.OrElse);
+            }
         }
     }
 }
