@@ -4,6 +4,8 @@
 //   e.g. Repositorio.Stubs.exe EDIWS http://localhost:8930/ /tmp/ediws.txt
 // request-file: each request received is appended to it; routes-file: the toll routes that
 // BuscarValorValePedagio knows, one "trajeto;tarifa" per line.
+//   Repositorio.Stubs.exe OmnilinkIAS <port> <folder> [pause-ms]
+// pushes the *.xml messages of the folder to each client, each in two writes.
 using System;
 using System.Threading;
 
@@ -21,8 +23,12 @@ namespace Repositorio.Stubs
                         ediws.CarregarTarifas(args[3]);
                     ediws.Iniciar();
                     break;
+                case "OmnilinkIAS":
+                    new OmnilinkIAS(int.Parse(args[1]), args[2], args.Length > 3 ? int.Parse(args[3]) : 500).Iniciar();
+                    break;
                 default:
                     Console.Error.WriteLine("Uso: Repositorio.Stubs.exe EDIWS <prefixo-url> [arquivo-requisicoes] [arquivo-trajetos]");
+                    Console.Error.WriteLine("     Repositorio.Stubs.exe OmnilinkIAS <porta> <pasta> [pausa-ms]");
                     return 1;
             }
             Console.WriteLine(args[0] + " stand-in em " + args[1]);

@@ -471,6 +471,13 @@ namespace Repositorio.Services.Maintenance
                     bLogServicoWarning = svcPelvivioProcessarNumeracao.logWarning;
                     bLogServicoSQL = svcPelvivioProcessarNumeracao.logSQL;
                     break;
+                case enuCodigoServico.PelvivioOmnilink_IAS:
+                    PelvivioOmnilink_IAS svcPelvivioOmnilink_IAS = new PelvivioOmnilink_IAS(pEventoWindowsLog, pEventoWindowsFonte);
+                    bLogServicoDebug = svcPelvivioOmnilink_IAS.logDebug;
+                    bLogServicoError = svcPelvivioOmnilink_IAS.logError;
+                    bLogServicoWarning = svcPelvivioOmnilink_IAS.logWarning;
+                    bLogServicoSQL = svcPelvivioOmnilink_IAS.logSQL;
+                    break;
                 case enuCodigoServico.PelvivioImportaNotaFiscalSImples:
                     PelvivioImportaNotaFiscalSimples svcPelvivioImportaNotaFiscalSimples = new PelvivioImportaNotaFiscalSimples(pEventoWindowsLog, pEventoWindowsFonte);
                     bLogServicoDebug = svcPelvivioImportaNotaFiscalSimples.logDebug;

@@ -169,9 +169,9 @@ namespace Repositorio.Services.Omnilink_IAS
             {
                 byte[] arrayBytesReceive = new Byte[tcpClient.ReceiveBufferSize];
 
-                network.Read(arrayBytesReceive, 0, (int)tcpClient.ReceiveBufferSize);
+                int bytesLidos = network.Read(arrayBytesReceive, 0, (int)tcpClient.ReceiveBufferSize);
 
-                stringReceive = System.Text.Encoding.UTF8.GetString(arrayBytesReceive);
+                stringReceive = System.Text.Encoding.UTF8.GetString(arrayBytesReceive, 0, bytesLidos);
 
                 log.GravarLog(enuTipoLog.Debug, this.ToString() + ".Receive", stringReceive);
 

@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Repositorio.Services.Maintenance;
+using Repositorio.Servicos;
+using OmnilinkIAS = Repositorio.Stubs.OmnilinkIAS;
+using Xunit;
+
+namespace Repositorio.Tests
+{
+    public class OmnilinkTeste
+    {
+        public OmnilinkTeste()
+        {
+            BancoDados.Recriar();
+        }
+
+        [Fact]
+        public void TurnosGravamMensagensDoRastreadorEExcluemAsAntigas()
+        {
+            var pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "omnilink_" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(pasta, "1.xml"), "<TeleEvento><CodMsg>101</CodMsg><Placa>ABC1234</Placa></TeleEvento>");
+            File.WriteAllText(Path.Combine(pasta, "2.xml"), "<TeleEvento><CodMsg>102</CodMsg><Placa>ABC1234</Placa></TeleEvento>");
+            File.WriteAllText(Path.Combine(pasta, "3.xml"), "<TeleEvento><CodMsg>" + new string('9', 60) + "</CodMsg></TeleEvento>");
+            File.WriteAllText(Path.Combine(pasta, "4.xml"), "<TeleEvento><CodMsg>104</CodMsg><Placa>XYZ9876</Placa></TeleEvento>");
+            BancoDados.Executar("insert into cadastro_vinculo_parametro (grupo, empresa, cnpjcpfcodigo, vinculo, tiposervidorintegracaorastreadora, hostrastreadora, portarastreadora) values (1, 1, '03585974000920', 22, 6, 'localhost', 8915)");
+            new PelvivioOmnilink_IAS("PelvivioOmnilink_IAS", "ServicoIntegracaoOmnilink_IAS");
+            BancoDados.Executar("update manutencao.gerenciamentoservico_parametro set valorparametro = '50' where codigoservico = 16 and nomeparametro = 'TempoBuscarDadosServer '");
+            var rastreador = new OmnilinkIAS(8915, pasta, 300);
+            rastreador.Iniciar();
+
+            var turnos = Programa.Turnos(Enums.enuCodigoServico.PelvivioOmnilink_IAS);
+            var leitura = new Thread(() => turnos[0].Acao()) { IsBackground = true };
+            leitura.Start();
+            var relogio = Stopwatch.StartNew();
+            while (BancoDados.Valor<long>("select count(*) from manutencao.xmlomnilink_ias where codmsg = '104'") == 0 && relogio.Elapsed < TimeSpan.FromSeconds(30))
+                Thread.Sleep(100);
+            leitura.Abort();
+            rastreador.Parar();
+
+            Assert.Equal("101 102 104", BancoDados.Valor<string>("select string_agg(codmsg, ' ' order by sequencia) from manutencao.xmlomnilink_ias"));
+            Assert.Equal("<TeleEvento><CodMsg>102</CodMsg><Placa>ABC1234</Placa></TeleEvento>", BancoDados.Valor<string>("select conteudoxml from manutencao.xmlomnilink_ias where codmsg = '102'"));
+            Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from manutencao.logservico where codigoservico = 16 and tipolog = 2 and mensagem like '%value too long%'"));
+
+            BancoDados.Executar("insert into manutencao.xmlomnilink_ias values (99, '199', '<TeleEvento/>', now() - interval '3 days', 1)");
+            Assert.Equal(360, turnos[1].Minutos);
+            turnos[1].Acao();
+            Assert.Equal("101 102 104", BancoDados.Valor<string>("select string_agg(codmsg, ' ' order by sequencia) from manutencao.xmlomnilink_ias"));
+        }
+    }
+}
