@@ -417,10 +417,9 @@ namespace Repositorio.Services.PelvivioImportaNotaFiscalSimples
             var registro = new ediprogramacao_log();
             registro.dtinc = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 
-            // The next id is the largest value of sequenciaprogramacao for this schedule plus one,
-            // or 1 when none exists; the id column itself is not read here.
+            // The next id is the largest id of this schedule plus one, or 1 when none exists.
             var id = ediprogramacao_logRepositorio.TransactionGet(t.ctx, x => x.sequenciaprogramacao == pSequenciaProgramacao)
-            .Select(x => x.sequenciaprogramacao).DefaultIfEmpty(0).Max();
+            .Select(x => x.id).DefaultIfEmpty(0).Max();
             registro.id = id + 1;
             registro.mensagem = pMensagem;
             registro.sequenciaprogramacao = pSequenciaProgramacao;
