@@ -19,6 +19,13 @@ namespace Repositorio.DAL.Contexto
     {
         private static readonly ComandoInterceptor interceptor = new ComandoInterceptor();
 
+        /// <summary>
+        /// Read once: under Mono, System.Web (which the SOAP proxies load) replaces the
+        /// configuration system of a secondary AppDomain, such as the tests' one, after which
+        /// ConnDB is no longer found.
+        /// </summary>
+        private static readonly string conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+
         public Action<string> Log { get; private set; }
 
         public RepositorioContexto(Action<string> pLog)
@@ -28,7 +35,7 @@ namespace Repositorio.DAL.Contexto
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            optionsBuilder.UseNpgsql(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString);
+            optionsBuilder.UseNpgsql(conexao);
             optionsBuilder.AddInterceptors(interceptor);
         }
 
