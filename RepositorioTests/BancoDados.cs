@@ -14,7 +14,7 @@ namespace Repositorio.Tests
     /// </summary>
     public static class BancoDados
     {
-        private static readonly string textoConexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+        public static readonly string Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
 
         public static void Recriar()
         {
@@ -25,7 +25,7 @@ namespace Repositorio.Tests
 
         public static void Executar(string sql, params object[] valores)
         {
-            using (var conexao = new NpgsqlConnection(textoConexao))
+            using (var conexao = new NpgsqlConnection(Conexao))
             using (var comando = new NpgsqlCommand(sql, conexao))
             {
                 conexao.Open();
@@ -36,7 +36,7 @@ namespace Repositorio.Tests
 
         public static T Valor<T>(string sql, params object[] valores)
         {
-            using (var conexao = new NpgsqlConnection(textoConexao))
+            using (var conexao = new NpgsqlConnection(Conexao))
             using (var comando = new NpgsqlCommand(sql, conexao))
             {
                 conexao.Open();
