@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
+using Microsoft.EntityFrameworkCore;
 using Repositorio.DAL.Contexto;
 using Repositorio.DAL.Repositorios.Base;
 using Repositorio.Entidades;
@@ -12,11 +14,21 @@ namespace Repositorio.DAL.Repositorios
         public documentoeletronicoloteRepositorio(Action<string> pLog) : base(pLog) { }
 
         /// <summary>
+        /// The batches as the database holds them now, not as this instance read them before: the
+        /// EDIWS changes a batch's situacao and receipt while a job holds this repository, and the
+        /// job reads the batches again to see that.
+        /// </summary>
+        public new IQueryable<documentoeletronicolote> Get(Expression<Func<documentoeletronicolote, bool>> filtro)
+        {
+            return base.Get(filtro).AsNoTracking();
+        }
+
+        /// <summary>
         /// The batches of pTipoDocumento in situacao pSituacao included since pDtInclusao that hold
         /// a document included with one of pTiposInclusao, ordered by grupo, empresa, filial,
-        /// unidade. The document is read from its own table: conhecimento for CT-e (6),
-        /// notafiscalsaida for NF-e (12), manifesto for any other type (MDF-e). A null
-        /// pTransacao means this instance's own context.
+        /// unidade, as the database holds them now (see Get). The document is read from its own
+        /// table: conhecimento for CT-e (6), notafiscalsaida for NF-e (12), manifesto for any other
+        /// type (MDF-e, 23). A null pTransacao means this instance's own context.
         /// </summary>
         public List<documentoeletronicolote> BuscarLoteTipoInclusao(Transaction pTransacao, int pTipoDocumento, List<int> pTiposInclusao, int pSituacao, DateTime pDtInclusao)
         {
@@ -46,7 +58,7 @@ namespace Repositorio.DAL.Repositorios
 
             return TransactionGet(contexto, l => l.tipodocumento == pTipoDocumento && l.situacao == pSituacao && l.dtinc >= pDtInclusao
                     && documentos.Any(d => d.grupo == l.grupo && d.empresa == l.empresa && d.uf == l.uf && d.tipodocumento == l.tipodocumento && d.numerolote == l.numerolote))
-                .OrderBy(x => x.grupo).ThenBy(x => x.empresa).ThenBy(x => x.filial).ThenBy(x => x.unidade).ToList();
+                .AsNoTracking().OrderBy(x => x.grupo).ThenBy(x => x.empresa).ThenBy(x => x.filial).ThenBy(x => x.unidade).ToList();
         }
     }
 }

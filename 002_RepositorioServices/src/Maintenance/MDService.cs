@@ -70,15 +70,16 @@ namespace Repositorio.Services.Maintenance
 
         /// <summary>
         /// Document type codes, stored as tipodocumento. CT-e, NF-e and manifest are the codes the
-        /// other files use as literals (6, 12, 23); nothing gives MDF-e's, so it takes the first
-        /// code that no document type of this project uses.
+        /// other files use as literals (6, 12, 23). The MDF-e is the manifest's electronic document:
+        /// GerarDocumentoAutomatico generates it with Manifesto, and Processamento's codes, which it
+        /// sends to the EDIWS as a batch's document type, give the manifest 23; so it is 23 too.
         /// </summary>
         public enum enuTipoDocumento
         {
             CTe = 6,
             NFe = 12,
             Manifesto = 23,
-            MDFe = 2
+            MDFe = 23
         }
 
         /// <summary>
