@@ -4,6 +4,10 @@
 //   e.g. Repositorio.Stubs.exe EDIWS http://localhost:8930/ /tmp/ediws.txt
 // request-file: each request received is appended to it; routes-file: the toll routes that
 // BuscarValorValePedagio knows, one "trajeto;tarifa" per line.
+//   Repositorio.Stubs.exe NFeDistribuicaoDFe <prefix-url> <folder> [page-size] [request-file]
+//   e.g. Repositorio.Stubs.exe NFeDistribuicaoDFe http://localhost:8905/ /tmp/dfe 50 /tmp/dfe.txt
+// folder: the documents distributed (*.xml, in name order: NSU 1, 2...); page-size: the most
+// documents of one answer (50).
 using System;
 using System.Threading;
 
@@ -21,8 +25,13 @@ namespace Repositorio.Stubs
                         ediws.CarregarTarifas(args[3]);
                     ediws.Iniciar();
                     break;
+                case "NFeDistribuicaoDFe":
+                    if (args.Length < 3) goto default;
+                    new NFeDistribuicaoDFe(args[1], args[2], args.Length > 3 ? int.Parse(args[3]) : 50, args.Length > 4 ? args[4] : null).Iniciar();
+                    break;
                 default:
                     Console.Error.WriteLine("Uso: Repositorio.Stubs.exe EDIWS <prefixo-url> [arquivo-requisicoes] [arquivo-trajetos]");
+                    Console.Error.WriteLine("     Repositorio.Stubs.exe NFeDistribuicaoDFe <prefixo-url> <pasta> [tamanho-pagina] [arquivo-requisicoes]");
                     return 1;
             }
             Console.WriteLine(args[0] + " stand-in em " + args[1]);

@@ -203,14 +203,13 @@ namespace Repositorio.Services.DFE4
 
                 //Download XML
                 long indiceNSU = 0;
-                // The first pass always runs. Later passes run only while the saved ultimonsu is
-                // below the maxNSU from the last "138" reply. Example: ultimonsu 100 and maxNSU
-                // 250 give another request starting after NSU 100, until ultNSU reaches 250. A
-                // "656" or any other status leaves indiceNSU unchanged, so the loop stops once the
-                // saved NSU is no longer below it. On the first pass indiceNSU is 0, so a
-                // non-"138" first reply ends the loop.
+                // The first pass always runs. Later passes run only while the last reply was
+                // "138" and left the saved ultimonsu below its maxNSU. Example: ultimonsu 100 and
+                // maxNSU 250 give another request starting after NSU 100, until ultNSU reaches 250.
+                // Each pass clears indiceNSU first, so a "656" or any other status ends the loop.
                 for (int tentativa = 0; tentativa == 0 || ParseNSU(filial_configuracao.ultimonsu) < indiceNSU; tentativa ++)
                 {
+                    indiceNSU = 0;
                     Services.DFE4.xml.v100.retDistDFeInt retornoConsulta = new Services.DFE4.xml.v100.retDistDFeInt();
                     XmlDocument XMLDocument = new XmlDocument();
 
