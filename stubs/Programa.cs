@@ -6,6 +6,10 @@
 // BuscarValorValePedagio knows, one "trajeto;tarifa" per line.
 //   Repositorio.Stubs.exe OmnilinkIAS <port> <folder> [pause-ms]
 // pushes the *.xml messages of the folder to each client, each in two writes.
+//   Repositorio.Stubs.exe NFeDistribuicaoDFe <prefix-url> <folder> [page-size] [request-file]
+//   e.g. Repositorio.Stubs.exe NFeDistribuicaoDFe http://localhost:8905/ /tmp/dfe 50 /tmp/dfe.txt
+// folder: the documents distributed (*.xml, in name order: NSU 1, 2...); page-size: the most
+// documents of one answer (50).
 using System;
 using System.Threading;
 
@@ -26,9 +30,14 @@ namespace Repositorio.Stubs
                 case "OmnilinkIAS":
                     new OmnilinkIAS(int.Parse(args[1]), args[2], args.Length > 3 ? int.Parse(args[3]) : 500).Iniciar();
                     break;
+                case "NFeDistribuicaoDFe":
+                    if (args.Length < 3) goto default;
+                    new NFeDistribuicaoDFe(args[1], args[2], args.Length > 3 ? int.Parse(args[3]) : 50, args.Length > 4 ? args[4] : null).Iniciar();
+                    break;
                 default:
                     Console.Error.WriteLine("Uso: Repositorio.Stubs.exe EDIWS <prefixo-url> [arquivo-requisicoes] [arquivo-trajetos]");
                     Console.Error.WriteLine("     Repositorio.Stubs.exe OmnilinkIAS <porta> <pasta> [pausa-ms]");
+                    Console.Error.WriteLine("     Repositorio.Stubs.exe NFeDistribuicaoDFe <prefixo-url> <pasta> [tamanho-pagina] [arquivo-requisicoes]");
                     return 1;
             }
             Console.WriteLine(args[0] + " stand-in em " + args[1]);
