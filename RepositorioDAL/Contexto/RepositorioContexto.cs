@@ -19,12 +19,6 @@ namespace Repositorio.DAL.Contexto
     {
         private static readonly ComandoInterceptor interceptor = new ComandoInterceptor();
 
-        /// <summary>
-        /// Read once: under Mono, in an AppDomain other than the first (the test runner's), the
-        /// SOAP client proxies replace the configuration that ConfigurationManager reads.
-        /// </summary>
-        private static readonly string conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
-
         public Action<string> Log { get; private set; }
 
         public RepositorioContexto(Action<string> pLog)
@@ -34,7 +28,7 @@ namespace Repositorio.DAL.Contexto
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            optionsBuilder.UseNpgsql(conexao);
+            optionsBuilder.UseNpgsql(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString);
             optionsBuilder.AddInterceptors(interceptor);
         }
 
