@@ -7,6 +7,8 @@ namespace Repositorio.Entidades
 	{
 		public decimal quantidadetotalcombustivel { get; set;}
 
+		public decimal mediaconsumo { get; set;}
+
 		public decimal mediaconsumorefrigeracao { get; set;}
 
 		public int marcadoranteriorrefrigeracao { get; set;}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Storage;
@@ -14,7 +15,8 @@ namespace Repositorio.DAL.Contexto
     public static class ComandoSQL
     {
         /// <summary>
-        /// Each row becomes one R: every column fills the property of the same name.
+        /// Each row becomes one R: every column fills the property of the same name (or, for a
+        /// name PostgreSQL cut to its 63 characters, the property whose name begins with it).
         /// </summary>
         public static List<R> Consultar<R>(RepositorioContexto ctx, string sql, params object[] valores) where R : new()
         {
@@ -26,7 +28,8 @@ namespace Repositorio.DAL.Contexto
                     var item = new R();
                     for (int i = 0; i < leitor.FieldCount; i++)
                     {
-                        var propriedade = typeof(R).GetProperty(leitor.GetName(i), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                        var propriedade = typeof(R).GetProperty(leitor.GetName(i), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+                            ?? typeof(R).GetProperties().FirstOrDefault(p => leitor.GetName(i).Length == 63 && p.Name.StartsWith(leitor.GetName(i), StringComparison.OrdinalIgnoreCase));
                         if (propriedade == null || leitor.IsDBNull(i)) continue;
                         var tipo = Nullable.GetUnderlyingType(propriedade.PropertyType) ?? propriedade.PropertyType;
                         propriedade.SetValue(item, Convert.ChangeType(leitor.GetValue(i), tipo, CultureInfo.InvariantCulture));

@@ -78,13 +78,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                             var cadastrovinculotipoparam = new cadastro_vinculo_parametrotipodocumentoRepositorio(false).TransactionFind(trans.ctx, prenota.grupo, prenota.empresa, prenota.fornecedor, 2, 30);
                             var cadastrovinculoparam = new cadastro_vinculo_parametroRepositorio(false).TransactionFind(trans.ctx, prenota.grupo, prenota.empresa, prenota.fornecedor, 2);
 
-                            // Max over an empty set of int throws InvalidOperationException, so
-                            // the first note for a new
-                            // grupo/empresa/filial/unidade/diferenciadorsequencia key fails here.
-                            // The outer catch then rolls back, writes the Windows event log and
-                            // leaves the document pending. When notes exist, the next number is
-                            // the highest plus one: existing 41 and 57 give 58.
-                            int numeroSequencia = new notafiscasimplesRepositorio(false).TransactionGet(trans.ctx, x => x.grupo == prenota.grupo && x.empresa == prenota.empresa && x.filial == prenota.filial && x.unidade == prenota.unidade && x.diferenciadorsequencia == prenota.diferenciadorsequencia).Max(x => x.sequencia) + 1;
+                            // The next number is the highest plus one: existing 41 and 57 give
+                            // 58, and the first note of a new
+                            // grupo/empresa/filial/unidade/diferenciadorsequencia key gets 1.
+                            int numeroSequencia = (new notafiscasimplesRepositorio(false).TransactionGet(trans.ctx, x => x.grupo == prenota.grupo && x.empresa == prenota.empresa && x.filial == prenota.filial && x.unidade == prenota.unidade && x.diferenciadorsequencia == prenota.diferenciadorsequencia).Max(x => (int?)x.sequencia) ?? 0) + 1;
 
                             DateTime tt = prenota.dtemissao;
                             // The date is passed to database functions as a 'yyyy-MM-dd' literal,
@@ -492,7 +489,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                             // one, so exactly one of the two must have run for
                                             // this item.
                                             notauppdate.quantidadetotalcombustivel = tipodocumento == 31 ? calculaInterno.quantidadetotalcombustivel : calculaExterno.quantidadetotalcombustivel;
-                                            notauppdate.mediaconsumo = tipodocumento == 31 ? calculaInterno.mediaconsumo : calculaExterno.quantidadetotalcombustivel;
+                                            notauppdate.mediaconsumo = tipodocumento == 31 ? calculaInterno.mediaconsumo : calculaExterno.mediaconsumo;
                                             notauppdate.mediaconsumorefrigeracao = tipodocumento == 31 ? calculaInterno.mediaconsumorefrigeracao : calculaExterno.mediaconsumorefrigeracao;
                                             notauppdate.marcadoranteriorrefrigeracao = tipodocumento == 31 ? calculaInterno.marcadorveiculo : calculaExterno.marcadoranteriorrefrigeracao;
                                             notauppdate.diferencamarcadorrefrigeracao = tipodocumento == 31 ? calculaInterno.diferencamarcadorrefrigeracao : calculaExterno.diferencamarcadorrefrigeracao;
@@ -542,7 +539,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                         "0",
                                                                         "0",
                                                                         $"{prenota.condicaopagamento}",
-                                                                        $"'{prenota.dtvencimento}'",
+                                                                        $"'{prenota.dtvencimento:yyyy-MM-dd}'",
                                                                         $"{valortotaling}",
                                                                         "0",
                                                                         "2",

@@ -44,7 +44,7 @@ namespace Repositorio.DAL.Funcoes.Base
 
         public List<R> TransactionExecuteProc<R>(RepositorioContexto contexto, string nome, params string[] parametros) where R : new()
         {
-            return ComandoSQL.Consultar<R>(contexto, "select * from " + nome + "(" + string.Join(", ", parametros) + ")");
+            return Consultar<R>(contexto, "select * from " + nome + "(" + string.Join(", ", parametros) + ")");
         }
 
         /// <summary>
@@ -62,7 +62,23 @@ namespace Repositorio.DAL.Funcoes.Base
 
         public List<R> TransactionExecuteProcRetorno<R>(RepositorioContexto contexto, string nome, string coluna, params string[] parametros) where R : new()
         {
-            return ComandoSQL.Consultar<R>(contexto, "select " + coluna + " from " + nome + "(" + string.Join(", ", parametros) + ")");
+            return Consultar<R>(contexto, "select " + coluna + " from " + nome + "(" + string.Join(", ", parametros) + ")");
+        }
+
+        /// <summary>
+        /// A database error reaches the caller as the InnerException of an exception with the
+        /// same message, where the callers read the function's error text.
+        /// </summary>
+        private static List<R> Consultar<R>(RepositorioContexto contexto, string sql) where R : new()
+        {
+            try
+            {
+                return ComandoSQL.Consultar<R>(contexto, sql);
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message, e);
+            }
         }
 
         /// <summary>
