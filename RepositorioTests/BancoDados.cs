@@ -14,7 +14,7 @@ namespace Repositorio.Tests
     /// </summary>
     public static class BancoDados
     {
-        private static readonly string textoConexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+        public static readonly string textoConexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
 
         public static void Recriar()
         {

@@ -64,7 +64,7 @@ namespace Repositorio.Services.Maintenance
                     logArquivo = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean,
                         "logArquivo", "Habilita a gravação do log em arquivo.", "false");
                     nomeArquivoLog = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar,
-                        "nomeArquivoLog", "Nome do arquivo de log.", "logCleanService");
+                        "nomeArquivoLog", "Nome do arquivo de log.", "logMDService");
                     CaminhoLog = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar,
                         "CaminhoLog", "Local para gravação do log de arquivo.", "C:\\Temp");
 
