@@ -1,6 +1,7 @@
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Npgsql;
 using Xunit;
 
@@ -14,6 +15,20 @@ namespace Repositorio.Tests
     /// </summary>
     public static class BancoDados
     {
+        /// <summary>
+        /// Under Mono the first SOAP proxy a process builds hands ConfigurationManager over to
+        /// System.Web, which in the test host (no entry assembly) no longer reads the tests'
+        /// config: ConnDB is gone for the rest of the run. One proxy is built here and
+        /// ConfigurationManager gets its own configuration back.
+        /// </summary>
+        static BancoDados()
+        {
+            var sistema = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+            var original = sistema == null ? null : sistema.GetValue(null);
+            new Repositorio.Services.WS.Averbacao.Averbacao();
+            if (sistema != null) sistema.SetValue(null, original);
+        }
+
         public static void Recriar()
         {
             var scripts = Directory.GetFiles(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "sql"), "*.sql").OrderBy(x => x);

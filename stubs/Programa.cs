@@ -4,6 +4,9 @@
 //   e.g. Repositorio.Stubs.exe EDIWS http://localhost:8930/ /tmp/ediws.txt
 // request-file: each request received is appended to it; routes-file: the toll routes that
 // BuscarValorValePedagio knows, one "trajeto;tarifa" per line.
+//   Repositorio.Stubs.exe Unidocs <prefix-url> <folder> <password> [request-file]
+//   Repositorio.Stubs.exe MultiCTe <prefix-url> <folder> <token> [request-file]
+// folder: the CT-e XML files (and, for Unidocs, their cancellation events) they serve.
 using System;
 using System.Threading;
 
@@ -21,8 +24,15 @@ namespace Repositorio.Stubs
                         ediws.CarregarTarifas(args[3]);
                     ediws.Iniciar();
                     break;
+                case "Unidocs":
+                    new Unidocs(args[1], args[2], args[3], args.Length > 4 ? args[4] : null).Iniciar();
+                    break;
+                case "MultiCTe":
+                    new MultiCTe(args[1], args[2], args[3], args.Length > 4 ? args[4] : null).Iniciar();
+                    break;
                 default:
                     Console.Error.WriteLine("Uso: Repositorio.Stubs.exe EDIWS <prefixo-url> [arquivo-requisicoes] [arquivo-trajetos]");
+                    Console.Error.WriteLine("     Repositorio.Stubs.exe Unidocs|MultiCTe <prefixo-url> <pasta> <senha|token> [arquivo-requisicoes]");
                     return 1;
             }
             Console.WriteLine(args[0] + " stand-in em " + args[1]);
