@@ -10,6 +10,9 @@
 //   e.g. Repositorio.Stubs.exe NFeDistribuicaoDFe http://localhost:8905/ /tmp/dfe 50 /tmp/dfe.txt
 // folder: the documents distributed (*.xml, in name order: NSU 1, 2...); page-size: the most
 // documents of one answer (50).
+//   Repositorio.Stubs.exe Unidocs <prefix-url> <folder> <password> [request-file]
+//   Repositorio.Stubs.exe MultiCTe <prefix-url> <folder> <token> [request-file]
+// folder: the CT-e XML files (and, for Unidocs, their cancellation events) they serve.
 using System;
 using System.Threading;
 
@@ -34,10 +37,17 @@ namespace Repositorio.Stubs
                     if (args.Length < 3) goto default;
                     new NFeDistribuicaoDFe(args[1], args[2], args.Length > 3 ? int.Parse(args[3]) : 50, args.Length > 4 ? args[4] : null).Iniciar();
                     break;
+                case "Unidocs":
+                    new Unidocs(args[1], args[2], args[3], args.Length > 4 ? args[4] : null).Iniciar();
+                    break;
+                case "MultiCTe":
+                    new MultiCTe(args[1], args[2], args[3], args.Length > 4 ? args[4] : null).Iniciar();
+                    break;
                 default:
                     Console.Error.WriteLine("Uso: Repositorio.Stubs.exe EDIWS <prefixo-url> [arquivo-requisicoes] [arquivo-trajetos]");
                     Console.Error.WriteLine("     Repositorio.Stubs.exe OmnilinkIAS <porta> <pasta> [pausa-ms]");
                     Console.Error.WriteLine("     Repositorio.Stubs.exe NFeDistribuicaoDFe <prefixo-url> <pasta> [tamanho-pagina] [arquivo-requisicoes]");
+                    Console.Error.WriteLine("     Repositorio.Stubs.exe Unidocs|MultiCTe <prefixo-url> <pasta> <senha|token> [arquivo-requisicoes]");
                     return 1;
             }
             Console.WriteLine(args[0] + " stand-in em " + args[1]);
