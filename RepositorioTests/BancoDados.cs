@@ -14,6 +14,8 @@ namespace Repositorio.Tests
     /// </summary>
     public static class BancoDados
     {
+        public static readonly string Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+
         public static void Recriar()
         {
             var scripts = Directory.GetFiles(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "sql"), "*.sql").OrderBy(x => x);
@@ -23,7 +25,7 @@ namespace Repositorio.Tests
 
         public static void Executar(string sql, params object[] valores)
         {
-            using (var conexao = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString))
+            using (var conexao = new NpgsqlConnection(Conexao))
             using (var comando = new NpgsqlCommand(sql, conexao))
             {
                 conexao.Open();
@@ -34,7 +36,7 @@ namespace Repositorio.Tests
 
         public static T Valor<T>(string sql, params object[] valores)
         {
-            using (var conexao = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString))
+            using (var conexao = new NpgsqlConnection(Conexao))
             using (var comando = new NpgsqlCommand(sql, conexao))
             {
                 conexao.Open();

@@ -19,6 +19,12 @@ namespace Repositorio.DAL.Contexto
     {
         private static readonly ComandoInterceptor interceptor = new ComandoInterceptor();
 
+        /// <summary>
+        /// Read once: under Mono, in an AppDomain other than the first (the test runner's), the
+        /// SOAP client proxies replace the configuration that ConfigurationManager reads.
+        /// </summary>
+        private static readonly string conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+
         public Action<string> Log { get; private set; }
 
         public RepositorioContexto(Action<string> pLog)
@@ -28,7 +34,7 @@ namespace Repositorio.DAL.Contexto
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            optionsBuilder.UseNpgsql(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString);
+            optionsBuilder.UseNpgsql(conexao);
             optionsBuilder.AddInterceptors(interceptor);
         }
 

@@ -130,9 +130,20 @@ namespace Repositorio.DAL.Repositorios.Base
         /// <summary>
         /// EF Core does not translate a list built inside a filter,
         /// "new List&lt;string&gt; { x.a, x.b }.Contains(v)": it becomes "x.a == v || x.b == v".
+        /// EF Core 3.1 sends "(int)e" of an enum variable e as the enum, which Npgsql cannot write:
+        /// it becomes a call of "() =&gt; (int)e", which EF Core sends as its int.
         /// </summary>
         private class ListaContains : ExpressionVisitor
         {
+            protected override Expression VisitUnary(UnaryExpression node)
+            {
+                var variavel = node.Operand;
+                while (variavel is MemberExpression) variavel = ((MemberExpression)variavel).Expression;
+                if (node.NodeType != ExpressionType.Convert || !node.Operand.Type.IsEnum || !(variavel is ConstantExpression))
+                    return base.VisitUnary(node);
+                return Expression.Invoke(Expression.Constant(Expression.Lambda(node).Compile()));
+            }
+
             protected override Expression VisitMethodCall(MethodCallExpression node)
             {
                 var lista = node.Object as ListInitExpression;
