@@ -232,9 +232,9 @@ end;
 $$;
 
 -- Registers the cargo insurance of the manifests numbered p_numeroinicial .. p_numerofinal of
--- the unit as pending (situacao 1) for event p_evento, one row each (sequencia from fnc_sequence, as
--- every insurance row of grupo and empresa), with the manifest's issue date; a manifest that already has its row for that
--- event gets none. Returns the sequences added. p_parametro12 is not read.
+-- the unit as pending (situacao 1) for event p_evento, one row each (sequencia from
+-- fnc_sequence, as every insurance row of grupo and empresa), with the manifest's issue date; a
+-- manifest that already has its row for that event gets none. Returns the sequences added. p_parametro12 is not read.
 create or replace function fnc_averbacaoseguro_incluir(p_evento integer, p_tipodocumento integer, p_grupo integer, p_empresa integer,
     p_filial integer, p_unidade integer, p_diferenciadornumero integer, p_serie integer, p_numeroinicial integer, p_numerofinal integer,
     p_codigousuario integer, p_parametro12 integer)
