@@ -22,8 +22,8 @@ namespace Repositorio.Tests
             var pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "omnilink_" + Guid.NewGuid().ToString("N"))).FullName;
             File.WriteAllText(Path.Combine(pasta, "1.xml"), "<TeleEvento><CodMsg>101</CodMsg><Placa>ABC1234</Placa></TeleEvento>");
             File.WriteAllText(Path.Combine(pasta, "2.xml"), "<TeleEvento><CodMsg>102</CodMsg><Placa>ABC1234</Placa></TeleEvento>");
-            File.WriteAllText(Path.Combine(pasta, "3.xml"), "<TeleEvento><CodMsg>" + new string('9', 60) + "</CodMsg></TeleEvento>");
-            File.WriteAllText(Path.Combine(pasta, "4.xml"), "<TeleEvento><CodMsg>104</CodMsg><Placa>XYZ9876</Placa></TeleEvento>");
+            File.WriteAllText(Path.Combine(pasta, "3.xml"), "<TeleEvento><CodMsg>104</CodMsg><Placa>XYZ9876</Placa></TeleEvento>");
+            File.WriteAllText(Path.Combine(pasta, "4.xml"), "<TeleEvento><CodMsg>" + new string('9', 60) + "</CodMsg></TeleEvento>");
             BancoDados.Executar("insert into cadastro_vinculo_parametro (grupo, empresa, cnpjcpfcodigo, vinculo, tiposervidorintegracaorastreadora, hostrastreadora, portarastreadora) values (1, 1, '03585974000920', 22, 6, 'localhost', 8915)");
             new PelvivioOmnilink_IAS("PelvivioOmnilink_IAS", "ServicoIntegracaoOmnilink_IAS");
             BancoDados.Executar("update manutencao.gerenciamentoservico_parametro set valorparametro = '50' where codigoservico = 16 and nomeparametro = 'TempoBuscarDadosServer '");
@@ -34,7 +34,7 @@ namespace Repositorio.Tests
             var leitura = new Thread(() => turnos[0].Acao()) { IsBackground = true };
             leitura.Start();
             var relogio = Stopwatch.StartNew();
-            while (BancoDados.Valor<long>("select count(*) from manutencao.xmlomnilink_ias where codmsg = '104'") == 0 && relogio.Elapsed < TimeSpan.FromSeconds(30))
+            while (BancoDados.Valor<long>("select count(*) from manutencao.logservico where codigoservico = 16 and tipolog = 2 and mensagem like '%value too long%'") == 0 && relogio.Elapsed < TimeSpan.FromSeconds(30))
                 Thread.Sleep(100);
             leitura.Abort();
             rastreador.Parar();
