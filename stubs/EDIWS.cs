@@ -13,15 +13,13 @@ using System.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text;
-using System.Threading;
 using System.Xml;
 using Npgsql;
+using Resultado = System.Action<System.Xml.XmlWriter>;
 
 namespace Repositorio.Stubs
 {
-    public class EDIWS
+    public class EDIWS : ServidorSoap
     {
         private const string NamespaceDrateVioVirtual2 = "http://www.dratevio.example/ediws";
         private const string NamespaceDrateVio = "DrateVio";
@@ -44,14 +42,7 @@ namespace Repositorio.Stubs
         public const string ErroAverbacaoSemNumeroDocumento = "101";
         public const string ErroAverbacaoSemDataEmissao = "102";
 
-        private readonly string prefixo;
         private readonly string conexao;
-        private readonly string arquivoRegistro;
-        private HttpListener ouvinte;
-        private Thread linha;
-
-        /// <summary>Every request received, in order.</summary>
-        public List<Requisicao> Requisicoes { get; private set; }
 
         /// <summary>
         /// The toll routes known to the freight-payment administrator: route (trajeto) to the toll
@@ -64,12 +55,9 @@ namespace Repositorio.Stubs
         /// connection string (null: ConnDB of the running program's configuration);
         /// arquivoRegistro: a text file each request is appended to (null: none).
         /// </summary>
-        public EDIWS(string prefixo, string conexao = null, string arquivoRegistro = null)
+        public EDIWS(string prefixo, string conexao = null, string arquivoRegistro = null) : base(prefixo, arquivoRegistro)
         {
-            this.prefixo = prefixo.EndsWith("/") ? prefixo : prefixo + "/";
             this.conexao = conexao ?? ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
-            this.arquivoRegistro = arquivoRegistro;
-            Requisicoes = new List<Requisicao>();
             TarifasTrajeto = new Dictionary<int, decimal>();
         }
 
@@ -86,214 +74,32 @@ namespace Repositorio.Stubs
             }
         }
 
-        public void Iniciar()
+        protected override bool Asmx { get { return true; } }
+
+        protected override string Servico(string caminho)
         {
-            ouvinte = new HttpListener();
-            ouvinte.Prefixes.Add(prefixo);
-            ouvinte.Start();
-            linha = new Thread(Atender) { IsBackground = true, Name = "EDIWS" };
-            linha.Start();
+            return new[] { "DrateVioVirtual2.asmx", "PEF.asmx", "Averbacao.asmx" }.FirstOrDefault(x => caminho.EndsWith("/DrateVio/EDIWS/" + x, StringComparison.OrdinalIgnoreCase));
         }
 
-        public void Parar()
+        protected override string Namespace(string servico)
         {
-            if (ouvinte == null) return;
-            ouvinte.Stop();
-            ouvinte.Close();
-            linha.Join(5000);
-            ouvinte = null;
+            return servico == "DrateVioVirtual2.asmx" ? NamespaceDrateVioVirtual2 : NamespaceDrateVio;
         }
 
-        private void Atender()
+        protected override Resultado Atender(string servico, XmlElement operacao, Requisicao requisicao)
         {
-            while (true)
-            {
-                HttpListenerContext contexto;
-                try
-                {
-                    contexto = ouvinte.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // Parar closed the listener.
-                }
-                try
-                {
-                    Responder(contexto);
-                }
-                catch (Exception ex)
-                {
-                    try
-                    {
-                        Enviar(contexto.Response, 500, Falha("soap:Server", ex.Message));
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }
-        }
-
-        #region SOAP
-
-        private void Responder(HttpListenerContext contexto)
-        {
-            var caminho = contexto.Request.Url.AbsolutePath;
-            string servico, ns, prefixoAcao;
-            if (caminho.EndsWith("/DrateVio/EDIWS/DrateVioVirtual2.asmx", StringComparison.OrdinalIgnoreCase))
-            {
-                servico = "DrateVioVirtual2.asmx"; ns = NamespaceDrateVioVirtual2; prefixoAcao = NamespaceDrateVioVirtual2 + "/";
-            }
-            else if (caminho.EndsWith("/DrateVio/EDIWS/PEF.asmx", StringComparison.OrdinalIgnoreCase))
-            {
-                servico = "PEF.asmx"; ns = NamespaceDrateVio; prefixoAcao = NamespaceDrateVio + "/";
-            }
-            else if (caminho.EndsWith("/DrateVio/EDIWS/Averbacao.asmx", StringComparison.OrdinalIgnoreCase))
-            {
-                servico = "Averbacao.asmx"; ns = NamespaceDrateVio; prefixoAcao = NamespaceDrateVio + "/";
-            }
-            else
-            {
-                Enviar(contexto.Response, 404, null);
-                return;
-            }
-
-            if (contexto.Request.HttpMethod != "POST")
-            {
-                Enviar(contexto.Response, 405, null);
-                return;
-            }
-
-            var envelope = new XmlDocument();
-            using (var leitor = new StreamReader(contexto.Request.InputStream, Encoding.UTF8))
-                envelope.LoadXml(leitor.ReadToEnd());
-
-            var corpo = envelope.DocumentElement.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "Body");
-            var operacao = corpo == null ? null : corpo.ChildNodes.OfType<XmlElement>().FirstOrDefault();
-            if (operacao == null)
-            {
-                Enviar(contexto.Response, 500, Falha("soap:Client", "Envelope SOAP sem corpo."));
-                return;
-            }
-
-            var acao = (contexto.Request.Headers["SOAPAction"] ?? "").Trim('"');
-            if (acao != prefixoAcao + operacao.LocalName || operacao.NamespaceURI != ns)
-            {
-                Enviar(contexto.Response, 500, Falha("soap:Client", "O servidor não reconheceu o valor do cabeçalho SOAPAction: " + acao + "."));
-                return;
-            }
-
-            var requisicao = new Requisicao
-            {
-                Data = DateTime.Now,
-                Servico = servico,
-                Operacao = operacao.LocalName,
-                Argumentos = operacao.ChildNodes.OfType<XmlElement>().Select(x => new KeyValuePair<string, string>(x.LocalName, x.InnerText)).ToList()
-            };
-
-            Resultado resultado;
             switch (servico + "/" + operacao.LocalName)
             {
-                case "DrateVioVirtual2.asmx/ConsultarNFeDestinatario": resultado = ConsultarNFeDestinatario(requisicao); break;
-                case "DrateVioVirtual2.asmx/DownloadNFeDestinatarioSeq": resultado = DownloadNFeDestinatarioSeq(requisicao); break;
-                case "DrateVioVirtual2.asmx/EnviarLoteDocumentoEletronicoLote": resultado = EnviarLoteDocumentoEletronicoLote(requisicao); break;
-                case "DrateVioVirtual2.asmx/RetornoRecepcaoDocumentoEletronicoLote": resultado = RetornoRecepcaoDocumentoEletronicoLote(requisicao); break;
-                case "PEF.asmx/EnviarContratoFrete": resultado = EnviarContratoFrete(requisicao); break;
-                case "PEF.asmx/BuscarValorValePedagio": resultado = BuscarValorValePedagio(requisicao); break;
-                case "Averbacao.asmx/Averbar": resultado = Averbar(requisicao); break;
-                default:
-                    requisicao.Resposta = "operação não atendida pelo stand-in";
-                    Registrar(requisicao);
-                    Enviar(contexto.Response, 500, Falha("soap:Client", "Operação não atendida: " + operacao.LocalName + "."));
-                    return;
-            }
-
-            requisicao.Resposta = string.Join(", ", resultado.Campos.Select(x => x.Key + "=" + x.Value));
-            Registrar(requisicao);
-            Enviar(contexto.Response, 200, Resposta(ns, operacao.LocalName, resultado));
-        }
-
-        /// <summary>The fields of an operation's result, in order, as their XML text.</summary>
-        private class Resultado
-        {
-            public List<KeyValuePair<string, string>> Campos = new List<KeyValuePair<string, string>>();
-
-            public Resultado Com(string nome, object valor)
-            {
-                string texto;
-                if (valor is bool) texto = (bool)valor ? "true" : "false";
-                else if (valor is decimal) texto = ((decimal)valor).ToString(CultureInfo.InvariantCulture);
-                else texto = Convert.ToString(valor, CultureInfo.InvariantCulture);
-                Campos.Add(new KeyValuePair<string, string>(nome, texto));
-                return this;
+                case "DrateVioVirtual2.asmx/ConsultarNFeDestinatario": return ConsultarNFeDestinatario(requisicao);
+                case "DrateVioVirtual2.asmx/DownloadNFeDestinatarioSeq": return DownloadNFeDestinatarioSeq(requisicao);
+                case "DrateVioVirtual2.asmx/EnviarLoteDocumentoEletronicoLote": return EnviarLoteDocumentoEletronicoLote(requisicao);
+                case "DrateVioVirtual2.asmx/RetornoRecepcaoDocumentoEletronicoLote": return RetornoRecepcaoDocumentoEletronicoLote(requisicao);
+                case "PEF.asmx/EnviarContratoFrete": return EnviarContratoFrete(requisicao);
+                case "PEF.asmx/BuscarValorValePedagio": return BuscarValorValePedagio(requisicao);
+                case "Averbacao.asmx/Averbar": return Averbar(requisicao);
+                default: return null;
             }
         }
-
-        private static string Resposta(string ns, string operacao, Resultado resultado)
-        {
-            return Envelope(escritor =>
-            {
-                escritor.WriteStartElement(operacao + "Response", ns);
-                escritor.WriteStartElement(operacao + "Result", ns);
-                foreach (var campo in resultado.Campos)
-                    escritor.WriteElementString(campo.Key, ns, campo.Value);
-                escritor.WriteEndElement();
-                escritor.WriteEndElement();
-            });
-        }
-
-        private static string Falha(string codigo, string mensagem)
-        {
-            return Envelope(escritor =>
-            {
-                escritor.WriteStartElement("soap", "Fault", "http://schemas.xmlsoap.org/soap/envelope/");
-                escritor.WriteElementString("faultcode", codigo);
-                escritor.WriteElementString("faultstring", mensagem);
-                escritor.WriteElementString("detail", "");
-                escritor.WriteEndElement();
-            });
-        }
-
-        private static string Envelope(Action<XmlWriter> corpo)
-        {
-            var texto = new StringBuilder();
-            using (var escritor = XmlWriter.Create(texto, new XmlWriterSettings { OmitXmlDeclaration = true }))
-            {
-                escritor.WriteStartElement("soap", "Envelope", "http://schemas.xmlsoap.org/soap/envelope/");
-                escritor.WriteAttributeString("xmlns", "xsi", null, "http://www.w3.org/2001/XMLSchema-instance");
-                escritor.WriteAttributeString("xmlns", "xsd", null, "http://www.w3.org/2001/XMLSchema");
-                escritor.WriteStartElement("soap", "Body", "http://schemas.xmlsoap.org/soap/envelope/");
-                corpo(escritor);
-                escritor.WriteEndElement();
-                escritor.WriteEndElement();
-            }
-            return "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + texto;
-        }
-
-        private static void Enviar(HttpListenerResponse resposta, int status, string xml)
-        {
-            resposta.StatusCode = status;
-            if (xml != null)
-            {
-                var bytes = new UTF8Encoding(false).GetBytes(xml);
-                resposta.ContentType = "text/xml; charset=utf-8";
-                resposta.ContentLength64 = bytes.Length;
-                resposta.OutputStream.Write(bytes, 0, bytes.Length);
-            }
-            resposta.Close();
-        }
-
-        private void Registrar(Requisicao requisicao)
-        {
-            lock (Requisicoes)
-            {
-                Requisicoes.Add(requisicao);
-                if (arquivoRegistro != null)
-                    File.AppendAllText(arquivoRegistro, requisicao + Environment.NewLine);
-            }
-        }
-
-        #endregion
 
         #region DrateVioVirtual2.asmx
 
@@ -305,7 +111,7 @@ namespace Repositorio.Stubs
         private Resultado ConsultarNFeDestinatario(Requisicao r)
         {
             int grupo = r.Inteiro("pGrupo"), empresa = r.Inteiro("pEmpresa"), filial = r.Inteiro("pFilial"), unidade = r.Inteiro("pUnidade");
-            var simples = new Func<bool, string, Resultado>((codigo, descricao) => new Resultado().Com("CodigoRetorno", codigo).Com("DescricaoRetorno", descricao));
+            var simples = new Func<bool, string, Resultado>((codigo, descricao) => Campos(r, "CodigoRetorno", codigo, "DescricaoRetorno", descricao));
 
             var cnpj = Valor("select cnpj from filial where grupo = @p0 and empresa = @p1 and codigo = @p2 and ativoinativo = 1", grupo, empresa, filial) as string;
             if (string.IsNullOrEmpty(cnpj))
@@ -325,7 +131,7 @@ namespace Repositorio.Stubs
         private Resultado DownloadNFeDestinatarioSeq(Requisicao r)
         {
             int grupo = r.Inteiro("pGrupo"), empresa = r.Inteiro("pEmpresa"), sequencia = r.Inteiro("pSequencia");
-            var simples = new Func<bool, string, Resultado>((codigo, descricao) => new Resultado().Com("CodigoRetorno", codigo).Com("DescricaoRetorno", descricao));
+            var simples = new Func<bool, string, Resultado>((codigo, descricao) => Campos(r, "CodigoRetorno", codigo, "DescricaoRetorno", descricao));
 
             var linhas = Linhas("select chaveacesso from manifestacaodestinatario where sequencia = @p0 and grupo = @p1 and empresa = @p2", sequencia, grupo, empresa);
             if (linhas.Count == 0)
@@ -352,7 +158,7 @@ namespace Repositorio.Stubs
             string chave = r.Texto("pChaveAcessoWS"), uf = r.Texto("pUF");
             int grupo = r.Inteiro("pGrupo"), empresa = r.Inteiro("pEmpresa"), tipo = r.Inteiro("pTipoDocumento");
             long lote = r.Longo("pNumeroLote");
-            var retorno = new Func<int, string, Resultado>((situacao, mensagem) => new Resultado().Com("SituacaoProcessamento", situacao).Com("Mensagem", mensagem));
+            var retorno = new Func<int, string, Resultado>((situacao, mensagem) => Campos(r, "SituacaoProcessamento", situacao, "Mensagem", mensagem));
 
             if (!ChaveValida(chave, grupo, empresa))
                 return retorno(2, "CHAVE DE ACESSO INVÁLIDA");
@@ -402,7 +208,7 @@ namespace Repositorio.Stubs
             string chave = r.Texto("pChaveAcessoWS");
             int tipo = r.Inteiro("pTipoDocumento"), grupo = r.Inteiro("pGrupo"), empresa = r.Inteiro("pEmpresa"), filial = r.Inteiro("pFilial"), unidade = r.Inteiro("pUnidade");
             long recibo = r.Longo("pNumeroRecibo");
-            var retorno = new Func<int, string, Resultado>((situacao, mensagem) => new Resultado().Com("SituacaoProcessamento", situacao).Com("Mensagem", mensagem));
+            var retorno = new Func<int, string, Resultado>((situacao, mensagem) => Campos(r, "SituacaoProcessamento", situacao, "Mensagem", mensagem));
 
             if (!ChaveValida(chave, grupo, empresa))
                 return retorno(2, "CHAVE DE ACESSO INVÁLIDA");
@@ -442,7 +248,7 @@ namespace Repositorio.Stubs
         {
             int grupo = r.Inteiro("pGrupo"), empresa = r.Inteiro("pEmpresa");
             long sequencia = r.Longo("pSequenciaPEF");
-            var retorno = new Func<int, string, Resultado>((situacao, mensagem) => new Resultado().Com("SituacaoEnvio", situacao).Com("MensagemCompleta", mensagem));
+            var retorno = new Func<int, string, Resultado>((situacao, mensagem) => Campos(r, "SituacaoEnvio", situacao, "MensagemCompleta", mensagem));
 
             var contratos = Linhas("select situacao, numerociot from pagamentoeletronicofrete where grupo = @p0 and empresa = @p1 and sequencia = @p2", grupo, empresa, sequencia);
             if (contratos.Count == 0)
@@ -469,8 +275,7 @@ namespace Repositorio.Stubs
             int trajeto = r.Inteiro("pTrajeto");
             string categoria = r.Texto("pCategoriaVeiculo");
             var retorno = new Func<string, string, decimal, Resultado>((codigo, mensagem, valor) =>
-                new Resultado().Com("Erro", codigo != "0").Com("MensagemCompleta", mensagem).Com("CodigoMensagemAdministradora", codigo)
-                               .Com("PedagioValor", valor).Com("AnttRntrcEquiparadoTac", false));
+                Campos(r, "Erro", codigo != "0", "MensagemCompleta", mensagem, "CodigoMensagemAdministradora", codigo, "PedagioValor", valor, "AnttRntrcEquiparadoTac", false));
 
             if (Valor("select 1 from unidade where grupo = @p0 and empresa = @p1 and filial = @p2 and codigo = @p3", grupo, empresa, filial, unidade) == null)
                 return retorno("1", string.Format("Unidade {0} da filial {1} não está cadastrada.", unidade, filial), 0m);
@@ -502,7 +307,7 @@ namespace Repositorio.Stubs
             string chave = r.Texto("pChaveAcessoWS");
             int grupo = r.Inteiro("pGrupo"), empresa = r.Inteiro("pEmpresa");
             long sequencia = r.Longo("pSequencia");
-            var retorno = new Func<int, string, Resultado>((situacao, mensagem) => new Resultado().Com("SituacaoEnvio", situacao).Com("MensagemCompleta", mensagem));
+            var retorno = new Func<int, string, Resultado>((situacao, mensagem) => Campos(r, "SituacaoEnvio", situacao, "MensagemCompleta", mensagem));
 
             if (!ChaveValida(chave, grupo, empresa))
                 return retorno(3, string.Format("Chave de acesso do EDIWS inválida para o grupo {0}, empresa {1}.", grupo, empresa));
@@ -605,40 +410,6 @@ namespace Repositorio.Stubs
             };
             string codigo;
             return uf != null && codigos.TryGetValue(uf.ToUpperInvariant(), out codigo) ? codigo : "91";
-        }
-    }
-
-    /// <summary>One request received by a stand-in: its service, operation and arguments, and a
-    /// summary of the answer.</summary>
-    public class Requisicao
-    {
-        public DateTime Data { get; set; }
-        public string Servico { get; set; }
-        public string Operacao { get; set; }
-        public List<KeyValuePair<string, string>> Argumentos { get; set; }
-        public string Resposta { get; set; }
-
-        /// <summary>The text of the argument of that name (null when absent).</summary>
-        public string Texto(string nome)
-        {
-            var argumento = Argumentos.FirstOrDefault(x => x.Key == nome);
-            return argumento.Key == null ? null : argumento.Value;
-        }
-
-        public int Inteiro(string nome)
-        {
-            return int.Parse(Texto(nome), CultureInfo.InvariantCulture);
-        }
-
-        public long Longo(string nome)
-        {
-            return long.Parse(Texto(nome), CultureInfo.InvariantCulture);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2}({3}) -> {4}", Data, Servico, Operacao,
-                                 string.Join(", ", Argumentos.Select(x => x.Key + "=" + x.Value)), Resposta);
         }
     }
 }

@@ -32,9 +32,9 @@ namespace Repositorio.Stubs
             this.token = token;
         }
 
-        protected override string Namespace { get { return "http://tempuri.org/"; } }
+        protected override string Namespace(string servico) { return "http://tempuri.org/"; }
 
-        protected override string Acao(string operacao) { return "http://tempuri.org/ICTe/" + operacao; }
+        protected override string Acao(string ns, string operacao) { return "http://tempuri.org/ICTe/" + operacao; }
 
         protected override Action<XmlWriter> Atender(string caminho, XmlElement operacao, Requisicao r)
         {
@@ -56,11 +56,11 @@ namespace Repositorio.Stubs
                 r.Resposta = "Status=true, Objeto=" + string.Join(" ", protocolos);
                 return escritor =>
                 {
-                    escritor.WriteElementString("Status", Namespace, "true");
-                    escritor.WriteElementString("Mensagem", Namespace, protocolos.Count + " protocolo(s).");
-                    escritor.WriteStartElement("Objeto", Namespace);
+                    escritor.WriteElementString("Status", "true");
+                    escritor.WriteElementString("Mensagem", protocolos.Count + " protocolo(s).");
+                    escritor.WriteStartElement("Objeto");
                     foreach (var protocolo in protocolos)
-                        escritor.WriteElementString("int", Namespace, protocolo.ToString());
+                        escritor.WriteElementString("int", protocolo.ToString());
                     escritor.WriteEndElement();
                 };
             }
@@ -73,15 +73,15 @@ namespace Repositorio.Stubs
             r.Resposta = "Status=true, Objeto=" + string.Join(" ", encontrados.Select(x => x.Arquivo));
             return escritor =>
             {
-                escritor.WriteElementString("Status", Namespace, "true");
-                escritor.WriteElementString("Mensagem", Namespace, encontrados.Count + " XML.");
-                escritor.WriteStartElement("Objeto", Namespace);
+                escritor.WriteElementString("Status", "true");
+                escritor.WriteElementString("Mensagem", encontrados.Count + " XML.");
+                escritor.WriteStartElement("Objeto");
                 foreach (var documento in encontrados)
                 {
-                    escritor.WriteStartElement("ArquivoXML", Namespace);
-                    escritor.WriteElementString("Chave", Namespace, documento.Chave);
-                    escritor.WriteElementString("TipoXML", Namespace, "CTe");
-                    escritor.WriteElementString("XML", Namespace, documento.Texto);
+                    escritor.WriteStartElement("ArquivoXML");
+                    escritor.WriteElementString("Chave", documento.Chave);
+                    escritor.WriteElementString("TipoXML", "CTe");
+                    escritor.WriteElementString("XML", documento.Texto);
                     escritor.WriteEndElement();
                 }
                 escritor.WriteEndElement();

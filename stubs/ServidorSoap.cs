@@ -1,8 +1,8 @@
-// Base of the small SOAP 1.1 stand-ins (Unidocs, MultiCTe): an HttpListener on localhost that
-// reads each request's envelope, checks its namespace and SOAPAction as the client proxy sends
-// them, hands the operation to the stand-in and wraps its answer in <operation>Response /
-// <operation>Result, the way the proxies read it. Every request is recorded in Requisicoes and,
-// when a file is given, appended to it.
+// Base of the SOAP stand-ins (EDIWS, Unidocs, MultiCTe: SOAP 1.1; NFeDistribuicaoDFe: SOAP 1.2):
+// an HttpListener on localhost that reads each request's envelope, checks its namespace and (SOAP
+// 1.1) its SOAPAction as the client proxy sends them, hands the operation to the stand-in and wraps
+// its answer in <operation>Response / <operation>Result, the way the proxies read it. Every
+// request is recorded in Requisicoes and, when a file is given, appended to it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,18 +32,36 @@ namespace Repositorio.Stubs
             Requisicoes = new List<Requisicao>();
         }
 
-        /// <summary>The namespace of the operations' elements.</summary>
-        protected abstract string Namespace { get; }
+        /// <summary>SOAP 1.2 (envelope, faults, content type; no SOAPAction) instead of 1.1.</summary>
+        protected virtual bool Soap12 { get { return false; } }
 
-        /// <summary>The SOAPAction the proxy sends for the operation.</summary>
-        protected abstract string Acao(string operacao);
+        /// <summary>Envelopes as an .asmx service writes them (xsi and xsd declared, an empty detail in faults).</summary>
+        protected virtual bool Asmx { get { return false; } }
+
+        /// <summary>The namespace of the envelope, of SOAP 1.1 or 1.2.</summary>
+        protected string NamespaceEnvelope { get { return Soap12 ? "http://www.w3.org/2003/05/soap-envelope" : "http://schemas.xmlsoap.org/soap/envelope/"; } }
+
+        /// <summary>The service at that path, as the requests record it; null when none is there (404).</summary>
+        protected virtual string Servico(string caminho) { return caminho; }
+
+        /// <summary>The namespace of the service's operations' elements.</summary>
+        protected abstract string Namespace(string servico);
+
+        /// <summary>The SOAPAction the proxy sends for the operation (by default as for an .asmx: namespace/operation).</summary>
+        protected virtual string Acao(string ns, string operacao) { return ns + "/" + operacao; }
 
         /// <summary>
-        /// Answers the operation at that path: writes the fields of its result (inside
-        /// &lt;operation&gt;Result) and sets requisicao.Resposta; null when the path does not serve
-        /// that operation.
+        /// Answers the operation of that service: writes the fields of its result inside
+        /// &lt;operation&gt;Result (an element written without a namespace takes the operation's) and
+        /// sets requisicao.Resposta; null when the service does not serve that operation.
         /// </summary>
-        protected abstract Action<XmlWriter> Atender(string caminho, XmlElement operacao, Requisicao requisicao);
+        protected abstract Action<XmlWriter> Atender(string servico, XmlElement operacao, Requisicao requisicao);
+
+        /// <summary>A request refused as the client's fault: a Client (Sender) fault, not recorded.</summary>
+        protected class Recusa : Exception
+        {
+            public Recusa(string mensagem) : base(mensagem) { }
+        }
 
         public void Iniciar()
         {
@@ -82,7 +100,7 @@ namespace Repositorio.Stubs
                 }
                 catch (Exception ex)
                 {
-                    try { Enviar(contexto.Response, 500, Falha("soap:Server", ex.Message)); }
+                    try { Enviar(contexto.Response, 500, Falha(ex is Recusa, ex.Message)); }
                     catch (Exception) { }
                 }
             }
@@ -90,9 +108,10 @@ namespace Repositorio.Stubs
 
         private void Responder(HttpListenerContext contexto)
         {
-            if (contexto.Request.HttpMethod != "POST")
+            var servico = Servico(contexto.Request.Url.AbsolutePath);
+            if (servico == null || contexto.Request.HttpMethod != "POST")
             {
-                Enviar(contexto.Response, 405, null);
+                Enviar(contexto.Response, servico == null ? 404 : 405, null);
                 return;
             }
             var envelope = new XmlDocument();
@@ -101,25 +120,20 @@ namespace Repositorio.Stubs
             var corpo = envelope.DocumentElement.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.LocalName == "Body");
             var operacao = corpo == null ? null : corpo.ChildNodes.OfType<XmlElement>().FirstOrDefault();
             if (operacao == null)
-            {
-                Enviar(contexto.Response, 500, Falha("soap:Client", "Envelope SOAP sem corpo."));
-                return;
-            }
+                throw new Recusa("Envelope SOAP sem corpo.");
+            var ns = Namespace(servico);
             var acao = (contexto.Request.Headers["SOAPAction"] ?? "").Trim('"');
-            if (acao != Acao(operacao.LocalName) || operacao.NamespaceURI != Namespace)
-            {
-                Enviar(contexto.Response, 500, Falha("soap:Client", "SOAPAction ou namespace não reconhecido: " + acao + ", " + operacao.NamespaceURI + "."));
-                return;
-            }
+            if ((!Soap12 && acao != Acao(ns, operacao.LocalName)) || operacao.NamespaceURI != ns)
+                throw new Recusa("SOAPAction ou namespace não reconhecido: " + acao + ", " + operacao.NamespaceURI + ".");
 
             var requisicao = new Requisicao
             {
                 Data = DateTime.Now,
-                Servico = contexto.Request.Url.AbsolutePath,
+                Servico = servico,
                 Operacao = operacao.LocalName,
                 Argumentos = operacao.ChildNodes.OfType<XmlElement>().Select(x => new KeyValuePair<string, string>(x.LocalName, x.InnerText)).ToList()
             };
-            var resultado = Atender(contexto.Request.Url.AbsolutePath, operacao, requisicao);
+            var resultado = Atender(servico, operacao, requisicao);
             if (resultado == null)
                 requisicao.Resposta = "operação não atendida pelo stand-in";
             lock (Requisicoes)
@@ -129,28 +143,26 @@ namespace Repositorio.Stubs
                     File.AppendAllText(arquivoRegistro, requisicao + Environment.NewLine);
             }
             if (resultado == null)
-            {
-                Enviar(contexto.Response, 500, Falha("soap:Client", "Operação não atendida: " + operacao.LocalName + "."));
-                return;
-            }
+                throw new Recusa("Operação não atendida: " + operacao.LocalName + ".");
             Enviar(contexto.Response, 200, Envelope(escritor =>
             {
-                escritor.WriteStartElement(operacao.LocalName + "Response", Namespace);
-                escritor.WriteStartElement(operacao.LocalName + "Result", Namespace);
+                escritor.WriteStartElement(operacao.LocalName + "Response", ns);
+                escritor.WriteStartElement(operacao.LocalName + "Result", ns);
                 resultado(escritor);
                 escritor.WriteEndElement();
                 escritor.WriteEndElement();
             }));
         }
 
-        /// <summary>A result of simple fields, given as name, value, name, value...</summary>
-        protected Action<XmlWriter> Campos(Requisicao r, params string[] campos)
+        /// <summary>A result of simple fields, given as name, value, name, value... (values as XML text: true/false, invariant numbers).</summary>
+        protected static Action<XmlWriter> Campos(Requisicao r, params object[] campos)
         {
-            r.Resposta = string.Join(", ", Enumerable.Range(0, campos.Length / 2).Select(i => campos[2 * i] + "=" + campos[2 * i + 1]));
+            var textos = campos.Select(x => x is bool ? ((bool)x ? "true" : "false") : Convert.ToString(x, CultureInfo.InvariantCulture)).ToArray();
+            r.Resposta = string.Join(", ", Enumerable.Range(0, textos.Length / 2).Select(i => textos[2 * i] + "=" + textos[2 * i + 1]));
             return escritor =>
             {
-                for (int i = 0; i < campos.Length; i += 2)
-                    escritor.WriteElementString(campos[i], Namespace, campos[i + 1]);
+                for (int i = 0; i < textos.Length; i += 2)
+                    escritor.WriteElementString(textos[i], textos[i + 1]);
             };
         }
 
@@ -210,24 +222,46 @@ namespace Repositorio.Stubs
             }
         }
 
-        private static string Falha(string codigo, string mensagem)
+        private string Falha(bool cliente, string mensagem)
         {
             return Envelope(escritor =>
             {
-                escritor.WriteStartElement("soap", "Fault", "http://schemas.xmlsoap.org/soap/envelope/");
-                escritor.WriteElementString("faultcode", codigo);
-                escritor.WriteElementString("faultstring", mensagem);
+                escritor.WriteStartElement("soap", "Fault", NamespaceEnvelope);
+                if (Soap12)
+                {
+                    escritor.WriteStartElement("soap", "Code", NamespaceEnvelope);
+                    escritor.WriteElementString("soap", "Value", NamespaceEnvelope, cliente ? "soap:Sender" : "soap:Receiver");
+                    escritor.WriteEndElement();
+                    escritor.WriteStartElement("soap", "Reason", NamespaceEnvelope);
+                    escritor.WriteStartElement("soap", "Text", NamespaceEnvelope);
+                    escritor.WriteAttributeString("xml", "lang", null, "pt-BR");
+                    escritor.WriteString(mensagem);
+                    escritor.WriteEndElement();
+                    escritor.WriteEndElement();
+                }
+                else
+                {
+                    escritor.WriteElementString("faultcode", cliente ? "soap:Client" : "soap:Server");
+                    escritor.WriteElementString("faultstring", mensagem);
+                    if (Asmx)
+                        escritor.WriteElementString("detail", "");
+                }
                 escritor.WriteEndElement();
             });
         }
 
-        private static string Envelope(Action<XmlWriter> corpo)
+        private string Envelope(Action<XmlWriter> corpo)
         {
             var texto = new StringBuilder();
             using (var escritor = XmlWriter.Create(texto, new XmlWriterSettings { OmitXmlDeclaration = true }))
             {
-                escritor.WriteStartElement("soap", "Envelope", "http://schemas.xmlsoap.org/soap/envelope/");
-                escritor.WriteStartElement("soap", "Body", "http://schemas.xmlsoap.org/soap/envelope/");
+                escritor.WriteStartElement("soap", "Envelope", NamespaceEnvelope);
+                if (Asmx)
+                {
+                    escritor.WriteAttributeString("xmlns", "xsi", null, "http://www.w3.org/2001/XMLSchema-instance");
+                    escritor.WriteAttributeString("xmlns", "xsd", null, "http://www.w3.org/2001/XMLSchema");
+                }
+                escritor.WriteStartElement("soap", "Body", NamespaceEnvelope);
                 corpo(escritor);
                 escritor.WriteEndElement();
                 escritor.WriteEndElement();
@@ -235,17 +269,51 @@ namespace Repositorio.Stubs
             return "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + texto;
         }
 
-        private static void Enviar(HttpListenerResponse resposta, int status, string xml)
+        private void Enviar(HttpListenerResponse resposta, int status, string xml)
         {
             resposta.StatusCode = status;
             if (xml != null)
             {
                 var bytes = new UTF8Encoding(false).GetBytes(xml);
-                resposta.ContentType = "text/xml; charset=utf-8";
+                resposta.ContentType = (Soap12 ? "application/soap+xml" : "text/xml") + "; charset=utf-8";
                 resposta.ContentLength64 = bytes.Length;
                 resposta.OutputStream.Write(bytes, 0, bytes.Length);
             }
             resposta.Close();
+        }
+    }
+
+    /// <summary>One request received by a stand-in: its service, operation and arguments, and a
+    /// summary of the answer.</summary>
+    public class Requisicao
+    {
+        public DateTime Data { get; set; }
+        public string Servico { get; set; }
+        public string Operacao { get; set; }
+        public List<KeyValuePair<string, string>> Argumentos { get; set; }
+        public string Resposta { get; set; }
+
+        /// <summary>The text of the argument of that name (null when absent).</summary>
+        public string Texto(string nome)
+        {
+            var argumento = Argumentos.FirstOrDefault(x => x.Key == nome);
+            return argumento.Key == null ? null : argumento.Value;
+        }
+
+        public int Inteiro(string nome)
+        {
+            return int.Parse(Texto(nome), CultureInfo.InvariantCulture);
+        }
+
+        public long Longo(string nome)
+        {
+            return long.Parse(Texto(nome), CultureInfo.InvariantCulture);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2}({3}) -> {4}", Data, Servico, Operacao,
+                                 string.Join(", ", Argumentos.Select(x => x.Key + "=" + x.Value)), Resposta);
         }
     }
 }

@@ -48,9 +48,9 @@ namespace Repositorio.Stubs
             this.senha = senha;
         }
 
-        protected override string Namespace { get { return "http://ws.unidocs.com.br/"; } }
+        protected override string Namespace(string servico) { return "http://ws.unidocs.com.br/"; }
 
-        protected override string Acao(string operacao) { return ""; }
+        protected override string Acao(string ns, string operacao) { return ""; }
 
         protected override Action<XmlWriter> Atender(string caminho, XmlElement operacao, Requisicao r)
         {
@@ -133,10 +133,10 @@ namespace Repositorio.Stubs
             var conteudo = Convert.ToBase64String(zip.ToArray());
             return escritor =>
             {
-                escritor.WriteElementString("codigo", Namespace, "0");
-                escritor.WriteElementString("mensagem", Namespace, "Arquivo disponível.");
-                escritor.WriteElementString("statusArquivoCompactado", Namespace, "0");
-                escritor.WriteElementString("conteudoArquivo", Namespace, conteudo);
+                escritor.WriteElementString("codigo", "0");
+                escritor.WriteElementString("mensagem", "Arquivo disponível.");
+                escritor.WriteElementString("statusArquivoCompactado", "0");
+                escritor.WriteElementString("conteudoArquivo", conteudo);
             };
         }
     }
