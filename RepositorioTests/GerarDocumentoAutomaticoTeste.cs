@@ -54,7 +54,7 @@ namespace Repositorio.Tests
                 BancoDados.Executar("update manifesto set numero = numero - 1000000; update gerardocumentoautomatico_manifesto set numero = numero - 1000000;");
                 turno.Acao();
                 Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from manifesto m join pagamentoeletronicofrete p on p.sequencia = m.sequenciapagamentoeletronicofrete where p.situacao = 1"));
-                Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from documentoeletronicolote l join documentoeletronicolote_documento d using (grupo, empresa, uf, tipodocumento, numerolote) where l.tipodocumento = 2 and l.situacao = 1 and d.numerosequenciadocumento = 1"));
+                Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from documentoeletronicolote l join documentoeletronicolote_documento d using (grupo, empresa, uf, tipodocumento, numerolote) where l.tipodocumento = 23 and l.situacao = 1 and d.numerosequenciadocumento = 1"));
                 Assert.Equal("2222 2111", BancoDados.Valor<string>("select string_agg(concat(gerarconhecimento, gerarmanifesto, gerarpef, gerarmdfe), ' ' order by sequencia) from gerardocumentoautomatico"));
                 Assert.Equal(0L, BancoDados.Valor<long>("select count(*) from manutencao.logservico where tipolog = 2"));
             }

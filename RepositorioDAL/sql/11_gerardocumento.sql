@@ -232,8 +232,8 @@ exception when others then
     return next;
 end $$;
 
--- The MDF-e of the manifest: a pending MDF-e batch (documentoeletronicolote, tipodocumento 2)
--- holding the manifest, for the sending job.
+-- The MDF-e of the manifest: a pending MDF-e batch (documentoeletronicolote, tipodocumento p_tipodocumento,
+-- the 23 that the sending job reads) holding the manifest, for the sending job.
 create or replace function fnc_gerar_mdfe(p_tipodocumento integer, p_grupo integer, p_empresa integer, p_filial integer, p_unidade integer,
     p_diferenciadornumero integer, p_serie integer, p_numero integer, p_cnpjcpfcodigoemissor text, p_usuario integer, p_sequencia bigint)
 returns table (erro boolean, mensagem text, exceptioncontext text) language plpgsql as $$
@@ -254,14 +254,14 @@ begin
     select * into v_parametro from unidade_parametro where grupo = p_grupo and empresa = p_empresa and filial = p_filial
         and unidade = p_unidade and tipodocumento = 23;
     select coalesce(max(numerolote), 0) + 1 into v_numerolote from documentoeletronicolote where grupo = p_grupo and empresa = p_empresa
-        and uf = v_uf and tipodocumento = 2;
+        and uf = v_uf and tipodocumento = p_tipodocumento;
     insert into documentoeletronicolote (grupo, empresa, uf, tipodocumento, numerolote, dtinc, usuario, filial, unidade, situacao,
         ambienteemissao, contingencia, modalidadecontingencia)
-    values (p_grupo, p_empresa, v_uf, 2, v_numerolote, now(), p_usuario, p_filial, p_unidade, 1, 1,
+    values (p_grupo, p_empresa, v_uf, p_tipodocumento, v_numerolote, now(), p_usuario, p_filial, p_unidade, 1, 1,
         v_parametro.contingenciadocumentoeletronico, v_parametro.modalidadecontingencia);
     insert into documentoeletronicolote_documento (grupo, empresa, uf, tipodocumento, numerolote, sequencia, dtinc, filialdocumento,
         unidadedocumento, diferenciadornumerodocumento, seriedocumento, numerosequenciadocumento, situacao)
-    values (p_grupo, p_empresa, v_uf, 2, v_numerolote, 1, now(), p_filial, p_unidade, p_diferenciadornumero, p_serie, p_numero, 1);
+    values (p_grupo, p_empresa, v_uf, p_tipodocumento, v_numerolote, 1, now(), p_filial, p_unidade, p_diferenciadornumero, p_serie, p_numero, 1);
     update gerardocumentoautomatico set gerarmdfe = 2 where sequencia = p_sequencia;
     erro := false;
     mensagem := format('Gerado o MDF-e do manifesto %s no lote %s.', p_numero, v_numerolote);
