@@ -31,22 +31,36 @@ namespace Repositorio.Tests
             rastreador.Iniciar();
 
             var turnos = Programa.Turnos(Enums.enuCodigoServico.PelvivioOmnilink_IAS);
-            var leitura = new Thread(() => turnos[0].Acao()) { IsBackground = true };
+            // As the program runs it, with TempoPadraoProcessamento 0.
+            var leitura = new Thread(() => { while (true) { turnos[0].Acao(); Thread.Sleep(100); } }) { IsBackground = true };
             leitura.Start();
-            var relogio = Stopwatch.StartNew();
-            while (BancoDados.Valor<long>("select count(*) from manutencao.logservico where codigoservico = 16 and tipolog = 2 and mensagem like '%value too long%'") == 0 && relogio.Elapsed < TimeSpan.FromSeconds(30))
-                Thread.Sleep(100);
+            Esperar("select count(*) from manutencao.logservico where codigoservico = 16 and tipolog = 2 and mensagem like '%value too long%'");
+
+            // The feed closes and a new one comes up on the same port: the service reads it.
+            rastreador.Parar();
+            var pastaNova = Directory.CreateDirectory(Path.Combine(pasta, "nova")).FullName;
+            File.WriteAllText(Path.Combine(pastaNova, "1.xml"), "<TeleEvento><CodMsg>105</CodMsg><Placa>XYZ9876</Placa></TeleEvento>");
+            rastreador = new OmnilinkIAS(8915, pastaNova, 300);
+            rastreador.Iniciar();
+            Esperar("select count(*) from manutencao.xmlomnilink_ias where codmsg = '105'");
             leitura.Abort();
             rastreador.Parar();
 
-            Assert.Equal("101 102 104", BancoDados.Valor<string>("select string_agg(codmsg, ' ' order by sequencia) from manutencao.xmlomnilink_ias"));
+            Assert.Equal("101 102 104 105", BancoDados.Valor<string>("select string_agg(codmsg, ' ' order by sequencia) from manutencao.xmlomnilink_ias"));
             Assert.Equal("<TeleEvento><CodMsg>102</CodMsg><Placa>ABC1234</Placa></TeleEvento>", BancoDados.Valor<string>("select conteudoxml from manutencao.xmlomnilink_ias where codmsg = '102'"));
             Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from manutencao.logservico where codigoservico = 16 and tipolog = 2 and mensagem like '%value too long%'"));
 
             BancoDados.Executar("insert into manutencao.xmlomnilink_ias values (99, '199', '<TeleEvento/>', now() - interval '3 days', 1)");
             Assert.Equal(360, turnos[1].Minutos);
             turnos[1].Acao();
-            Assert.Equal("101 102 104", BancoDados.Valor<string>("select string_agg(codmsg, ' ' order by sequencia) from manutencao.xmlomnilink_ias"));
+            Assert.Equal("101 102 104 105", BancoDados.Valor<string>("select string_agg(codmsg, ' ' order by sequencia) from manutencao.xmlomnilink_ias"));
+        }
+
+        private static void Esperar(string pContagem)
+        {
+            var relogio = Stopwatch.StartNew();
+            while (BancoDados.Valor<long>(pContagem) == 0 && relogio.Elapsed < TimeSpan.FromSeconds(30))
+                Thread.Sleep(100);
         }
     }
 }

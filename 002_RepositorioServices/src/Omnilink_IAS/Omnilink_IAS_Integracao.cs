@@ -170,6 +170,8 @@ namespace Repositorio.Services.Omnilink_IAS
                 byte[] arrayBytesReceive = new Byte[tcpClient.ReceiveBufferSize];
 
                 int bytesLidos = network.Read(arrayBytesReceive, 0, (int)tcpClient.ReceiveBufferSize);
+                if (bytesLidos == 0)
+                    throw new System.IO.IOException("A conexão foi encerrada pelo servidor.");
 
                 stringReceive = System.Text.Encoding.UTF8.GetString(arrayBytesReceive, 0, bytesLidos);
 
