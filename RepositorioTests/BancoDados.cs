@@ -1,6 +1,9 @@
+using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Npgsql;
 using Xunit;
 
@@ -43,6 +46,14 @@ namespace Repositorio.Tests
                 for (int i = 0; i < valores.Length; i++) comando.Parameters.AddWithValue("p" + i, valores[i]);
                 return (T)comando.ExecuteScalar();
             }
+        }
+
+        // Waits until the count is no longer 0, for at most pSegundos.
+        public static void Esperar(string pContagem, int pSegundos)
+        {
+            var relogio = Stopwatch.StartNew();
+            while (Valor<long>(pContagem) == 0 && relogio.Elapsed < TimeSpan.FromSeconds(pSegundos))
+                Thread.Sleep(100);
         }
     }
 }

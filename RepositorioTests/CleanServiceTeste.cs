@@ -1,6 +1,3 @@
-using System;
-using System.Diagnostics;
-using System.Threading;
 using Repositorio.Services.Maintenance;
 using Repositorio.Servicos;
 using Xunit;
@@ -33,9 +30,7 @@ namespace Repositorio.Tests
             Assert.Equal(15, turnos[0].Minutos);
             turnos[0].Acao();
 
-            var relogio = Stopwatch.StartNew();
-            while (BancoDados.Valor<long>("select count(*) from manutencao.logservico where mensagem like 'Finalizando agendamento%'") == 0 && relogio.Elapsed < TimeSpan.FromSeconds(60))
-                Thread.Sleep(200);
+            BancoDados.Esperar("select count(*) from manutencao.logservico where mensagem like 'Finalizando agendamento%'", 60);
 
             Assert.Equal(10L, BancoDados.Valor<long>("select count(*) from teste"));
             Assert.Equal(5L, BancoDados.Valor<long>("select count(*) from teste_folga"));

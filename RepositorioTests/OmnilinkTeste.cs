@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Repositorio.Services.Maintenance;
@@ -34,7 +33,7 @@ namespace Repositorio.Tests
             // As the program runs it, with TempoPadraoProcessamento 0.
             var leitura = new Thread(() => { while (true) { turnos[0].Acao(); Thread.Sleep(100); } }) { IsBackground = true };
             leitura.Start();
-            Esperar("select count(*) from manutencao.logservico where codigoservico = 16 and tipolog = 2 and mensagem like '%value too long%'");
+            BancoDados.Esperar("select count(*) from manutencao.logservico where codigoservico = 16 and tipolog = 2 and mensagem like '%value too long%'", 30);
 
             // The feed closes and a new one comes up on the same port: the service reads it.
             rastreador.Parar();
@@ -42,7 +41,7 @@ namespace Repositorio.Tests
             File.WriteAllText(Path.Combine(pastaNova, "1.xml"), "<TeleEvento><CodMsg>105</CodMsg><Placa>XYZ9876</Placa></TeleEvento>");
             rastreador = new OmnilinkIAS(8915, pastaNova, 300);
             rastreador.Iniciar();
-            Esperar("select count(*) from manutencao.xmlomnilink_ias where codmsg = '105'");
+            BancoDados.Esperar("select count(*) from manutencao.xmlomnilink_ias where codmsg = '105'", 30);
             leitura.Abort();
             rastreador.Parar();
 
@@ -54,13 +53,6 @@ namespace Repositorio.Tests
             Assert.Equal(360, turnos[1].Minutos);
             turnos[1].Acao();
             Assert.Equal("101 102 104 105", BancoDados.Valor<string>("select string_agg(codmsg, ' ' order by sequencia) from manutencao.xmlomnilink_ias"));
-        }
-
-        private static void Esperar(string pContagem)
-        {
-            var relogio = Stopwatch.StartNew();
-            while (BancoDados.Valor<long>(pContagem) == 0 && relogio.Elapsed < TimeSpan.FromSeconds(30))
-                Thread.Sleep(100);
         }
     }
 }
