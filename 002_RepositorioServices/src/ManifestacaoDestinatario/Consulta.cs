@@ -181,9 +181,9 @@ namespace Repositorio.Services.ManifestacaoDestinatario
                                                 }
                                                 else
                                                 {
-                                                    // Logs the web-service access key in plain text
-                                                    // along with the batch parameters.
-                                                    informacao = $"Retorno do EDIWS método \"EnviarLoteDocumentoEletronicoLote\" paramêtros({empresa_configuracao.chaveacessowebservicedocumentoeletronico},{grupo.codigo},{empresa.codigo},{filial.uf}, 143, {Convert.ToInt32(documentoeletronicoeventoregistrado.numerolote)}): " + ret2.Mensagem;
+                                                    // Logs the batch parameters; the web-service
+                                                    // access key is left out of the log.
+                                                    informacao = $"Retorno do EDIWS método \"EnviarLoteDocumentoEletronicoLote\" paramêtros({grupo.codigo},{empresa.codigo},{filial.uf}, 143, {Convert.ToInt32(documentoeletronicoeventoregistrado.numerolote)}): " + ret2.Mensagem;
                                                     log.GravarLog(enuTipoLog.Warning, $"{ToString()}.Consultar", informacao, null, 141, numeroDocumento: documentoeletronicoeventoregistrado.numerosequenciadocumento);
                                                 }
                                             }
