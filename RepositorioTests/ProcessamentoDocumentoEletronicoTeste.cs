@@ -35,10 +35,7 @@ namespace Repositorio.Tests
                     (1, 1, 1, 1, '11222333000181', 0, 1, 601, 8), (1, 2, 1, 1, '11222333000181', 0, 1, 602, 8);
                 insert into manifesto (grupo, empresa, filial, unidade, diferenciadornumero, serie, numero, tipoinclusao, pagamentoeletronicofrete) values (1, 1, 1, 1, 0, 1, 701, 2, 0);
                 insert into pagamentoeletronicofrete values (1, 1, 401, 1, 1, now(), 1, 1, 2, null);");
-            new Pelvivio_E("Pelvivio_E", "ServicoProcessarDocumentoEletronico");
-            BancoDados.Executar(@"update manutencao.gerenciamentoservico_parametro set valorparametro = case nomeparametro
-                when 'EDIWS_RaizUrl' then 'http://localhost:8907' when 'TempoPadraoEnvioDocumentoEletronico' then '0' else 'true' end
-                where codigoservico = 14 and nomeparametro in ('processarCTe', 'processarNFe', 'processarPEF', 'processarMDFe', 'processarSomenteTipoInclusaoEspecifica', 'EDIWS_RaizUrl', 'TempoPadraoEnvioDocumentoEletronico')");
+            Configurar();
 
             var ediws = new EDIWS("http://localhost:8907/", ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString);
             ediws.Iniciar();
@@ -68,6 +65,46 @@ namespace Repositorio.Tests
             {
                 ediws.Parar();
             }
+        }
+
+        [Fact]
+        public void LoteRecusadoOuSemReciboNaoImpedeOsOutrosNemExpoeAChave()
+        {
+            // NF-e batches of 1/1: 203 pending without documents (refused), 204 sent without a
+            // receipt, and 205 of branch 2 sent.
+            BancoDados.Executar(@"
+                insert into empresa_configuracao values (1, 1, 'CHAVE1', 'CERT1');
+                insert into documentoeletronicolote (grupo, empresa, uf, tipodocumento, numerolote, dtinc, filial, unidade, situacao, ambienteemissao, contingencia, numeroreciboentrega) values
+                    (1, 1, 'SP', 12, 203, now(), 1, 1, 1, 2, 0, null), (1, 1, 'SP', 12, 204, now(), 1, 1, 2, 2, 0, null), (1, 1, 'SP', 12, 205, now(), 2, 1, 2, 2, 0, 351000000000205);
+                insert into documentoeletronicolote_documento (grupo, empresa, uf, tipodocumento, numerolote, sequencia, filialdocumento, unidadedocumento, cnpjcpfcodigoemissordocumento, diferenciadornumerodocumento, seriedocumento, numerosequenciadocumento) values
+                    (1, 1, 'SP', 12, 205, 1, 2, 1, '11222333000181', 0, 1, 605);");
+            Configurar();
+            BancoDados.Executar("update manutencao.gerenciamentoservico_parametro set valorparametro = 'false' where codigoservico = 14 and nomeparametro = 'processarSomenteTipoInclusaoEspecifica'");
+
+            var ediws = new EDIWS("http://localhost:8907/", BancoDados.Conexao);
+            ediws.Iniciar();
+            try
+            {
+                Programa.Turnos(Enums.enuCodigoServico.Pelvivio_E)[0].Acao();
+            }
+            finally
+            {
+                ediws.Parar();
+            }
+
+            Assert.Equal("1,2,3", BancoDados.Valor<string>("select string_agg(situacao::text, ',' order by numerolote) from documentoeletronicolote"));
+            Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from manutencao.logservico where codigoservico = 14 and tipolog = 3 and mensagem like '%LOTE SEM DOCUMENTOS'"));
+            Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from manutencao.logservico where codigoservico = 14 and tipolog = 2 and rotina like '%.processarRetornoEnvioLote'"));
+            Assert.Equal(0L, BancoDados.Valor<long>("select count(*) from manutencao.logservico where mensagem like '%CHAVE1%'"));
+        }
+
+        // Registers the service with every pass on, the EDIWS stand-in on port 8907 and no pause.
+        private static void Configurar()
+        {
+            new Pelvivio_E("Pelvivio_E", "ServicoProcessarDocumentoEletronico");
+            BancoDados.Executar(@"update manutencao.gerenciamentoservico_parametro set valorparametro = case nomeparametro
+                when 'EDIWS_RaizUrl' then 'http://localhost:8907' when 'TempoPadraoEnvioDocumentoEletronico' then '0' else 'true' end
+                where codigoservico = 14 and nomeparametro in ('processarCTe', 'processarNFe', 'processarPEF', 'processarMDFe', 'processarSomenteTipoInclusaoEspecifica', 'EDIWS_RaizUrl', 'TempoPadraoEnvioDocumentoEletronico')");
         }
     }
 }

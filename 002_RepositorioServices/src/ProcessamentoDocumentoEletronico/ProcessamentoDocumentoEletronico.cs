@@ -383,7 +383,7 @@ namespace Repositorio.Services.ProcessamentoDocumentoEletronico
                     }
                     else
                     {
-                        string mensagem = string.Format("Retorno do EDIWS método \"EnviarLoteDocumentoEletronicoLote\" paramêtros({0},{1},{2},{3},{4},{5}): ", empresaConfig.chaveacessowebservicedocumentoeletronico, DocEle.grupo, DocEle.empresa, DocEle.uf, DocEle.tipodocumento, DocEle.numerolote) + retorno.Mensagem;
+                        string mensagem = string.Format("Retorno do EDIWS método \"EnviarLoteDocumentoEletronicoLote\" paramêtros({0},{1},{2},{3},{4}): ", DocEle.grupo, DocEle.empresa, DocEle.uf, DocEle.tipodocumento, DocEle.numerolote) + retorno.Mensagem;
                         log.GravarLog(enuTipoLog.Warning, ToString() + ".processarLote", mensagem);
                     }
                 }
@@ -403,8 +403,8 @@ namespace Repositorio.Services.ProcessamentoDocumentoEletronico
 
         /// <summary>
         /// Asks the web service for the processing result of a batch already sent, using its
-        /// delivery receipt number. It only logs when the result is not a success text; nothing in
-        /// the batch record is changed here.
+        /// delivery receipt number. It only logs when the result is not a success text or the call
+        /// fails; nothing in the batch record is changed here.
         /// </summary>
         private void processarRetornoEnvioLote(documentoeletronicolote docEleLote, empresa_configuracao empresa_configuracao)
         {
@@ -415,23 +415,37 @@ namespace Repositorio.Services.ProcessamentoDocumentoEletronico
             DrateVioVirtual2.Url = cUrlWebService + "DrateVio/EDIWS/DrateVioVirtual2.asmx";
 
             // numeroreciboentrega.Value throws InvalidOperationException when the receipt number
-            // is null. That exception is not caught in this method, so in the Execute loops it
-            // aborts the rest of the list, not just this batch.
-            WS.Drateviovirtual2.RetornoDrateVioVirtual2 retorno = DrateVioVirtual2.RetornoRecepcaoDocumentoEletronicoLote(empresa_configuracao.chaveacessowebservicedocumentoeletronico,
-                                                                                                                        docEleLote.tipodocumento,
-                                                                                                                        docEleLote.grupo,
-                                                                                                                        docEleLote.empresa,
-                                                                                                                        docEleLote.filial,
-                                                                                                                        docEleLote.unidade,
-                                                                                                                        docEleLote.numeroreciboentrega.Value);
-            // Only the two texts "LOTE PROCESSADO" and "ARQUIVO PROCESSADO" count as success,
-            // compared case-insensitively through ToUpper. Any other message, including a
-            // retry-later or still-processing reply, is logged as a warning and the batch stays as
-            // it is. A null Mensagem throws here, and the exception goes up to the caller's catch.
-            if (retorno.Mensagem.ToUpper() != "LOTE PROCESSADO" && retorno.Mensagem.ToUpper() != "ARQUIVO PROCESSADO")
+            // is null. Exceptions are caught and logged here, so in the Execute loops they skip
+            // only this batch.
+            try
             {
-                string mensagem = string.Format("Retorno do EDIWS método \"RetornoRecepcaoDocumentoEletronicoLote\" paramêtros({0},{1},{2},{3},{4},{5},{6}): ", empresa_configuracao.chaveacessowebservicedocumentoeletronico, docEleLote.tipodocumento, docEleLote.grupo, docEleLote.empresa, docEleLote.filial, docEleLote.unidade, docEleLote.numeroreciboentrega.Value) + retorno.Mensagem;
-                log.GravarLog(enuTipoLog.Warning, ToString() + ".processarRetornoEnvioLote", mensagem);
+                WS.Drateviovirtual2.RetornoDrateVioVirtual2 retorno = DrateVioVirtual2.RetornoRecepcaoDocumentoEletronicoLote(empresa_configuracao.chaveacessowebservicedocumentoeletronico,
+                                                                                                                            docEleLote.tipodocumento,
+                                                                                                                            docEleLote.grupo,
+                                                                                                                            docEleLote.empresa,
+                                                                                                                            docEleLote.filial,
+                                                                                                                            docEleLote.unidade,
+                                                                                                                            docEleLote.numeroreciboentrega.Value);
+                // Only the two texts "LOTE PROCESSADO" and "ARQUIVO PROCESSADO" count as success,
+                // compared case-insensitively through ToUpper. Any other message, including a
+                // retry-later or still-processing reply, is logged as a warning and the batch stays as
+                // it is. A null Mensagem throws here, and the exception is caught below.
+                if (retorno.Mensagem.ToUpper() != "LOTE PROCESSADO" && retorno.Mensagem.ToUpper() != "ARQUIVO PROCESSADO")
+                {
+                    string mensagem = string.Format("Retorno do EDIWS método \"RetornoRecepcaoDocumentoEletronicoLote\" paramêtros({0},{1},{2},{3},{4},{5}): ", docEleLote.tipodocumento, docEleLote.grupo, docEleLote.empresa, docEleLote.filial, docEleLote.unidade, docEleLote.numeroreciboentrega.Value) + retorno.Mensagem;
+                    log.GravarLog(enuTipoLog.Warning, ToString() + ".processarRetornoEnvioLote", mensagem);
+                }
+            }
+            catch (Exception ex)
+            {
+                string Message = ex.Message == null ? "" : ex.Message.ToString();
+                string InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
+                string StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
+
+                EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, "Message: " + Message + ";" + "\r\n " + "InnerException: " + InnerException + ";" + "\r\n " + "StackTrace: " + StackTrace + ";", EventLogEntryType.Error);
+
+                string message = string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", Message, InnerException, StackTrace);
+                log.GravarLog(enuTipoLog.Error, ToString() + ".processarRetornoEnvioLote", message);
             }
         }
         #endregion Private
