@@ -48,6 +48,24 @@ namespace Repositorio.Tests
             }
         }
 
+        // Runs pAcao with the Windows event log kept as files (Mono's MONO_EVENTLOG_TYPE) and gives
+        // the text of the events it wrote.
+        public static string Eventos(Action pAcao)
+        {
+            var pasta = Path.Combine(Path.GetTempPath(), "eventos_" + Guid.NewGuid().ToString("N"));
+            var anterior = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + pasta);
+            try
+            {
+                pAcao();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", anterior);
+            }
+            return Directory.Exists(pasta) ? string.Concat(Directory.GetFiles(pasta, "*", SearchOption.AllDirectories).Select(File.ReadAllText)) : "";
+        }
+
         // Waits until the count is no longer 0, for at most pSegundos.
         public static void Esperar(string pContagem, int pSegundos)
         {

@@ -54,5 +54,18 @@ namespace Repositorio.Tests
             turnos[1].Acao();
             Assert.Equal("101 102 104 105", BancoDados.Valor<string>("select string_agg(codmsg, ' ' order by sequencia) from manutencao.xmlomnilink_ias"));
         }
+
+        [Fact]
+        public void ErroAoLerARastreadoraEncerraOTurnoSemExporASenha()
+        {
+            BancoDados.Executar("alter table cadastro_vinculo_parametro rename to cadastro_vinculo_parametro_fora");
+            Exception erro = null;
+            var eventos = BancoDados.Eventos(() => erro = Record.Exception(() => Programa.Turnos(Enums.enuCodigoServico.PelvivioOmnilink_IAS)[0].Acao()));
+
+            Assert.Null(erro);
+            Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from manutencao.logservico where codigoservico = 16 and tipolog = 2 and mensagem like '%cadastro_vinculo_parametro%'"));
+            Assert.Contains("Conexao: Host=localhost", eventos);
+            Assert.DoesNotContain("Password=repositorio", eventos);
+        }
     }
 }

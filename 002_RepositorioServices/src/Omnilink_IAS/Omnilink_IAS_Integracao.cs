@@ -66,12 +66,13 @@ namespace Repositorio.Services.Omnilink_IAS
                 string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
                 string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
                 string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
-                string StringConnection = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
 
                 erro = string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", Error_Message, Error_InnerException, Error_StackTrace);
                 log.GravarLog(enuTipoLog.Error, this.ToString() + ".ExecutarProcedimento", erro);
+                return;
             }
 
             //Montar Conexao
@@ -121,10 +122,11 @@ namespace Repositorio.Services.Omnilink_IAS
                         string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
                         string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
                         string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
-                        string StringConnection = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                        string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                         EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
 
+                        TcpClient.Close();
                         TcpClient = new TcpClient(cadastro_vinculo_parametro.hostrastreadora, cadastro_vinculo_parametro.portarastreadora.Value);
                     }
 
@@ -136,7 +138,7 @@ namespace Repositorio.Services.Omnilink_IAS
                 string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
                 string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
                 string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
-                string StringConnection = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
 
@@ -231,7 +233,7 @@ namespace Repositorio.Services.Omnilink_IAS
                 string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
                 string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
                 string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
-                string StringConnection = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
 
@@ -254,7 +256,7 @@ namespace Repositorio.Services.Omnilink_IAS
                 string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
                 string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
                 string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
-                string StringConnection = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
 
