@@ -94,5 +94,17 @@ namespace Repositorio.Tests
                 "select string_agg(numerodocumento || ':' || evento || ':' || situacao, ' ' order by numerodocumento, evento) from averbacaoseguro"));
             Assert.Equal(3, ediws.Requisicoes.Count);
         }
+
+        [Fact]
+        public void UnidadeSemFilialNaoImpedeAsOutrasNemExpoeASenha()
+        {
+            BancoDados.Executar(@"insert into unidade_configuracao (grupo, empresa, filial, unidade, importacaoautomaticahbsis, importacaoautomaticamulticte, ambienteemissaomulticte,
+                consultardataespecificamulticte, tokenmulticte, importacaoautomaticaemail) values (1, 1, 9, 1, 0, 1, 2, 0, 'token-multicte', 0)");
+            var eventos = BancoDados.Eventos(() => Programa.Turnos(Enums.enuCodigoServico.IDEEService)[0].Acao());
+
+            Assert.Equal(3L, BancoDados.Valor<long>("select count(*) from xmldocumentoeletronico"));
+            Assert.Contains("Conexao: Host=localhost", eventos);
+            Assert.DoesNotContain("Password=repositorio", eventos);
+        }
     }
 }

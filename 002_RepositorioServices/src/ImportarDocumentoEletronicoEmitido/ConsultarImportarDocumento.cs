@@ -142,7 +142,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                                 String Message = ex.Message == null ? "" : ex.Message.ToString();
                                 String InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                                 String StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
-                                String Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                                String Conexao = System.Text.RegularExpressions.Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                                 msgLog = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", Message, InnerException, StackTrace);
                                 log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".ImportarDocumentoEletronicoEmitidoMULTICTE", null, msgLog);
@@ -155,12 +155,13 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                     String Message = ex.Message == null ? "" : ex.Message.ToString();
                     String InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                     String StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
-                    String Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                    String Conexao = System.Text.RegularExpressions.Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                     EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                     msgLog = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", Message, InnerException, StackTrace);
                     log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".ImportarDocumentoEletronicoEmitidoMULTICTE", msgLog);
                 }
             }
+            unidConfRep.Dispose();
         }
 
         private void ImportarDocumentoEletronicoEmitidoHBSIS()
@@ -213,7 +214,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                         DateTime dt2AM;
 
                         dtAtual = DateTime.Now;
-                        DateTime.TryParse(DateTime.Now.ToString("dd/MM/yyyy", cInfo) + " 02:00 AM", out dt2AM);
+                        DateTime.TryParse(DateTime.Now.ToString("dd/MM/yyyy", cInfo) + " 02:00 AM", cInfo, System.Globalization.DateTimeStyles.None, out dt2AM);
 
                         if (dt2AM >= dtAtual)
                             dtAtual = dtAtual.AddDays(-1);
@@ -374,7 +375,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                     String Message = ex.Message == null ? "" : ex.Message.ToString();
                     String InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                     String StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
-                    String Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                    String Conexao = System.Text.RegularExpressions.Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                     EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                     msgLog = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", Message, InnerException, StackTrace);
                     log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".ImportarDocumentoEletronicoEmitidoHBSIS", msgLog);
@@ -465,7 +466,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                     String Message = ex.Message == null ? "" : ex.Message.ToString();
                     String InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                     String StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
-                    String Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                    String Conexao = System.Text.RegularExpressions.Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                     EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                     String msgLog = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", Message, InnerException, StackTrace);
                     log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".ImportarArquivo", msgLog);
@@ -492,7 +493,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                         String Message = ex.Message == null ? "" : ex.Message.ToString();
                         String InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                         String StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
-                        String Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                        String Conexao = System.Text.RegularExpressions.Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                         EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                         String msgLog = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", Message, InnerException, StackTrace);
                         log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".ImportarArquivo", msgLog);
@@ -656,7 +657,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                     chaveacesso = xmlNode.Attributes["Id"].Value;
                     chaveacesso = chaveacesso.Replace("NFe", "");
                     System.Xml.XmlNode xmlNodeCNPJEmit = xmlNode.SelectSingleNode("//*[local-name()='emit']/*[local-name()='CNPJ']");
-                    cnpj = xmlNodeCNPJEmit.InnerXml.ToString();
+                    cnpj = xmlNodeCNPJEmit == null ? "" : xmlNodeCNPJEmit.InnerXml.ToString();
                 }
                 else
                 {
@@ -665,7 +666,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                     chaveacesso = xmlNode.Attributes["Id"].Value;
                     chaveacesso = chaveacesso.Replace("CTe", "");
                     System.Xml.XmlNode xmlNodeCNPJEmit = xmlNode.SelectSingleNode("//*[local-name()='emit']/*[local-name()='CNPJ']");
-                    cnpj = xmlNodeCNPJEmit.InnerXml.ToString();
+                    cnpj = xmlNodeCNPJEmit == null ? "" : xmlNodeCNPJEmit.InnerXml.ToString();
                 }
 
                 //Valida itens obrigatórios.
@@ -873,7 +874,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                 String Message = ex.Message == null ? "" : ex.Message.ToString();
                 String InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                 String StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
-                String Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                String Conexao = System.Text.RegularExpressions.Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                 msgLog = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", Message, InnerException, StackTrace);
                 log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".GerarDocumentoXmlDocumentoEletronico", msgLog);
@@ -918,6 +919,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                             //Obtem o CNPJ
                             var filialRep = new filialRepositorio(log.GravaLog);
                             var filial = filialRep.Find(unidC.grupo, unidC.empresa, unidC.filial);
+                            filialRep.Dispose();
 
                             //Obtem o usuário relacinado a integração
                             var usuario = "0";
@@ -972,6 +974,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                                                 //Obtem os dados da configuração da empresa
                                                 var empresaConfigRep = new empresa_configuracaoRepositorio(log.GravaLog);
                                                 empresa_configuracao empConfig = empresaConfigRep.Find(averbSeguro.grupo, averbSeguro.empresa);
+                                                empresaConfigRep.Dispose();
 
                                                 //Faz a solicitação da averbação do documento.
                                                 var retAverbacao = new Repositorio.Services.Averbacao.Averbacao();
@@ -1095,7 +1098,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                 String Message = ex.Message == null ? "" : ex.Message.ToString();
                 String InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                 String StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
-                String Conexao = ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                String Conexao = System.Text.RegularExpressions.Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                 msgLog = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", Message, InnerException, StackTrace);
                 log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".GerarDocumentoXmlDocumentoEletronico", msgLog);
