@@ -56,8 +56,11 @@ namespace Repositorio.Services.AgendamentoCleanService
                         log.GravarLog(Maintenance.Enums.enuTipoLog.Debug, this.ToString() + ".VerificarAgendamentos", Mensagem);
 
                         // The same schedule is not started again while an earlier thread still
-                        // holds its sequence in the active list.
-                        if (SequenciaAgendamentoAtivo.Contains(agendamento.sequencia) == false)
+                        // holds its sequence in the active list. The list is shared with the
+                        // worker threads, so every access takes its lock.
+                        bool ativo;
+                        lock (SequenciaAgendamentoAtivo) ativo = SequenciaAgendamentoAtivo.Contains(agendamento.sequencia);
+                        if (ativo == false)
                         {
                             // The schedule is skipped unless the flag for the current weekday is
                             // 1.
@@ -94,6 +97,7 @@ namespace Repositorio.Services.AgendamentoCleanService
                                 {
                                     DeletarRegistro(agendamento, DiferencaHoraExecucaoInicial);
                                 });
+                                lock (SequenciaAgendamentoAtivo) SequenciaAgendamentoAtivo.Add(agendamento.sequencia);
                                 tr.Start();
                             }
                             else if (DiferencaHoraExecucaoInicial < TimeSpan.FromMilliseconds(0) && DiferencaHoraExecucaoFinal > TimeSpan.FromMilliseconds(0))
@@ -105,6 +109,7 @@ namespace Repositorio.Services.AgendamentoCleanService
                                 {
                                     DeletarRegistro(agendamento, TimeSpan.FromMilliseconds(0));
                                 });
+                                lock (SequenciaAgendamentoAtivo) SequenciaAgendamentoAtivo.Add(agendamento.sequencia);
                                 tr.Start();
                             }
                         }
@@ -135,10 +140,8 @@ namespace Repositorio.Services.AgendamentoCleanService
         /// </summary>
         private void DeletarRegistro(agendamentodelecaoregistro agendamento, TimeSpan TempoEspera)
         {
-            // The sequence is added on the worker thread, so a call to VerificarAgendamentos made
-            // before this line can still see the schedule as inactive.
-            SequenciaAgendamentoAtivo.Add(agendamento.sequencia);
-
+            // The sequence was added before this thread started, so a later call to
+            // VerificarAgendamentos sees the schedule as active.
             try
             {
                 string Mensagem;
@@ -233,7 +236,7 @@ namespace Repositorio.Services.AgendamentoCleanService
             {
                 // The sequence is always released, even after an error, so the schedule can be
                 // picked up again on a later check.
-                SequenciaAgendamentoAtivo.Remove(agendamento.sequencia);
+                lock (SequenciaAgendamentoAtivo) SequenciaAgendamentoAtivo.Remove(agendamento.sequencia);
             }
         }
     }
