@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using Repositorio.Services.Maintenance;
 using Repositorio.Servicos;
@@ -65,11 +66,12 @@ namespace Repositorio.Tests
         {
             // A due date after the 12th, in a culture that writes the day first, and an outside
             // supplier's fuel: its average consumption is not its fuel quantity. A vehicle with no
-            // factory consumption makes a function call fail: the error is the document's.
+            // factory consumption makes a function call fail at its first item: the error is the
+            // document's, and nothing of it is kept.
             BancoDados.Executar(@"insert into veiculo (placa, tipoveiculo) values ('DDD4444', 'CAV');" + PreNota + @"
                 (1, 1, 1, 1, 1, 1, 30, 1, '22222222000122', 500, '2024-03-05', '2024-03-25', 'AAA1111', '123', 1, 300, 0, 300, null, null, 0, 7, now()),
                 (2, 1, 1, 1, 1, 1, 30, 1, '22222222000122', 501, '2024-03-05', '2024-03-25', 'DDD4444', '123', 1, 300, 0, 300, null, null, 0, 7, now());"
-                + PreItem + "(1, 1, 1, 1, 1, 1, 1, 5, 300, 40, 1, 50, 6, 300, null), (2, 1, 1, 1, 1, 1, 1, 5, 300, 40, 1, 50, 6, 300, null);");
+                + PreItem + "(1, 1, 1, 1, 1, 1, 1, 5, 300, 40, 1, 50, 6, 300, null), (2, 1, 1, 1, 1, 1, 1, 5, 300, 40, 1, 50, 6, 300, null), (2, 2, 1, 1, 1, 1, 1, 5, 300, 40, 1, 10, 6, 60, null);");
             var cultura = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
             try
@@ -82,7 +84,49 @@ namespace Repositorio.Tests
             }
             Assert.Equal("1:2 2:3", BancoDados.Valor<string>("select string_agg(id || ':' || status, ' ' order by id) from pre_notafiscalsimples"));
             Assert.Equal("50.0000/0.0000", BancoDados.Valor<string>("select quantidadetotalcombustivel || '/' || mediaconsumo from notafiscalsimples"));
-            Assert.StartsWith("42601: syntax error", BancoDados.Valor<string>("select mensagem from pre_notafiscalsimples_erro where idnota = 2"));
+            Assert.StartsWith("42601: syntax error", BancoDados.Valor<string>("select string_agg(mensagem, ' | ') from pre_notafiscalsimples_erro where idnota = 2"));
+            Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from pre_notafiscalsimples_erro where idnota = 2"));
+            Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from notafiscalsimples_item"));
+        }
+
+        [Fact]
+        public void ItemRecusadoRecusaANotaInteira()
+        {
+            // Fuelling 4 has an item of a cost centre not enabled for its account, and 5 an item
+            // without its pump: each comes after a good item.
+            BancoDados.Executar(PreNota + @"
+                (4, 1, 1, 1, 1, 1, 31, 1, '11111111000111', 503, '2024-03-10', '2024-03-10', 'AAA1111', '123', 1, 1000, 0, 1000, 10500, 200, 0, 7, '2024-03-10 10:00'),
+                (5, 1, 1, 1, 1, 1, 31, 1, '11111111000111', 504, '2024-03-10', '2024-03-10', 'AAA1111', '123', 1, 1000, 0, 1000, 10500, 200, 0, 7, '2024-03-10 11:00');"
+                + PreItem + @"(4, 1, 1, 1, 1, 1, 1, 5, 301, 41, 1, 100, 5, 500, 3), (4, 2, 1, 1, 1, 1, 1, 5, 301, 42, 1, 100, 5, 500, 3),
+                    (5, 1, 1, 1, 1, 1, 1, 5, 301, 41, 1, 100, 5, 500, 3), (5, 2, 1, 1, 1, 1, 1, 5, 301, 41, 1, 100, 5, 500, null);");
+
+            Programa.Turnos(Enums.enuCodigoServico.PelvivioNotaFiscalSimples)[0].Acao();
+
+            Assert.Equal("4:3 5:3", BancoDados.Valor<string>("select string_agg(id || ':' || status, ' ' order by id) from pre_notafiscalsimples"));
+            Assert.StartsWith("Centro de Custo 42 não habilitado", BancoDados.Valor<string>("select string_agg(mensagem, ' | ') from pre_notafiscalsimples_erro where idnota = 4"));
+            Assert.Equal(2L, BancoDados.Valor<long>("select count(*) from pre_notafiscalsimples_erro"));
+            Assert.Equal(0L, BancoDados.Valor<long>("select count(*) from notafiscalsimples_item"));
+        }
+
+        [Fact]
+        public void BloqueioContabilRecusaQuemNaoTemAcessoEspecial()
+        {
+            // The lock answers 'S' (may change) to user 7, 'N' with its reason to user 8, and no row
+            // to user 9.
+            var parametros = string.Join(", ", Enumerable.Range(1, 23).Select(i => i == 10 ? "date" : "integer"));
+            BancoDados.Executar(@"drop function fnc_verifica_bloqueio_contabilidade;
+                create function fnc_verifica_bloqueio_contabilidade(" + parametros + @") returns table (usuariopossuiacessoespecialdocumentoparaalterarignorandobloqueiocontabilidade varchar, mensagem text)
+                language sql as $$ select case when $16 = 7 then 'S' else 'N' end::varchar, 'Período contábil bloqueado'::text where $16 <> 9 $$;" + PreNota + @"
+                (1, 1, 1, 1, 1, 1, 30, 1, '22222222000122', 500, '2024-03-05', '2024-03-25', 'AAA1111', '123', 1, 300, 0, 300, null, null, 0, 7, '2024-03-05 10:00'),
+                (2, 1, 1, 1, 1, 1, 30, 1, '22222222000122', 501, '2024-03-05', '2024-03-25', 'AAA1111', '123', 1, 300, 0, 300, null, null, 0, 8, '2024-03-05 11:00'),
+                (3, 1, 1, 1, 1, 1, 30, 1, '22222222000122', 502, '2024-03-05', '2024-03-25', 'AAA1111', '123', 1, 300, 0, 300, null, null, 0, 9, '2024-03-05 12:00');"
+                + PreItem + "(1, 1, 1, 1, 1, 1, 1, 5, 300, 40, 1, 50, 6, 300, null), (2, 1, 1, 1, 1, 1, 1, 5, 300, 40, 1, 50, 6, 300, null), (3, 1, 1, 1, 1, 1, 1, 5, 300, 40, 1, 50, 6, 300, null);");
+
+            Programa.Turnos(Enums.enuCodigoServico.PelvivioNotaFiscalSimples)[0].Acao();
+
+            Assert.Equal("1:2 2:3 3:3", BancoDados.Valor<string>("select string_agg(id || ':' || status, ' ' order by id) from pre_notafiscalsimples"));
+            Assert.Equal("Período contábil bloqueado", BancoDados.Valor<string>("select mensagem from pre_notafiscalsimples_erro where idnota = 2"));
+            Assert.Equal(1L, BancoDados.Valor<long>("select count(*) from pre_notafiscalsimples_erro where idnota = 3"));
         }
     }
 }

@@ -1,8 +1,8 @@
 namespace Repositorio.Entidades
 {
 	/// <summary>
-	/// Result of fnc_verifica_bloqueio_contabilidade: "S" in the first member refuses the
-	/// document, with mensagem.
+	/// Result of fnc_verifica_bloqueio_contabilidade: anything but "S" in the first member
+	/// refuses the document, with mensagem.
 	/// </summary>
 	public class fnc_verifica_bloqueio_contabilidade
 	{

@@ -8,16 +8,17 @@
 -- its day. Arguments that every caller passes as NULL or as a fixed value, whose meaning the
 -- code does not state, are named p_argN and not used.
 
--- The accounting lock of a unit at a date. No accounting periods are kept in this database, so
--- no document is locked: 'N' and no message. (PostgreSQL keeps 63 characters of the first
--- column's name; the data layer fills the member whose name begins with them.)
+-- The accounting lock of a unit at a date: 'S' when the user may change the document, 'N' with
+-- the reason when the lock refuses it. No accounting periods are kept in this database, so no
+-- document is locked: 'S' and no message. (PostgreSQL keeps 63 characters of the first column's
+-- name; the data layer fills the member whose name begins with them.)
 create or replace function fnc_verifica_bloqueio_contabilidade(p_tipodocumento integer, p_grupo integer, p_empresa integer,
     p_filial integer, p_unidade integer, p_arg6 integer, p_arg7 integer, p_arg8 integer, p_arg9 integer, p_data date,
     p_arg11 integer, p_arg12 integer, p_arg13 integer, p_arg14 integer, p_arg15 integer, p_codigousuario integer,
     p_arg17 integer, p_arg18 integer, p_arg19 integer, p_arg20 integer, p_arg21 integer, p_arg22 integer, p_arg23 integer)
 returns table (usuariopossuiacessoespecialdocumentoparaalterarignorandobloqueiocontabilidade varchar, mensagem text)
 language sql as $$
-    select 'N'::varchar, null::text;
+    select 'S'::varchar, null::text;
 $$;
 
 -- The tractor that pulls p_veiculo at p_data, as PelvivioProcessaDocumentoPendente.BuscaCavalo

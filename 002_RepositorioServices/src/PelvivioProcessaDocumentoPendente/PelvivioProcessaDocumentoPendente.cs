@@ -130,9 +130,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                                                                                "NULL",
                                                                                                                                "NULL",
                                                                                                                                "NULL").FirstOrDefault();
-                                // When the lock check returns "S", the document is rolled back and
+                                // Unless the lock check returns "S" (the user may change documents
+                                // despite the accounting lock), the document is rolled back and
                                 // its message is recorded as an error.
-                                if (verificaBoq.UsuarioPossuiAcessoEspecialDocumentoParaAlterarIgnorandoBloqueioContabilidade == "S")
+                                if (verificaBoq.UsuarioPossuiAcessoEspecialDocumentoParaAlterarIgnorandoBloqueioContabilidade != "S")
                                 {
                                     trans.Rollback();
                                     gravarLogRetorno(verificaBoq.mensagem.ToString(), Convert.ToInt32(prenota.id));
@@ -142,11 +143,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                             catch (Exception ee)
                             {
                                 trans.Rollback();
-                                // Uses the inner exception's message because it carries the
-                                // database function's error text. An exception with no inner
-                                // exception throws NullReferenceException here, which the outer
-                                // catch handles.
-                                gravarLogRetorno(ee.InnerException.Message, Convert.ToInt32(prenota.id));
+                                // Uses the innermost exception's message because it carries the
+                                // database function's error text; an exception with no inner
+                                // exception gives its own message.
+                                gravarLogRetorno(ee.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
                             try
@@ -159,7 +159,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                             catch (Exception eee)
                             {
                                 trans.Rollback();
-                                gravarLogRetorno(eee.InnerException.Message, Convert.ToInt32(prenota.id));
+                                gravarLogRetorno(eee.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
 
@@ -181,7 +181,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                     catch (Exception exad)
                                     {
                                         trans.Rollback();
-                                        gravarLogRetorno(exad.InnerException.Message, Convert.ToInt32(prenota.id));
+                                        gravarLogRetorno(exad.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                         continue;
                                     }
                                     try
@@ -194,7 +194,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                     catch (Exception eee)
                                     {
                                         trans.Rollback();
-                                        gravarLogRetorno(eee.InnerException.Message, Convert.ToInt32(prenota.id));
+                                        gravarLogRetorno(eee.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                         continue;
                                     }
                                 }
@@ -299,9 +299,9 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                 catch (Exception eqq)
                                 {
                                     trans.Rollback();
-                                    // Save errors are nested two levels deep, and the database
-                                    // message sits on the innermost exception.
-                                    gravarLogRetorno(eqq.InnerException.InnerException.Message, Convert.ToInt32(prenota.id));
+                                    // The database message of a save error sits on the innermost
+                                    // exception.
+                                    gravarLogRetorno(eqq.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                     continue;
                                 }
                             }
@@ -319,11 +319,11 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                             if (plano.Count() == 0)
                                             {
                                                 gravarLogRetorno("Centro de Custo " + notaItem.centrocusto + " não habilitado para o Reduzido " + notaItem.reduzido, Convert.ToInt32(prenota.id));
-                                                // This continue skips only the current item, not the
-                                                // document. The error row is still written, which
-                                                // sets the header to status 3 in a separate
-                                                // transaction.
-                                                continue;
+                                                // The whole document is refused: the error row,
+                                                // written in a separate transaction, sets the header
+                                                // to status 3, and the note is rolled back below.
+                                                exec = false;
+                                                break;
                                             }
                                             notaItem.sequencia = nota.sequencia;
                                             notaItem.diferenciadorsequencia = item.diferenciadorsequencia;
@@ -343,9 +343,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                             if (string.IsNullOrEmpty(item.centrocusto.ToString()))
                                             {
                                                 gravarLogRetorno("Centro de Custo não definido", Convert.ToInt32(prenota.id));
-                                                // Skips only this item, as with the cost-centre
+                                                // Refuses the document, as with the cost-centre
                                                 // check for type 31.
-                                                continue;
+                                                exec = false;
+                                                break;
                                             }
                                             notaItem.sequencia = nota.sequencia;
                                             notaItem.valordescontomoedautilizada = 0;
@@ -364,7 +365,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                         }
                                         // For fueling, each item checks the pump reading, updates
                                         // tyre movements and recalculates the internal note in
-                                        // this order. A failure skips the item.
+                                        // this order. A failure refuses the document.
                                         if (tipodocumento == 31)
                                         {
                                             try
@@ -383,11 +384,11 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                             }
                                             catch (Exception eeew)
                                             {
-                                                // Moves to the next item without rolling back. Rows
-                                                // already added for this item stay in the open
-                                                // transaction.
-                                                gravarLogRetorno(eeew.InnerException.Message, Convert.ToInt32(prenota.id));
-                                                continue;
+                                                // Leaves the item loop; the note is rolled back
+                                                // below.
+                                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                                exec = false;
+                                                break;
                                             }
                                             try
                                             {
@@ -413,10 +414,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                             }
                                             catch (Exception eeew)
                                             {
-                                                // Same as above: skips to the next item with the
-                                                // transaction still open.
-                                                gravarLogRetorno(eeew.InnerException.Message, Convert.ToInt32(prenota.id));
-                                                continue;
+                                                // Same as above.
+                                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                                exec = false;
+                                                break;
                                             }
                                             try
                                             {
@@ -443,8 +444,9 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                             catch (Exception eeew)
                                             {
                                                 trans.Rollback();
-                                                gravarLogRetorno(eeew.InnerException.Message, Convert.ToInt32(prenota.id));
-                                                continue;
+                                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                                exec = false;
+                                                break;
                                             }
                                         }
                                         if (tipodocumento == 30)
@@ -473,8 +475,9 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                             catch (Exception eeew)
                                             {
                                                 trans.Rollback();
-                                                gravarLogRetorno(eeew.InnerException.Message, Convert.ToInt32(prenota.id));
-                                                continue;
+                                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                                exec = false;
+                                                break;
                                             }
                                         }
                                         // The header is re-read and rewritten inside the item
@@ -497,22 +500,24 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                             repNota.TransactionSaveAll(trans.ctx);
                                         }
                                         // exec becomes true only when an item gets through insert,
-                                        // calculation and header update. An item skipped by
-                                        // continue leaves it unchanged, so a document is committed
-                                        // only if at least one item completed.
+                                        // calculation and header update. A refused item sets it
+                                        // back to false, so a document is committed only if every
+                                        // item completed.
                                         exec = true;
                                     }
                                 }
                             }
-                            catch (Exception)
+                            catch (Exception eit)
                             {
                                 trans.Rollback();
+                                gravarLogRetorno(eit.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
 
-                            // No item completed, including a document with no items. The work is
-                            // rolled back and no error row is written here, so the document keeps
-                            // status 1 and is picked up again on the next run.
+                            // No item completed, including a document with no items, or an item
+                            // was refused. The work is rolled back and no error row is written
+                            // here: a refused item wrote its own, and a document with no items
+                            // keeps status 1 and is picked up again on the next run.
                             if (!exec)
                             {
                                 trans.Rollback();
@@ -588,7 +593,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                 catch (Exception eeew)
                                 {
                                     trans.Rollback();
-                                    gravarLogRetorno(eeew.InnerException.Message, Convert.ToInt32(prenota.id));
+                                    gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                     continue;
                                 }
                                 try
@@ -612,7 +617,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                 catch (Exception eeew)
                                 {
                                     trans.Rollback();
-                                    gravarLogRetorno(eeew.InnerException.Message, Convert.ToInt32(prenota.id));
+                                    gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                     continue;
                                 }
                             }
@@ -635,7 +640,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                             catch (Exception eeew)
                             {
                                 trans.Rollback();
-                                gravarLogRetorno(eeew.InnerException.Message, Convert.ToInt32(prenota.id));
+                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
                             try
@@ -657,7 +662,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                             catch (Exception eeew)
                             {
                                 trans.Rollback();
-                                gravarLogRetorno(eeew.InnerException.Message, Convert.ToInt32(prenota.id));
+                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
 
