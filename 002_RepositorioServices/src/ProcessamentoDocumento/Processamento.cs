@@ -71,12 +71,14 @@ namespace Repositorio.Services.ProcessamentoDocumento
                     ImprimirDocumento(enuAcao.Imprimir, enuTipoDocumento.Conhecimento, conhe.grupo, conhe.empresa, conhe.filial, conhe.unidade, conhe.diferenciadornumero, conhe.serie, conhe.numero, null, null, 0, 0, 1, null, null);
                 }
             }
+            conhecimentoRep.Dispose();
         }        
 
         /// <summary>
-        /// Validates, numbers, batches, sends and endorses one document. Each stage logs its own
-        /// failure and the method continues, and the outer catch means the method never throws to
-        /// its caller.
+        /// Validates, numbers, batches, sends and endorses one document. A failed check, settings
+        /// lookup or numbering is logged and stops the document, which stays provisional; the
+        /// other stages log their own failure and the method continues, and the outer catch means
+        /// the method never throws to its caller.
         /// </summary>
         public void ImprimirDocumento(enuAcao pAcao,
                                     enuTipoDocumento pTipodocumento,
@@ -145,10 +147,13 @@ namespace Repositorio.Services.ProcessamentoDocumento
                     pAcao,
                     pCodigoUsuario);
 
+                // Without its settings the document is not numbered; it stays provisional for a
+                // later run.
                 if (!string.IsNullOrEmpty(configImpressao.Mensagem))
                 {
                     cMensagemErro = configImpressao.Mensagem;
                     log.GravarLog(Maintenance.Enums.enuTipoLog.Error, ToString() + ".ImprimirDocumento", cMensagemErro);
+                    return;
                 }
                 
                 
@@ -170,7 +175,7 @@ namespace Repositorio.Services.ProcessamentoDocumento
                         configImpressao.NumeroInicialASerImpresso.ToString(),
                         configImpressao.NumerofinalaSerImpresso.ToString(),
                         "'" + cOpcao + "'",
-                        configImpressao.NumeroControleFormulario.ToString(),
+                        configImpressao.NumeroControleFormulario == null ? "NULL" : configImpressao.NumeroControleFormulario.ToString(),
                         configImpressao.NumeroInicial.ToString(),
                         configImpressao.FiltrarPorSituacao == null ? "NULL" : configImpressao.FiltrarPorSituacao.ToString()).FirstOrDefault();
 
@@ -178,6 +183,7 @@ namespace Repositorio.Services.ProcessamentoDocumento
                 {
                     cMensagemErro = verificadados.mensagem;
                     log.GravarLog(Maintenance.Enums.enuTipoLog.Error, ToString() + ".ImprimirDocumento", cMensagemErro);
+                    return;
                 }
 
                 // A failure of this routine is only logged, and numbering still goes on to the
@@ -234,8 +240,8 @@ namespace Repositorio.Services.ProcessamentoDocumento
                            configImpressao.FiltrarPorSituacao == null ? "NULL" : configImpressao.FiltrarPorSituacao.ToString()
                         ).FirstOrDefault();
 
-                    // A zero start or end number means the swap produced no range, and this is
-                    // logged with the caller's original keys.
+                    // A zero start or end number means the swap produced no range. This is logged
+                    // with the caller's original keys, and the swap is rolled back.
                     if (numeros.numeroinicialaserretornado == 0 || numeros.numerofinalaserretornado == 0)
                     {
                         cMensagemErro = string.Format("Não foi possível imprimir o documento, (TipoDocumento, Grupo, Empresa, Filial, Unidade, DiferenciadorNumero, Serie, Numero) = ({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}).",
@@ -249,6 +255,8 @@ namespace Repositorio.Services.ProcessamentoDocumento
                             pNumero
                             );
                         log.GravarLog(Maintenance.Enums.enuTipoLog.Error, ToString() + ".ImprimirDocumento", cMensagemErro);
+                        fnc_troca_numeros_documentos_na_impressao.Rollback();
+                        return;
                     }
 
                     // The range is inclusive at both ends. A range of 5 to 7 looks up invoices for
@@ -300,7 +308,7 @@ namespace Repositorio.Services.ProcessamentoDocumento
                 catch (Exception ex)
                 {
                     // A rollback undoes the number swap, the invoice lookups and the batch insert
-                    // together. retornoLote then keeps its default, empty instance.
+                    // together, and nothing is sent.
                     fnc_troca_numeros_documentos_na_impressao.Rollback();
 
                     string Message = ex.Message == null ? "" : ex.Message.ToString();
@@ -313,7 +321,7 @@ namespace Repositorio.Services.ProcessamentoDocumento
                     cMensagemErro = String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}",  Message, InnerException, StackTrace);
 
                     log.GravarLog(Maintenance.Enums.enuTipoLog.Error, ToString() + ".ImprimirDocumento", cMensagemErro);
-
+                    return;
                 }
 
                 var RetornoCriaFRR = new Repositorio.Services.WS.Drateviovirtual2.RetornoDrateVioVirtual2();
@@ -393,8 +401,8 @@ namespace Repositorio.Services.ProcessamentoDocumento
                     }
                 }
                 
-                // These are disposed only on the normal path. An exception that reaches the outer
-                // catch skips these calls.
+                // These are disposed only on the normal path. An early return or an exception that
+                // reaches the outer catch skips these calls.
                 if (fnc_verifica_dados_imprimir != null) fnc_verifica_dados_imprimir.Dispose();
                 if (fnc_conhecimento_busca_numero != null) fnc_conhecimento_busca_numero.Dispose();
                 if (fnc_troca_numeros_documentos_na_impressao != null) fnc_troca_numeros_documentos_na_impressao.Dispose();
@@ -577,9 +585,12 @@ namespace Repositorio.Services.ProcessamentoDocumento
                 configImpressao.Mensagem = String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", Message, InnerException, StackTrace);
 
             }
-            // Disposal runs after the catch, so it also runs when an exception occurred.
-            if (unParRep != null) unParRep.Dispose();
-            if (fnc_busca_dados_imprimir != null) fnc_busca_dados_imprimir.Dispose();
+            finally
+            {
+                // Disposal runs in finally, so it also runs on an early return or an exception.
+                if (unParRep != null) unParRep.Dispose();
+                if (fnc_busca_dados_imprimir != null) fnc_busca_dados_imprimir.Dispose();
+            }
 
             return configImpressao;
         }
