@@ -84,6 +84,10 @@ namespace Repositorio.Tests
         public void CancelamentoGravaOEventoGuardadoENadaSemEle()
         {
             BancoDados.Executar("update xmldocumentoeletronico set dtcancelamento = '2024-05-07 08:00', numeroprotocolocancelamento = 135240000000004, motivocancelamento = 'Nota & <duplicada>' where chaveacesso = @p0", Nfe);
+            // Item 0 lacks its series: it is left in the queue, and so is item 2, whose CT-e has no
+            // cancellation.
+            Fila(0, 2, 12, Nfe);
+            BancoDados.Executar("update manutencao.filaxmldistribuicao set serie = null");
             Fila(1, 2, 12, Nfe);
             Fila(2, 2, 6, Cte);
             Parametro("FTP_Enviar", "false");
@@ -94,7 +98,7 @@ namespace Repositorio.Tests
             var evento = XDocument.Load(Path.Combine(pasta, "NFe", "55666777000188", Nfe + "-canc.xml"));
             Assert.Equal(Nfe + " Nota & <duplicada>", string.Join(" ", new[] { "chNFe", "xJust" }.Select(n => evento.Descendants(XName.Get(n, "http://www.portalfiscal.inf.br/nfe")).Single().Value)));
             Assert.False(File.Exists(Path.Combine(pasta, "CTe", "11222333000144", Cte + "-canc.xml")));
-            Assert.Equal(0L, BancoDados.Valor<long>("select count(*) from manutencao.filaxmldistribuicao where chaveacesso = @p0", Nfe));
+            Assert.Equal("0:1 2:1", BancoDados.Valor<string>("select string_agg(sequencia || ':' || situacao, ' ' order by sequencia) from manutencao.filaxmldistribuicao"));
         }
     }
 }

@@ -55,16 +55,22 @@ namespace Repositorio.Services.XmlDistribuicao
                     {
                         _rxml = new RetornoXml();
 
-                        if (fila.tipo == 1)
+                        try
                         {
-                            // The .Value reads throw when a column is null. That exception reaches
-                            // the outer catch and ends the whole run, so later items wait for the
-                            // next execution.
-                            _rxml = SalvarXMLEmissao(fila.grupo.Value, fila.empresa.Value, fila.uf, fila.tipodocumento.Value, Convert.ToInt64(fila.numerolote), fila.chaveacesso, fila.sequencia);
+                            if (fila.tipo == 1)
+                            {
+                                // The .Value reads throw when a column is null. That item is
+                                // logged and left unsuccessful, and the run goes on with the next.
+                                _rxml = SalvarXMLEmissao(fila.grupo.Value, fila.empresa.Value, fila.uf, fila.tipodocumento.Value, Convert.ToInt64(fila.numerolote), fila.chaveacesso, fila.sequencia);
+                            }
+                            else
+                            {
+                                _rxml = SalvarXMLCancelamento(fila.sequenciaevento.Value, fila.chaveacesso, fila.tipodocumento.Value, fila.grupo.Value, fila.empresa.Value, fila.filial.Value, fila.unidade.Value, fila.cnpjcpfcodigoemissor, fila.diferenciadornumero.Value, fila.serie.Value, fila.numero.Value, fila.sequencia);
+                            }
                         }
-                        else
+                        catch (InvalidOperationException ex)
                         {
-                            _rxml = SalvarXMLCancelamento(fila.sequenciaevento.Value, fila.chaveacesso, fila.tipodocumento.Value, fila.grupo.Value, fila.empresa.Value, fila.filial.Value, fila.unidade.Value, fila.cnpjcpfcodigoemissor, fila.diferenciadornumero.Value, fila.serie.Value, fila.numero.Value, fila.sequencia);
+                            this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, string.Concat(this.ToString(), ".ExecutarProcedimento"), string.Format("Item {0} da fila: {1}", fila.sequencia, ex.Message));
                         }
 
                         if (_rxml.sucesso)
@@ -73,7 +79,8 @@ namespace Repositorio.Services.XmlDistribuicao
                         }
 
                         // With FTP on, an item is marked only after its batch has been uploaded.
-                        // With FTP off, each item is marked right after it is processed.
+                        // With FTP off, each successful item is marked right after it is
+                        // processed. A failed one keeps situacao 1 and is tried again next run.
                         if (ParametroSistema.FTP_Enviar)
                         {
                             // The batch is flushed when the number of successful items reaches
@@ -86,7 +93,7 @@ namespace Repositorio.Services.XmlDistribuicao
                                 listaXmlDistribuicao = new List<RetornoXml>();
                             }
                         }
-                        else
+                        else if (_rxml.sucesso)
                         {
                             MarcarItemFilaGerado(_rxml);
                         }
@@ -446,6 +453,7 @@ namespace Repositorio.Services.XmlDistribuicao
                 FileStream streamSource = File.OpenRead(Path.Combine(caminhoLocalZIP, filename));
                 byte[] fileContents = new byte[streamSource.Length];
                 streamSource.Read(fileContents, 0, fileContents.Length);
+                streamSource.Close();
 
                 Uri requestUri = new Uri(requestUriString);
                 FtpWebRequest request = (FtpWebRequest)WebRequest.Create(requestUri);
@@ -467,8 +475,6 @@ namespace Repositorio.Services.XmlDistribuicao
                 Stream requestStream = request.GetRequestStream();
                 requestStream.Write(fileContents, 0, fileContents.Length);
                 requestStream.Close();
-
-                streamSource.Close();
 
                 #endregion
 
