@@ -412,7 +412,7 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                                         else
                                         {
                                             string mensagem = string.Format("Não foi possível encontrar o afretamento do manifesto ao buscar o valor do vale pedágio.");
-                                            log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, new int?((int)enuTipoDocumento.Manifesto), new int?(manifesto.grupo), new int?(manifesto.empresa), new int?(manifesto.filial), new int?(manifesto.unidade), manifesto.diferenciadornumeroafretamento, new int?(manifesto.serie), new long?((long)manifesto.numero));
+                                            log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, new int?((int)enuTipoDocumento.Manifesto), new int?(manifesto.grupo), new int?(manifesto.empresa), new int?(manifesto.filial), new int?(manifesto.unidade), new int?(manifesto.diferenciadornumero), new int?(manifesto.serie), new long?((long)manifesto.numero));
                                         }
                                     }
                                 }
