@@ -81,7 +81,7 @@ namespace Repositorio.Services.Maintenance
                 // Masks the password before the connection string reaches the event log, e.g.
                 // "Server=db;Password=abc;" becomes "Server=db;Password=***;". It matches "pwd"
                 // too, in any case.
-                string Conexao = Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
+                string Conexao = Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"]?.ConnectionString ?? "", @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                 EventoWindows.GravarEvento(pEventoWindowsLog, pEventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", new object[] { Message, InnerException, StackTrace, Conexao }), EventLogEntryType.Error);
                 // The failure is logged and then rethrown, so the caller never gets a half-loaded
                 // service.

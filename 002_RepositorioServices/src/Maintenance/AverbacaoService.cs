@@ -97,7 +97,7 @@ namespace Repositorio.Services.Maintenance
                 string sInnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                 string sStackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
 
-                string pConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                string pConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"]?.ConnectionString;
                 // The case-insensitive match masks both "password=" and "pwd=" values before the
                 // connection string is written to the event log.
                 pConnectionString = Regex.Replace(pConnectionString ?? "", @"(password|pwd)\s*=[^;]*", "$1=****", RegexOptions.IgnoreCase);

@@ -99,7 +99,7 @@ namespace Repositorio.Services.Maintenance
                 string sInnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                 string sStackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
 
-                string pConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                string pConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"]?.ConnectionString;
                 // The password value is masked before logging, and the key keeps its own casing.
                 // For example, "Server=s;Pwd=abc;" becomes "Server=s;Pwd=****;". A missing value
                 // is logged as empty text.

@@ -107,7 +107,7 @@ namespace Repositorio.Services.Maintenance
                 string sInnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                 string sStackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
 
-                string pConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                string pConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"]?.ConnectionString;
                 // The password or pwd value is replaced with **** up to the next semicolon, so the
                 // credential never reaches the event log.
                 pConnectionString = Regex.Replace(pConnectionString ?? "", @"(password|pwd)\s*=[^;]*", "$1=****", RegexOptions.IgnoreCase);

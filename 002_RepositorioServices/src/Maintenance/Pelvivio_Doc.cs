@@ -92,7 +92,7 @@ namespace Repositorio.Services.Maintenance
                 string sInnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
                 string sStackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
 
-                string pConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString;
+                string pConnectionString = System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"]?.ConnectionString;
                 // The connection string is logged with its password masked. For example,
                 // "Password=x;Data Source=d" becomes "Password=****;Data Source=d".
                 pConnectionString = Regex.Replace(pConnectionString ?? "", @"(password|pwd)\s*=[^;]*", "$1=****", RegexOptions.IgnoreCase);

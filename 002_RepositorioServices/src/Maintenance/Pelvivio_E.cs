@@ -108,7 +108,7 @@ namespace Repositorio.Services.Maintenance
                 string StackTrace = (Error.StackTrace == null ? "" : Error.StackTrace.ToString());
                 // Masks "password" or "pwd" values before logging, e.g. "Password=abc" becomes
                 // "Password=***". Other keys are kept.
-                string Conexao = Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
+                string Conexao = Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"]?.ConnectionString ?? "", @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
                 EventoWindows.GravarEvento(pEventoWindowsLog, pEventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", new object[] { Message, InnerException, StackTrace, Conexao }), EventLogEntryType.Error);
                 // The failure is rethrown after logging, so construction never completes with
                 // partial settings.
