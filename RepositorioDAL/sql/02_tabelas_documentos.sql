@@ -1,6 +1,6 @@
 -- The document side: companies, branches and units with their settings, the documents (CT-e,
 -- manifest, charter, NF-e, PEF), their electronic batches, insurance endorsements, imported XML
--- and the automatic generation requests. Columns as the entities of 001_RepositorioEntidades,
+-- and the automatic generation requests. Columns as the entities of RepositorioEntidades,
 -- one table each; no foreign keys. manutencao exists from 00_manutencao.sql.
 
 create table public.grupo (
