@@ -1,5 +1,5 @@
-// Client proxy of the EDIWS Averbacao.asmx service (cargo insurance endorsement), in the style of
-// the wsdl-generated PEF proxy: SOAP 1.1, document/literal wrapped, namespace "DrateVio".
+// Client proxy of the EDIWS Averbacao.asmx service (cargo insurance endorsement): SOAP 1.1,
+// document/literal wrapped, namespace "DrateVio".
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

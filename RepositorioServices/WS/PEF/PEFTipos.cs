@@ -1,5 +1,5 @@
-// The types of the PEF proxy (PEF.cs) that the first commit lacks: its return types, the
-// sending situation, and the delegates and event arguments of its asynchronous methods.
+// The types of the PEF proxy (PEF.cs): its return types, the sending situation, and the delegates
+// and event arguments of its asynchronous methods.
 #pragma warning disable 1591
 
 namespace Repositorio.Services.WS.PEF {

@@ -1,5 +1,5 @@
-// Client proxy of the tax authority's NF-e distribution service (NFeDistribuicaoDFe), in the
-// wsdl-generated style: SOAP 1.2, document/literal wrapped, namespace
+// Client proxy of the tax authority's NF-e distribution service (NFeDistribuicaoDFe):
+// SOAP 1.2, document/literal wrapped, namespace
 // http://www.portalfiscal.inf.br/nfe/wsdl/NFeDistribuicaoDFe. The request element nfeDadosMsg
 // carries a distDFeInt; the result is the nfeDistDFeInteresseResult element holding a
 // retDistDFeInt.
