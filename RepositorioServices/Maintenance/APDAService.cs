@@ -34,10 +34,10 @@ namespace Repositorio.Services.Maintenance
                 // The service code links this class to its gerenciamentoservico row and to every
                 // parameter read below.
                 int nCodigoServico = (int)enuCodigoServico.APDAService;
-                ConsultaParametro apda = new ConsultaParametro();
+                ConsultaParametro objConsultaParametro = new ConsultaParametro();
                 // Runs before any repository access, so the schema exists before the service row
                 // is queried or inserted.
-                apda.VerificarSchemaManutencao();
+                objConsultaParametro.VerificarSchemaManutencao();
                 using (gerenciamentoservicoRepositorio servico_repositorio = new gerenciamentoservicoRepositorio(true))
                 {
                     var servico_entidade = servico_repositorio.Get(x => x.codigoservico == nCodigoServico).FirstOrDefault();
@@ -56,20 +56,20 @@ namespace Repositorio.Services.Maintenance
                     // Each value is cast straight to its property type. An object of any other
                     // type throws InvalidCastException, which lands in the catch below and aborts
                     // construction.
-                    logDebug = (bool)apda.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
-                    logError = (bool)apda.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
-                    logWarning = (bool)apda.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
-                    logSQL = (bool)apda.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
+                    logDebug = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
+                    logError = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
+                    logWarning = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
+                    logSQL = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
                     // Only this read passes the extra false argument. The flag read here is handed
                     // to AcaoPrimeiraExecucao after the repository is disposed.
-                    primeiraExecucao = (bool)apda.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", false);
-                    TempoPadraoProcessamento = (int)apda.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "10");
+                    primeiraExecucao = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", false);
+                    TempoPadraoProcessamento = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "10");
                     // Each list item goes through Convert.ToInt32. A non-numeric item throws
                     // FormatException and construction fails. A null item becomes 0.
-                    TipoInclusaoProcessar = apda.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoProcessar", "Lista dos códigos dos tipos de inclusão que seram processados.", "4").Select(x => Convert.ToInt32(x)).ToList();
-                    EDIWS_RaizUrl = (string)apda.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "EDIWS_RaizUrl", "Endereço onde está instalado o EDIWS.", "http://localhost/");
+                    TipoInclusaoProcessar = objConsultaParametro.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoProcessar", "Lista dos códigos dos tipos de inclusão que seram processados.", "4").Select(x => Convert.ToInt32(x)).ToList();
+                    EDIWS_RaizUrl = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "EDIWS_RaizUrl", "Endereço onde está instalado o EDIWS.", "http://localhost/");
                 }
-                apda.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
+                objConsultaParametro.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
             }
             catch (Exception Error)
             {
@@ -82,7 +82,7 @@ namespace Repositorio.Services.Maintenance
                 // "Server=db;Password=abc;" becomes "Server=db;Password=***;". It matches "pwd"
                 // too, in any case.
                 string Conexao = Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"]?.ConnectionString ?? "", @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
-                EventoWindows.GravarEvento(pEventoWindowsLog, pEventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", new object[] { Message, InnerException, StackTrace, Conexao }), EventLogEntryType.Error);
+                EventoWindows.GravarEvento(pEventoWindowsLog, pEventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                 // The failure is logged and then rethrown, so the caller never gets a half-loaded
                 // service.
                 throw Error;

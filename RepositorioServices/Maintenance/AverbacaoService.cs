@@ -46,7 +46,7 @@ namespace Repositorio.Services.Maintenance
                 WS_Parametros.VerificarSchemaManutencao();
                 #endregion
 
-                #region Verifica se serviço já existe na defrepositorioServicoios
+                #region Verifica se serviço já existe na tabela de serviços
                 using (var repositorioServico = new gerenciamentoservicoRepositorio(true))
                 {
                     gerenciamentoservico gerenciamentoServico = repositorioServico.Get(x => x.codigoservico == nCodigoServico).FirstOrDefault();

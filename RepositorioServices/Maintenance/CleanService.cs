@@ -25,7 +25,7 @@ namespace Repositorio.Services.Maintenance
                 // Code 2 is this service's key in 'gerenciamentoServico', and every parameter
                 // below is stored under it. Reusing a code taken by another service (1 and 5 are
                 // used here) would mix their settings.
-                int nCodigoServico = 2; // Codigo de serviço na tabela 'gerenciamentoServico'
+                int nCodigoServico = (int)enuCodigoServico.CleanService; // Codigo de serviço na tabela 'gerenciamentoServico'
 
                 // Runs before the repository is opened, so the schema is checked before anything
                 // is read or written there.

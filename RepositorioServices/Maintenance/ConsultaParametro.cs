@@ -30,15 +30,15 @@ namespace Repositorio.Services.Maintenance
                 using (var funcao = new fnc_schema_manutencaoFuncao(true))
                 {
                     funcao.ExecuteProc("fnc_acao_servico", pCodigoServico.ToString());
-                    using (var sprFim = new gerenciamentoservico_parametroRepositorio(true))
+                    using (var sprParametro = new gerenciamentoservico_parametroRepositorio(true))
                     {
                         // This assumes the "primeiraExecucao" row already exists for this service.
                         // The value is set to the text "false" so that a Boolean read of it
                         // returns false.
-                        var spnt = sprFim.Find(pCodigoServico, "primeiraExecucao");
-                        spnt.valorparametro = "false";
-                        sprFim.Atualizar(spnt);
-                        sprFim.SaveAll();
+                        var objParametro = sprParametro.Find(pCodigoServico, "primeiraExecucao");
+                        objParametro.valorparametro = "false";
+                        sprParametro.Atualizar(objParametro);
+                        sprParametro.SaveAll();
                     }
                 }
             }

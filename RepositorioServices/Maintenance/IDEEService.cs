@@ -24,7 +24,7 @@ namespace Repositorio.Services.Maintenance
             {
                 // Code 5 is this service's key in 'gerenciamentoServico'. Every parameter below is
                 // read and stored under this code, so it must not collide with codes 1 or 2.
-                int nCodigoServico = 5; // Codigo de serviço na tabela 'gerenciamentoServico'
+                int nCodigoServico = (int)enuCodigoServico.IDEEService; // Codigo de serviço na tabela 'gerenciamentoServico'
 
                 // Checks the schema before the repository is opened and the parameters are read.
                 ConsultaParametro objConsultaParametro = new ConsultaParametro();

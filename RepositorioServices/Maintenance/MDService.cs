@@ -25,7 +25,7 @@ namespace Repositorio.Services.Maintenance
                 // Code 1 is this service's key in 'gerenciamentoServico'. All parameters below are
                 // stored under it, and it must stay distinct from the codes 2 and 5 used by the
                 // other services.
-                int nCodigoServico = 1; // Codigo de serviço na tabela 'gerenciamentoServico'
+                int nCodigoServico = (int)enuCodigoServico.MDService; // Codigo de serviço na tabela 'gerenciamentoServico'
 
                 // Checks the schema before the repository is used.
                 ConsultaParametro objConsultaParametro = new ConsultaParametro();

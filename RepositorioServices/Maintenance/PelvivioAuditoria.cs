@@ -33,11 +33,11 @@ namespace Repositorio.Services.Maintenance
             {
                 // This key must not collide with the codes used by the other maintenance jobs,
                 // which are 8, 16 and 17.
-                var nCodigoServico = 19;
+                var nCodigoServico = (int)enuCodigoServico.PelvivioAuditoria;
 
-                var builder = new ConsultaParametro();
+                var objConsultaParametro = new ConsultaParametro();
 
-                builder.VerificarSchemaManutencao();
+                objConsultaParametro.VerificarSchemaManutencao();
 
                 using (Repositorio.DAL.Repositorios.gerenciamentoservicoRepositorio servicoRepositorio = new Repositorio.DAL.Repositorios.gerenciamentoservicoRepositorio(true))
                 {
@@ -57,21 +57,21 @@ namespace Repositorio.Services.Maintenance
                     #endregion
 
                     #region carrega variaveis
-                    logDebug = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
-                    logError = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
-                    logWarning = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
-                    logSQL = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
-                    primeiraExecucao = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", apareceInterface: false);
+                    logDebug = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
+                    logError = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
+                    logWarning = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
+                    logSQL = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
+                    primeiraExecucao = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", apareceInterface: false);
                     // The interval is in minutes. This job defaults to 10, where the
                     // distribution-XML job defaults to 5.
-                    TempoPadraoProcessamento = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "10");
-                    VersaoDratevio = (string)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "VersaoDratevio", "Versão do sistema dratevio, utilizado para atualizar a estrutura de auditoria.", "", apareceInterface: false);
+                    TempoPadraoProcessamento = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "10");
+                    VersaoDratevio = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "VersaoDratevio", "Versão do sistema dratevio, utilizado para atualizar a estrutura de auditoria.", "", apareceInterface: false);
                     #endregion
                 }
 
                 // The first-run flag read above is passed here after the repository has been
                 // disposed.
-                builder.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
+                objConsultaParametro.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
             }
             catch (Exception ex)
             {

@@ -28,11 +28,11 @@ namespace Repositorio.Services.Maintenance
             {
                 // This key identifies the job's row and its settings, so changing it would leave
                 // earlier settings orphaned.
-                var nCodigoServico = 17;
+                var nCodigoServico = (int)enuCodigoServico.PelvivioImportaNotaFiscalSImples;
 
-                var builder = new ConsultaParametro();
+                var objConsultaParametro = new ConsultaParametro();
 
-                builder.VerificarSchemaManutencao();
+                objConsultaParametro.VerificarSchemaManutencao();
 
                 using (Repositorio.DAL.Repositorios.gerenciamentoservicoRepositorio servicoRepositorio = new Repositorio.DAL.Repositorios.gerenciamentoservicoRepositorio(true))
                 {
@@ -53,19 +53,19 @@ namespace Repositorio.Services.Maintenance
                     #endregion
 
                     #region carrega variaveis
-                    logDebug = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
-                    logError = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
-                    logWarning = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
-                    logSQL = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
+                    logDebug = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
+                    logError = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
+                    logWarning = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
+                    logSQL = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
                     // This setting is hidden from the interface and defaults to true. Its value is
                     // handed to the first-run action after loading.
-                    primeiraExecucao = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", apareceInterface: false);
+                    primeiraExecucao = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", apareceInterface: false);
                     // Measured in minutes, with a default of 10.
-                    TempoPadraoProcessamento = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "10");
+                    TempoPadraoProcessamento = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "10");
                     #endregion
                 }
 
-                builder.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
+                objConsultaParametro.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
             }
             catch (Exception ex)
             {

@@ -43,11 +43,11 @@ namespace Repositorio.Services.Maintenance
             try
             {
                 // This key must stay distinct from 8, 17 and 19, which the other jobs use.
-                var nCodigoServico = 16;
+                var nCodigoServico = (int)enuCodigoServico.PelvivioOmnilink_IAS;
 
-                var builder = new ConsultaParametro();
+                var objConsultaParametro = new ConsultaParametro();
 
-                builder.VerificarSchemaManutencao();
+                objConsultaParametro.VerificarSchemaManutencao();
 
                 using (Repositorio.DAL.Repositorios.gerenciamentoservicoRepositorio servicoRepositorio = new Repositorio.DAL.Repositorios.gerenciamentoservicoRepositorio(true))
                 {
@@ -66,25 +66,25 @@ namespace Repositorio.Services.Maintenance
                     #endregion
 
                     #region carrega variaveis
-                    logDebug = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
-                    logError = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
-                    logWarning = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
-                    logSQL = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
-                    primeiraExecucao = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", apareceInterface: false);
-                    TempoPadraoProcessamento = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "10");
-                    TempoPadraoProcessamentoExcluirXML = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamentoExcluirXML", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "360");
+                    logDebug = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
+                    logError = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
+                    logWarning = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
+                    logSQL = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
+                    primeiraExecucao = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", apareceInterface: false);
+                    TempoPadraoProcessamento = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "10");
+                    TempoPadraoProcessamentoExcluirXML = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamentoExcluirXML", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "360");
                     // The name passed to this lookup is the exact key stored, so renaming it
                     // points the read at a different setting.
-                    TempoBuscarDadosServer = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoBuscarDadosServer ", "Define o tempo (em milissegundo) de espera para busca de informações no servidor, por padrão está definido em 100000 milisegundos equivalente a 100 segundos.", "100000");
+                    TempoBuscarDadosServer = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoBuscarDadosServer ", "Define o tempo (em milissegundo) de espera para busca de informações no servidor, por padrão está definido em 100000 milisegundos equivalente a 100 segundos.", "100000");
                     // This is text rather than a number, so any leading zeros in the value are
                     // kept.
-                    CnpjCpfCodigoRastreadora = (string)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "CnpjCpfCodigoRastreadora", "CNPJ utilizado para buscar as configurações da rastreadora.", "03585974000920");
-                    diaManterXML = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "diaManterXML", "Quantidade de dias que seram mantidos os xmls na tabela.", "2");
+                    CnpjCpfCodigoRastreadora = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "CnpjCpfCodigoRastreadora", "CNPJ utilizado para buscar as configurações da rastreadora.", "03585974000920");
+                    diaManterXML = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "diaManterXML", "Quantidade de dias que seram mantidos os xmls na tabela.", "2");
                     #endregion
                 }
 
                 // This runs last, after every setting is loaded, with this job's first-run flag.
-                builder.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
+                objConsultaParametro.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
             }
             catch (Exception ex)
             {

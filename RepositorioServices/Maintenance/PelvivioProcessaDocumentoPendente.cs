@@ -47,7 +47,7 @@ namespace Repositorio.Services.Maintenance
                 WS_Parametros.VerificarSchemaManutencao();
                 #endregion
 
-                #region Verifica se serviço já existe na defrepositorioServicoios
+                #region Verifica se serviço já existe na tabela de serviços
                 using (var repositorioServico = new gerenciamentoservicoRepositorio(true))
                 {
                     // The row is looked up by service code only, so renaming the service does not

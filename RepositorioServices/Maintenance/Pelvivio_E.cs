@@ -44,10 +44,10 @@ namespace Repositorio.Services.Maintenance
                 // The service code links this class to its gerenciamentoservico row and to every
                 // parameter read below.
                 int nCodigoServico = (int)enuCodigoServico.Pelvivio_E;
-                ConsultaParametro pelvivio_E = new ConsultaParametro();
+                ConsultaParametro objConsultaParametro = new ConsultaParametro();
                 // Runs before any repository access, so the schema exists before the service row
                 // is queried or inserted.
-                pelvivio_E.VerificarSchemaManutencao();
+                objConsultaParametro.VerificarSchemaManutencao();
                 using (gerenciamentoservicoRepositorio servico_repositorio = new gerenciamentoservicoRepositorio(true))
                 {
                     var servico_entidade = servico_repositorio.Get(x => x.codigoservico == nCodigoServico).FirstOrDefault();
@@ -65,39 +65,39 @@ namespace Repositorio.Services.Maintenance
                     }
                     // Each value is cast straight to its property type. A stored value of another
                     // type throws InvalidCastException, which is logged in the catch and rethrown.
-                    logDebug = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
-                    logError = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
-                    logWarning = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
-                    logSQL = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
+                    logDebug = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
+                    logError = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
+                    logWarning = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
+                    logSQL = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
                     // Only this read passes the extra false argument. The flag read here drives
                     // AcaoPrimeiraExecucao after the repository is disposed.
-                    primeiraExecucao = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", false);
+                    primeiraExecucao = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", false);
                     // This interval is in minutes, while the next one is in milliseconds. Do not
                     // mix the two units.
-                    TempoPadraoProcessamento = (int)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "1");
+                    TempoPadraoProcessamento = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "1");
                     // Milliseconds between sending turns, e.g. 5000 ms is 5 seconds.
-                    TempoPadraoEnvioDocumentoEletronico = (int)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoEnvioDocumentoEletronico", "Intervalo (em milissegundo) entre cada turno de envio de documentos eletrônicos, por padrão está definido em 5000 milisegundos equivalente a 5 segundos.", "5000");
-                    EDIWS_RaizUrl = (string)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "EDIWS_RaizUrl", "Endereço onde está instalado o EDIWS.", "http://localhost/");
+                    TempoPadraoEnvioDocumentoEletronico = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoEnvioDocumentoEletronico", "Intervalo (em milissegundo) entre cada turno de envio de documentos eletrônicos, por padrão está definido em 5000 milisegundos equivalente a 5 segundos.", "5000");
+                    EDIWS_RaizUrl = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "EDIWS_RaizUrl", "Endereço onde está instalado o EDIWS.", "http://localhost/");
                     // All four document kinds are read with "false", so each kind is handled only
                     // when its flag is turned on.
-                    processarCTe = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarCTe", "Habilita o processamento do CTe.", "false");
-                    processarNFe = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarNFe", "Habilita o processamento do NFe.", "false");
-                    processarPEF = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarPEF", "Habilita o processamento do PEF.", "false");
-                    processarMDFe = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarMDFe", "Habilita o processamento do MDFe.", "false");
-                    processarSomenteTipoInclusaoEspecifica = (bool)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarSomenteTipoInclusaoEspecifica", "Processa somente documentos incluidos com o tipoinclusao parametrizado.", "false");
+                    processarCTe = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarCTe", "Habilita o processamento do CTe.", "false");
+                    processarNFe = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarNFe", "Habilita o processamento do NFe.", "false");
+                    processarPEF = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarPEF", "Habilita o processamento do PEF.", "false");
+                    processarMDFe = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarMDFe", "Habilita o processamento do MDFe.", "false");
+                    processarSomenteTipoInclusaoEspecifica = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "processarSomenteTipoInclusaoEspecifica", "Processa somente documentos incluidos com o tipoinclusao parametrizado.", "false");
 
                     // Each kind has its own list of inclusion codes. Each item goes through
                     // Convert.ToInt32, so a non-numeric item throws FormatException. A null item
                     // becomes 0.
-                    TipoInclusaoCTe = pelvivio_E.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoCTe", "Lista de códigos do tipo de inclusão do cte que será processado.", "9").Select(x => Convert.ToInt32(x)).ToList();
-                    TipoInclusaoNFe = pelvivio_E.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoNFe", "Lista de códigos do tipo de inclusão da nfe que será processado.", "8").Select(x => Convert.ToInt32(x)).ToList();
+                    TipoInclusaoCTe = objConsultaParametro.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoCTe", "Lista de códigos do tipo de inclusão do cte que será processado.", "9").Select(x => Convert.ToInt32(x)).ToList();
+                    TipoInclusaoNFe = objConsultaParametro.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoNFe", "Lista de códigos do tipo de inclusão da nfe que será processado.", "8").Select(x => Convert.ToInt32(x)).ToList();
                     // PEF and MDFe both use "2", so both kinds can share the same inclusion code.
-                    TipoInclusaoPEF = pelvivio_E.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoPEF", "Lista de códigos do tipo de inclusão do pef que será processado.", "2").Select(x => Convert.ToInt32(x)).ToList();
-                    TipoInclusaoMDFe = pelvivio_E.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoMDFe", "Lista de códigos do tipo de inclusão do mdfe que será processado.", "2").Select(x => Convert.ToInt32(x)).ToList();
+                    TipoInclusaoPEF = objConsultaParametro.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoPEF", "Lista de códigos do tipo de inclusão do pef que será processado.", "2").Select(x => Convert.ToInt32(x)).ToList();
+                    TipoInclusaoMDFe = objConsultaParametro.RetornaValorLista(nCodigoServico, enuFormatoCampo.Integer, "TipoInclusaoMDFe", "Lista de códigos do tipo de inclusão do mdfe que será processado.", "2").Select(x => Convert.ToInt32(x)).ToList();
                     // Days back to search. With 1, records from one day ago up to today are read.
-                    DiaAnteriorProcessarDocumento = (int)pelvivio_E.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "DiaAnteriorProcessarDocumento", "Por padrão este campo será definido com o valor 1, ou seja serão buscados os registros de 1 dia atrás até o dia atual.", "1");
+                    DiaAnteriorProcessarDocumento = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "DiaAnteriorProcessarDocumento", "Por padrão este campo será definido com o valor 1, ou seja serão buscados os registros de 1 dia atrás até o dia atual.", "1");
                 }
-                pelvivio_E.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
+                objConsultaParametro.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
             }
             catch (Exception Error)
             {
@@ -109,7 +109,7 @@ namespace Repositorio.Services.Maintenance
                 // Masks "password" or "pwd" values before logging, e.g. "Password=abc" becomes
                 // "Password=***". Other keys are kept.
                 string Conexao = Regex.Replace(ConfigurationManager.ConnectionStrings["ConnDB"]?.ConnectionString ?? "", @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
-                EventoWindows.GravarEvento(pEventoWindowsLog, pEventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", new object[] { Message, InnerException, StackTrace, Conexao }), EventLogEntryType.Error);
+                EventoWindows.GravarEvento(pEventoWindowsLog, pEventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Message, InnerException, StackTrace, Conexao), EventLogEntryType.Error);
                 // The failure is rethrown after logging, so construction never completes with
                 // partial settings.
                 throw Error;

@@ -50,13 +50,13 @@ namespace Repositorio.Services.Maintenance
                 // This number is the job's key in the job table and in every settings lookup
                 // below. It must stay unique across the maintenance jobs, because 16, 17 and 19
                 // are taken by the other jobs here.
-                var nCodigoServico = 8;
+                var nCodigoServico = (int)enuCodigoServico.Pelvivio_XMLDISTRIBUICAOService;
 
-                var builder = new ConsultaParametro();
+                var objConsultaParametro = new ConsultaParametro();
 
                 // The maintenance schema is checked before the job table is queried, because the
                 // queries that follow depend on it.
-                builder.VerificarSchemaManutencao();
+                objConsultaParametro.VerificarSchemaManutencao();
 
                 using (Repositorio.DAL.Repositorios.gerenciamentoservicoRepositorio servicoRepositorio = new Repositorio.DAL.Repositorios.gerenciamentoservicoRepositorio(true))
                 {
@@ -82,38 +82,38 @@ namespace Repositorio.Services.Maintenance
                     // Each call takes a setting name, a description and a default given as text.
                     // Each result is cast to the property's type, so the field format passed in
                     // must match that cast or the cast fails and startup aborts.
-                    logDebug = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
-                    logError = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
-                    logWarning = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
-                    logSQL = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
-                    primeiraExecucao = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", apareceInterface: false);
+                    logDebug = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logDebug", "Habilita a gravação de mensagens de depuração no log.", "false");
+                    logError = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logError", "Habilita a gravação de erros no log.", "true");
+                    logWarning = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logWarning", "Habilita a gravação de mensagens de advertência no log.", "true");
+                    logSQL = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "logSQL", "Habilita a gravação de comandos SQL no Log.", "false");
+                    primeiraExecucao = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "primeiraExecucao", "Parametro utilizado para executar determinada ação na primeira execução do serviço.", "true", apareceInterface: false);
                     // Measured in minutes, per its description. A default of "5" means a run every
                     // 5 minutes.
-                    TempoPadraoProcessamento = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "5");
+                    TempoPadraoProcessamento = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoPadraoProcessamento", "Intervalo (em minutos) entre cada turno de processamento do serviço.", "5");
                     // Unlike the interval above, this wait is in seconds.
-                    TempoCompactacaoArquivo = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoCompactacaoArquivo", "Intervalo (em segundos) de espera para compactação do arquivo.", "5");
-                    ExcluirItemFilaAposProcessado = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "ExcluirItemFilaAposProcessado", "Excluir item da tabela manutencao.filaxmldistribuicao após o processamento.", "false");
+                    TempoCompactacaoArquivo = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "TempoCompactacaoArquivo", "Intervalo (em segundos) de espera para compactação do arquivo.", "5");
+                    ExcluirItemFilaAposProcessado = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "ExcluirItemFilaAposProcessado", "Excluir item da tabela manutencao.filaxmldistribuicao após o processamento.", "false");
 
-                    FTP_Enviar = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "FTP_Enviar", "Enviar conjunto de xml para o ftp.", "false");
-                    FTP_Endereco = (string)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "FTP_Endereco", "Endereço do FTP.", "");
-                    FTP_Usuario = (string)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "FTP_Usuario", "Usuário para logar no FTP.", "");
-                    FTP_Senha = (string)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "FTP_Senha", "Senha para logar no FTP.", "");
+                    FTP_Enviar = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "FTP_Enviar", "Enviar conjunto de xml para o ftp.", "false");
+                    FTP_Endereco = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "FTP_Endereco", "Endereço do FTP.", "");
+                    FTP_Usuario = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "FTP_Usuario", "Usuário para logar no FTP.", "");
+                    FTP_Senha = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "FTP_Senha", "Senha para logar no FTP.", "");
                     // Sets how many XML files go into each compressed file sent by FTP. With the
                     // default of 30, 95 files would need 4 archives.
-                    FTP_XMLPORARQUIVOCOMPACTADO = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "FTP_XMLPORARQUIVOCOMPACTADO", "Quantidade de xml por arquivo enviado para o FTP.", "30");
-                    FTP_ManterZIPPastaTemporaria = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "FTP_ManterZIPPastaTemporaria", "Manter arquivo compactado na pasta temporária após envio ao FTP.", "false");
+                    FTP_XMLPORARQUIVOCOMPACTADO = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "FTP_XMLPORARQUIVOCOMPACTADO", "Quantidade de xml por arquivo enviado para o FTP.", "30");
+                    FTP_ManterZIPPastaTemporaria = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "FTP_ManterZIPPastaTemporaria", "Manter arquivo compactado na pasta temporária após envio ao FTP.", "false");
 
-                    XMLDistribuicao_Salvar = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "XMLDistribuicao_Salvar", "Habilita gravação do xml de distribuição em pasta.", "false");
-                    XMLDistribuicao_Caminho = (string)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "XMLDistribuicao_Caminho", "Local para gravação do xml de distribuição.", @"C:\XMLDISTRIBUICAO");
-                    XMLDistribuicao_PastaPorDocumento = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "XMLDistribuicao_PastaPorDocumento", "Organizar xml em pastas por documento", "true");
-                    XMLDistribuicao_PastaPorCliente = (bool)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "XMLDistribuicao_PastaPorCliente", "Organizar xml em pastas por cliente.", "true");
-                    XMLDistribuicao_PastaPorCliente_CTe = (int)builder.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "XMLDistribuicao_PastaPorCliente_CTe", "Organizar CTe por: 1 - Remetente; 2 - Destinatário.", "1");
+                    XMLDistribuicao_Salvar = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "XMLDistribuicao_Salvar", "Habilita gravação do xml de distribuição em pasta.", "false");
+                    XMLDistribuicao_Caminho = (string)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Varchar, "XMLDistribuicao_Caminho", "Local para gravação do xml de distribuição.", @"C:\XMLDISTRIBUICAO");
+                    XMLDistribuicao_PastaPorDocumento = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "XMLDistribuicao_PastaPorDocumento", "Organizar xml em pastas por documento", "true");
+                    XMLDistribuicao_PastaPorCliente = (bool)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Boolean, "XMLDistribuicao_PastaPorCliente", "Organizar xml em pastas por cliente.", "true");
+                    XMLDistribuicao_PastaPorCliente_CTe = (int)objConsultaParametro.RetornaValor(nCodigoServico, enuFormatoCampo.Integer, "XMLDistribuicao_PastaPorCliente_CTe", "Organizar CTe por: 1 - Remetente; 2 - Destinatário.", "1");
                     #endregion
                 }
 
                 // This runs after the repository is disposed, using the flag value just read for
                 // this job.
-                builder.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
+                objConsultaParametro.AcaoPrimeiraExecucao(nCodigoServico, primeiraExecucao);
             }
             catch (Exception ex)
             {
