@@ -59,10 +59,8 @@ namespace Repositorio.Services.Maintenance
         }
 
         /// <summary>
-        /// Document type codes, stored as tipodocumento. CT-e, NF-e and manifest are the codes the
-        /// other files use as literals (6, 12, 23). The MDF-e is the manifest's electronic document:
-        /// GerarDocumentoAutomatico generates it with Manifesto, and Processamento's codes, which it
-        /// sends to the EDIWS as a batch's document type, give the manifest 23; so it is 23 too.
+        /// Document type codes, stored as tipodocumento. The MDF-e is the manifest's electronic
+        /// document, so it has the manifest's code.
         /// </summary>
         public enum enuTipoDocumento
         {
@@ -90,7 +88,7 @@ namespace Repositorio.Services.Maintenance
 
         /// <summary>
         /// documentoeletronicolote.situacao (and pagamentoeletronicofrete.situacao for Pendente).
-        /// The receipt of a batch is asked for at Enviado, which Processamento reads as 2.
+        /// The receipt of a batch is asked for at Enviado.
         /// </summary>
         public enum enuSituacaoDocumentoLote
         {
@@ -105,7 +103,7 @@ namespace Repositorio.Services.Maintenance
         }
 
         /// <summary>
-        /// unidade_parametro.emitirdocumentoeletronico; Processamento tests the same 4 as a literal.
+        /// unidade_parametro.emitirdocumentoeletronico.
         /// </summary>
         public enum enuEmitirDocumentoEletronico
         {
@@ -113,7 +111,7 @@ namespace Repositorio.Services.Maintenance
         }
 
         /// <summary>
-        /// unidade_parametro.modalidadecontingencia; Processamento defaults to the same 2.
+        /// unidade_parametro.modalidadecontingencia; the default when none is set.
         /// </summary>
         public enum enuModalidadeContingencia
         {
@@ -121,7 +119,7 @@ namespace Repositorio.Services.Maintenance
         }
 
         /// <summary>
-        /// unidade_parametro.contingenciadocumentoeletronico; Processamento tests the same 1.
+        /// unidade_parametro.contingenciadocumentoeletronico.
         /// </summary>
         public enum enuIndicadorContingencia
         {
@@ -129,7 +127,7 @@ namespace Repositorio.Services.Maintenance
         }
 
         /// <summary>
-        /// unidade_parametro.utilizarseriedistinta; Processamento tests the same 1.
+        /// unidade_parametro.utilizarseriedistinta.
         /// </summary>
         public enum enuUtilizarSerieDistinta
         {

@@ -124,7 +124,7 @@ namespace Repositorio.Services.ProcessamentoDocumento
                 var fnc_conhecimento_busca_numero = new DAL.Funcoes.fnc_conhecimento_busca_numeroFuncao(log.GravaLog);
                 var fnc_busca_faturas_documentos = new DAL.Funcoes.fnc_busca_faturas_documentosFuncao(log.GravaLog);
                 var fnc_cte_documentoeletronicolote_insert = new DAL.Funcoes.fnc_cte_documentoeletronicolote_insertFuncao(log.GravaLog);
-                var fnc_busca_faturas_dasfaturas_dosdocumentos_na_impressao = new DAL.Funcoes.fnc_busca_bancos_dasfaturas_dosdocumentos_na_impressaoFuncao(log.GravaLog);
+                var fnc_busca_bancos_dasfaturas_dosdocumentos_na_impressao = new DAL.Funcoes.fnc_busca_bancos_dasfaturas_dosdocumentos_na_impressaoFuncao(log.GravaLog);
 
                 var empconfRep = new DAL.Repositorios.empresa_configuracaoRepositorio(log.GravaLog);
                 // The key values are given in table key order: group, company.
@@ -280,7 +280,7 @@ namespace Repositorio.Services.ProcessamentoDocumento
 
                     // With emissaoeletronica equal to 4, no electronic batch is created, and the
                     // sending and endorsement steps after the commit are skipped as well.
-                    if (configImpressao.EmissaoEletronica != 4)
+                    if (configImpressao.EmissaoEletronica != (int)Maintenance.Enums.enuEmitirDocumentoEletronico.Nao)
                     {
                         // The routine returns the column named numerolote. Batch size, contingency
                         // flag and contingency mode come from the unit settings, and the last two
@@ -324,9 +324,7 @@ namespace Repositorio.Services.ProcessamentoDocumento
                     return;
                 }
 
-                var RetornoCriaFRR = new Repositorio.Services.WS.Drateviovirtual2.RetornoDrateVioVirtual2();
-
-                if (configImpressao.EmissaoEletronica != 4)
+                if (configImpressao.EmissaoEletronica != (int)Maintenance.Enums.enuEmitirDocumentoEletronico.Nao)
                 {
                     // The batch is identified by type, group, company, state and number. This key
                     // must match the lookup just below so that the receipt read back belongs to
@@ -348,7 +346,7 @@ namespace Repositorio.Services.ProcessamentoDocumento
                         {
                             // The receipt is requested only when the stored batch state is 2, and
                             // a null state never requests it.
-                            if (documentoeletronicolote.situacao == 2 && documentoeletronicolote.situacao != null)
+                            if (documentoeletronicolote.situacao == (int)Maintenance.Enums.enuSituacaoDocumentoLote.Enviado && documentoeletronicolote.situacao != null)
                             {
                                 // The stored receipt number is cast to long because the service
                                 // takes a long.
@@ -382,8 +380,8 @@ namespace Repositorio.Services.ProcessamentoDocumento
                         {
                             // The endorsement service writes to the log only when its response
                             // asks for it, using its own log type, routine and message.
-                            Averbacao.Averbacao AP = new Averbacao.Averbacao();
-                            var respostaAverbacaoDocumento = AP.AverbarDocumento(cUrlWebService + "DrateVio/EDIWS/Averbacao.asmx", empconf.chaveacessowebservicedocumentoeletronico, averbSeguro.grupo, averbSeguro.empresa, averbSeguro.sequencia);
+                            Averbacao.Averbacao averbacao = new Averbacao.Averbacao();
+                            var respostaAverbacaoDocumento = averbacao.AverbarDocumento(cUrlWebService + "DrateVio/EDIWS/Averbacao.asmx", empconf.chaveacessowebservicedocumentoeletronico, averbSeguro.grupo, averbSeguro.empresa, averbSeguro.sequencia);
                             if (respostaAverbacaoDocumento.gravarlog == true)
                                 log.GravarLog(respostaAverbacaoDocumento.tipolog, respostaAverbacaoDocumento.rotina, respostaAverbacaoDocumento.mensagem);
                         }
@@ -498,11 +496,11 @@ namespace Repositorio.Services.ProcessamentoDocumento
                 configImpressao.EmissaoEletronica = unPar.emitirdocumentoeletronico;
                 configImpressao.Contingencia = unPar.contingenciadocumentoeletronico;
                 // With no contingency mode set, mode 2 is used.
-                configImpressao.ModalidadeContingencia = unPar.modalidadecontingencia ?? 2;
+                configImpressao.ModalidadeContingencia = unPar.modalidadecontingencia ?? (int)Maintenance.Enums.enuModalidadeContingencia.SVC_SP;
 
                 // The batch size follows the contingency flag. A null size defaults to 1, meaning
                 // one document per batch.
-                if (configImpressao.Contingencia == 1)
+                if (configImpressao.Contingencia == (int)Maintenance.Enums.enuIndicadorContingencia.Contingencia)
                     configImpressao.QuantidadeDocumentosLote = unPar.quantidadedocumentosloteemissaocontingencia ?? 1;
                 else
                     configImpressao.QuantidadeDocumentosLote = unPar.quantidadedocumentosloteemissaonormal ?? 1;
@@ -510,12 +508,12 @@ namespace Repositorio.Services.ProcessamentoDocumento
 
                 // When the unit requires a distinct series, its default series replaces the
                 // caller's series in every later database call.
-                if (unPar.utilizarseriedistinta == 1)
-                    configImpressao.SerieaserUtilizada = new Nullable<int>((int)unPar.seriepadrao);
+                if (unPar.utilizarseriedistinta == (int)Maintenance.Enums.enuUtilizarSerieDistinta.Sim)
+                    configImpressao.SerieaserUtilizada = (int)unPar.seriepadrao;
                 else
-                    configImpressao.SerieaserUtilizada = new Nullable<int>(pSerie);
+                    configImpressao.SerieaserUtilizada = pSerie;
 
-                var verificadados = fnc_busca_dados_imprimir.ExecuteProc("fnc_busca_dados_imprimir",
+                var buscadados = fnc_busca_dados_imprimir.ExecuteProc("fnc_busca_dados_imprimir",
                         System.Convert.ToInt32(pTipodocumento).ToString(),
                         pGrupo.ToString(),
                         pEmpresa.ToString(),
@@ -531,9 +529,9 @@ namespace Repositorio.Services.ProcessamentoDocumento
                         pCodigoUsuario.ToString()
                         ).FirstOrDefault();
 
-                if (!string.IsNullOrEmpty(verificadados.mensagem))
+                if (!string.IsNullOrEmpty(buscadados.mensagem))
                 {
-                    configImpressao.Mensagem = verificadados.mensagem;
+                    configImpressao.Mensagem = buscadados.mensagem;
                     return configImpressao;
                 }
 
@@ -541,23 +539,23 @@ namespace Repositorio.Services.ProcessamentoDocumento
                 // reprint keeps the values passed by the caller.
                 if (cOpcao == "I")
                 {
-                    configImpressao.DiferenciadorNumeroaserUtilizado = verificadados.diferenciadornumeropadrao_unidade_parametro;
-                    configImpressao.CnpjCpfCodigoaserUtilizado = verificadados.cnpjcpfcodigoempresafilial;
+                    configImpressao.DiferenciadorNumeroaserUtilizado = buscadados.diferenciadornumeropadrao_unidade_parametro;
+                    configImpressao.CnpjCpfCodigoaserUtilizado = buscadados.cnpjcpfcodigoempresafilial;
                 }
                 else
                 {
-                    configImpressao.DiferenciadorNumeroaserUtilizado = new Nullable<int>(pDiferenciadorNumero);
+                    configImpressao.DiferenciadorNumeroaserUtilizado = pDiferenciadorNumero;
                     configImpressao.CnpjCpfCodigoaserUtilizado = pCnpjCpfCodigo;
                 }
 
                 // A null range end becomes 0. With both ends at 0, every positive number falls
                 // outside the range and is rejected below.
-                configImpressao.NumeroInicialASerImpresso = (int)(verificadados.numeroInicialaserimpresso_tela == null ? 0 : verificadados.numeroInicialaserimpresso_tela);
-                configImpressao.NumerofinalaSerImpresso = (int)(verificadados.numerofinalaserimpresso_tela == null ? 0 : verificadados.numerofinalaserimpresso_tela);
+                configImpressao.NumeroInicialASerImpresso = (int)(buscadados.numeroInicialaserimpresso_tela == null ? 0 : buscadados.numeroInicialaserimpresso_tela);
+                configImpressao.NumerofinalaSerImpresso = (int)(buscadados.numerofinalaserimpresso_tela == null ? 0 : buscadados.numerofinalaserimpresso_tela);
                 // No default is given here, so a null initial number throws. The catch then turns
                 // that into Mensagem.
-                configImpressao.NumeroInicial = (int)(verificadados.numeroinicial_tela);
-                configImpressao.NumeroControleFormulario = verificadados.numerocontroleformulario_tela;
+                configImpressao.NumeroInicial = (int)(buscadados.numeroinicial_tela);
+                configImpressao.NumeroControleFormulario = buscadados.numerocontroleformulario_tela;
 
                 // Example: with a printable range of 100 to 150, number 120 passes and the range
                 // is narrowed to 120 to 120, while number 160 is rejected.
