@@ -18,7 +18,7 @@ namespace Repositorio.DAL.Repositorios
         /// update inside pTransacao's open transaction, so two renumberings of one unit run one
         /// after the other; Commit or Rollback releases the lock.
         /// </summary>
-        public void BloquerManifestoMaiorUmMilhao(Transaction pTransacao, int pGrupo, int pEmpresa, int pFilial, int pUnidade)
+        public void BloquearManifestoMaiorUmMilhao(Transaction pTransacao, int pGrupo, int pEmpresa, int pFilial, int pUnidade)
         {
             var contexto = pTransacao == null ? ctx : pTransacao.ctx;
             ComandoSQL.Executar(contexto, "select 1 from public.manifesto where grupo = @p0 and empresa = @p1 and filial = @p2 and unidade = @p3 and numero > 1000000 for update",

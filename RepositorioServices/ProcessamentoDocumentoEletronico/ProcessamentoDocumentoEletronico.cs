@@ -356,8 +356,7 @@ namespace Repositorio.Services.ProcessamentoDocumentoEletronico
             {
                 try
                 {
-                    WS.Drateviovirtual2.RetornoDrateVioVirtual2 retorno = new WS.Drateviovirtual2.RetornoDrateVioVirtual2();
-                    retorno = DrateVioVirtual2.EnviarLoteDocumentoEletronicoLote(empresaConfig.chaveacessowebservicedocumentoeletronico, DocEle.grupo, DocEle.empresa, DocEle.uf, DocEle.tipodocumento, DocEle.numerolote);
+                    WS.Drateviovirtual2.RetornoDrateVioVirtual2 retorno = DrateVioVirtual2.EnviarLoteDocumentoEletronicoLote(empresaConfig.chaveacessowebservicedocumentoeletronico, DocEle.grupo, DocEle.empresa, DocEle.uf, DocEle.tipodocumento, DocEle.numerolote);
 
                     // Se for LOTE ENVIADO ou LOTE JÁ PROCESSADO.
                     if (retorno.SituacaoProcessamento == WS.Drateviovirtual2.SituacaoProcessamento.Item1 || retorno.SituacaoProcessamento == WS.Drateviovirtual2.SituacaoProcessamento.Item3)

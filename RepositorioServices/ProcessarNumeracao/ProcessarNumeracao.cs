@@ -480,7 +480,7 @@ namespace Repositorio.Services.ProcessarNumeracao
                         manifestoRepositorio manifestoRepositorio = new manifestoRepositorio();
                         // Called right after Begin and before the renumbering, so it acts inside
                         // the same transaction as the number change for this unit.
-                        manifestoRepositorio.BloquerManifestoMaiorUmMilhao(transacao, manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade);
+                        manifestoRepositorio.BloquearManifestoMaiorUmMilhao(transacao, manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade);
 
                         //2º Função - fnc_troca_numeros_documentos_na_impressao - Utilizado para alterar os documentos que estão 
                         //no maximo de 24 horas atras, o semaforo esta 'em andamento' e sem número definitivo.
@@ -870,17 +870,17 @@ namespace Repositorio.Services.ProcessarNumeracao
                   "2");
 
             //realiza a confirmação de averbacoes pendentes
-            averbacaoseguroRepositorio avbRepositoriosoPendente = new averbacaoseguroRepositorio();
+            averbacaoseguroRepositorio avbRepositorioPendente = new averbacaoseguroRepositorio();
             // Fetched after the insert above, so the new registration is included among those
             // submitted.
-            IEnumerable<averbacaoseguro> aAverbacaoPendenteManifesto = avbRepositoriosoPendente.averbacaoSeguroPendenteErroManifesto(transacao,
-                        manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade, manifesto.diferenciadornumero, manifesto.serie, (int)manifesto.numero);
+            IEnumerable<averbacaoseguro> aAverbacaoPendenteManifesto = avbRepositorioPendente.averbacaoSeguroPendenteErroManifesto(transacao,
+                        manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade, manifesto.diferenciadornumero, manifesto.serie, manifesto.numero);
 
             // A failure on one registration does not stop the loop; the re-query below decides
             // whether the manifest may go on.
             foreach (averbacaoseguro oAverbacaoPendente in aAverbacaoPendenteManifesto)
             {
-                Averbacao.retornoaverbardocumento itemRetorno = averbacao.AverbarDocumento(EndWebService, (String)eConfiguracao.chaveacessowebservicedocumentoeletronico, oAverbacaoPendente.grupo, oAverbacaoPendente.empresa, oAverbacaoPendente.sequencia);
+                Averbacao.retornoaverbardocumento itemRetorno = averbacao.AverbarDocumento(EndWebService, eConfiguracao.chaveacessowebservicedocumentoeletronico, oAverbacaoPendente.grupo, oAverbacaoPendente.empresa, oAverbacaoPendente.sequencia);
                 // The service result is logged only when it asks for it through gravarlog.
                 if (itemRetorno.gravarlog)
                 {
@@ -891,11 +891,11 @@ namespace Repositorio.Services.ProcessarNumeracao
             }
 
             //Verifica se nao houve erro no processo de averbação
-            averbacaoseguroRepositorio avbRepositoriosoErro = new averbacaoseguroRepositorio();
+            averbacaoseguroRepositorio avbRepositorioErro = new averbacaoseguroRepositorio();
             // Same query as before the submissions. Anything it still returns means at least one
             // registration did not go through.
-            averbacaoseguro aAverbacaoSeguroErro = avbRepositoriosoErro.averbacaoSeguroPendenteErroManifesto(transacao,
-                        manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade, manifesto.diferenciadornumero, manifesto.serie, (int)manifesto.numero).FirstOrDefault();
+            averbacaoseguro aAverbacaoSeguroErro = avbRepositorioErro.averbacaoSeguroPendenteErroManifesto(transacao,
+                        manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade, manifesto.diferenciadornumero, manifesto.serie, manifesto.numero).FirstOrDefault();
 
             if (aAverbacaoSeguroErro != null)
             {
@@ -915,8 +915,8 @@ namespace Repositorio.Services.ProcessarNumeracao
 
             try
             {
-                empresa_parametroRepositorio empresa_parametroRepositorioo = new empresa_parametroRepositorio();
-                empresa_parametro oEmpresaParametro = empresa_parametroRepositorioo.TransactionFind(transacao.ctx, manifesto.grupo, manifesto.empresa, (int)enuparametro_geral.permitirinformardebitosmotoristapreviacapffronteira);
+                empresa_parametroRepositorio empresa_parametroRepositorio = new empresa_parametroRepositorio();
+                empresa_parametro oEmpresaParametro = empresa_parametroRepositorio.TransactionFind(transacao.ctx, manifesto.grupo, manifesto.empresa, (int)enuparametro_geral.permitirinformardebitosmotoristapreviacapffronteira);
 
                 if (oEmpresaParametro != null)//Somente se o parametro estiver informado
                 {
@@ -926,18 +926,18 @@ namespace Repositorio.Services.ProcessarNumeracao
                         cadastroRepositorio cadastroRepositorio = new cadastroRepositorio();
                         // The vehicle owner is looked up by cnpjcpfcodigoveiculo. An owner with no
                         // registration skips the check and counts as a pass.
-                        cadastro manumcadastro = cadastroRepositorio.TransactionFind(transacao.ctx, manifesto.cnpjcpfcodigoveiculo);
-                        if (manumcadastro != null)
+                        cadastro cadastroProprietarioVeiculo = cadastroRepositorio.TransactionFind(transacao.ctx, manifesto.cnpjcpfcodigoveiculo);
+                        if (cadastroProprietarioVeiculo != null)
                         {
                             PEF pef = new PEF();
                             pef.Url = cUrlWebService + "DrateVio/EDIWS/PEF.asmx";
                             // The RNTRC query goes through the same web-service root as the
                             // insurance service, with this manifest's PEF administrator.
-                            RetornoWSRoterizacao WicConsultaRNTRCProp = pef.ConsultarRNTRC(manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade, manifesto.cnpjcpfcodigoveiculo, (int)manifesto.administradorapef);
+                            RetornoWSRoterizacao retornoConsultaRNTRCProprietario = pef.ConsultarRNTRC(manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade, manifesto.cnpjcpfcodigoveiculo, (int)manifesto.administradorapef);
 
-                            if (WicConsultaRNTRCProp.Erro)
+                            if (retornoConsultaRNTRCProprietario.Erro)
                             {
-                                mensagemLogErro = WicConsultaRNTRCProp.MensagemCompleta;
+                                mensagemLogErro = retornoConsultaRNTRCProprietario.MensagemCompleta;
 
                                 log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, ToString() + ".verificaPefTacEquiparado", mensagemLogErro, null, (int)TipoDocumento.Manifesto, manifesto.grupo,
                                 manifesto.empresa, manifesto.filial, manifesto.unidade, manifesto.diferenciadornumero, manifesto.serie, manifesto.numero, null, null, null);
@@ -947,7 +947,7 @@ namespace Repositorio.Services.ProcessarNumeracao
                             else
                             {
                                 //Caso não tenha *erro*, o sistema pega o retorno e valida se a política de TAC/Equiparado é igual a parametros
-                                if (System.Convert.ToBoolean(WicConsultaRNTRCProp.AnttRntrcEquiparadoTac) != (manumcadastro.tacequiparado == (int)enuSimNao.Sim))
+                                if (retornoConsultaRNTRCProprietario.AnttRntrcEquiparadoTac != (cadastroProprietarioVeiculo.tacequiparado == (int)enuSimNao.Sim))
                                 {
                                     mensagemLogErro = "Definição de TAC ou equiparado do proprietário do veículo é diferente do retornado pela administradora do PEF. Manifesto não poderá ser impresso.";
 
