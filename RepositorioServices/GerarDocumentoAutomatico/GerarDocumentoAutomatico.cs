@@ -85,17 +85,17 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                     // still pending (gerarmanifesto == 1). It runs after the first loop, so rows
                     // whose waybill was just generated can be picked up in this same run if the
                     // database flags were updated.
-                    IEnumerator<gerardocumentoautomatico> gerararDuplicadorEnum = gerarDocAutoRep.Get(x => x.tipodocumento == (int)enuTipoConhecimento.CTE && x.gerarconhecimento == 2 && x.gerarmanifesto == 1 && x.dtinc >= dtInclusaoFiltro)
+                    IEnumerator<gerardocumentoautomatico> gerarDocAutoEnum = gerarDocAutoRep.Get(x => x.tipodocumento == (int)enuTipoConhecimento.CTE && x.gerarconhecimento == 2 && x.gerarmanifesto == 1 && x.dtinc >= dtInclusaoFiltro)
                         .OrderBy(x => x.grupo)
                         .ThenBy(x => x.empresa)
                         .ThenBy(x => x.filial)
                         .ThenBy(x => x.unidade)
                         .ThenBy(x => x.dtinc).GetEnumerator();
-                    using (gerararDuplicadorEnum)
+                    using (gerarDocAutoEnum)
                     {
-                        while (gerararDuplicadorEnum.MoveNext())
+                        while (gerarDocAutoEnum.MoveNext())
                         {
-                            gerardocumentoautomatico gerardocaut = gerararDuplicadorEnum.Current;
+                            gerardocumentoautomatico gerardocaut = gerarDocAutoEnum.Current;
 
                             using (gerardocumentoautomatico_conhecimentoRepositorio gerardocatconRep = new gerardocumentoautomatico_conhecimentoRepositorio(log.GravaLog))
                             {
@@ -107,7 +107,7 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                                 {
                                     // Checked only after the number check passes: the manifest is
                                     // generated only when neither query returns a row.
-                                    gerardocumentoautomatico_conhecimento gerardocatconNaoAut = gerardocatconRep.ConhecimentoNaoAutorizado((Transaction)null, gerardocaut.sequencia).FirstOrDefault();
+                                    gerardocumentoautomatico_conhecimento gerardocatconNaoAut = gerardocatconRep.ConhecimentoNaoAutorizado(null, gerardocaut.sequencia).FirstOrDefault();
                                     if (gerardocatconNaoAut == null)
                                     {
                                         GerarManifestoApartirColeta(gerardocaut);
@@ -115,13 +115,13 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                                     else
                                     {
                                         string mensagem = string.Format("Coleta número: {0}, Mensagem: Não é possível gerar o manifesto automaticamente pois existem documentos eletrônicos gerados a partir desta coleta que não estão autorizados.", gerardocaut.numero);
-                                        log.GravarLog(enuTipoLog.Warning, this.ToString() + ".ExecutarProcedimento", mensagem, null, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                                        log.GravarLog(enuTipoLog.Warning, this.ToString() + ".ExecutarProcedimento", mensagem, null, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                                     }
                                 }
                                 else
                                 {
                                     string mensagem = string.Format("Coleta número: {0}, Mensagem: Não é possível gerar o manifesto automaticamente pois existem conhecimentos gerados a partir desta coleta que não estão impressos.", gerardocaut.numero);
-                                    log.GravarLog(enuTipoLog.Warning, this.ToString() + ".ExecutarProcedimento", mensagem, null, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                                    log.GravarLog(enuTipoLog.Warning, this.ToString() + ".ExecutarProcedimento", mensagem, null, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                                 }
                             }
                         }
@@ -130,17 +130,17 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                     // Third pass: both waybill and manifest already generated (== 2) and PEF
                     // pending. Reassigning the variable is fine because the earlier enumerator was
                     // already disposed by its using block.
-                    gerararDuplicadorEnum = gerarDocAutoRep.Get(x => x.tipodocumento == (int)enuTipoConhecimento.CTE && x.gerarconhecimento == 2 && x.gerarmanifesto == 2 && x.gerarpef == 1 && x.dtinc >= dtInclusaoFiltro)
+                    gerarDocAutoEnum = gerarDocAutoRep.Get(x => x.tipodocumento == (int)enuTipoConhecimento.CTE && x.gerarconhecimento == 2 && x.gerarmanifesto == 2 && x.gerarpef == 1 && x.dtinc >= dtInclusaoFiltro)
                         .OrderBy(x => x.grupo)
                         .ThenBy(x => x.empresa)
                         .ThenBy(x => x.filial)
                         .ThenBy(x => x.unidade)
                         .ThenBy(x => x.dtinc).GetEnumerator();
-                    using (gerararDuplicadorEnum)
+                    using (gerarDocAutoEnum)
                     {
-                        while (gerararDuplicadorEnum.MoveNext())
+                        while (gerarDocAutoEnum.MoveNext())
                         {
-                            gerardocumentoautomatico gerardocaut = gerararDuplicadorEnum.Current;
+                            gerardocumentoautomatico gerardocaut = gerarDocAutoEnum.Current;
 
                             using (gerardocumentoautomatico_manifestoRepositorio gerardocatmanRep = new gerardocumentoautomatico_manifestoRepositorio(log.GravaLog))
                             {
@@ -154,7 +154,7 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                                 else
                                 {
                                     string mensagem = string.Format("Coleta número: {0}, Mensagem: Não é possível gerar o pef automaticamente pois existe manifesto gerado a partir desta coleta que não esta impresso.", gerardocaut.numero);
-                                    log.GravarLog(enuTipoLog.Warning, this.ToString() + ".ExecutarProcedimento", mensagem, null, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                                    log.GravarLog(enuTipoLog.Warning, this.ToString() + ".ExecutarProcedimento", mensagem, null, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                                 }
                             }
                         }
@@ -162,17 +162,17 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
 
                     // Fourth pass, same preconditions as the PEF pass but for pending MDFe. A row
                     // with both gerarpef and gerarmdfe set to 1 is processed in both passes.
-                    gerararDuplicadorEnum = gerarDocAutoRep.Get(x => x.tipodocumento == (int)enuTipoConhecimento.CTE && x.gerarconhecimento == 2 && x.gerarmanifesto == 2 && x.gerarmdfe == 1 && x.dtinc >= dtInclusaoFiltro)
+                    gerarDocAutoEnum = gerarDocAutoRep.Get(x => x.tipodocumento == (int)enuTipoConhecimento.CTE && x.gerarconhecimento == 2 && x.gerarmanifesto == 2 && x.gerarmdfe == 1 && x.dtinc >= dtInclusaoFiltro)
                         .OrderBy(x => x.grupo)
                         .ThenBy(x => x.empresa)
                         .ThenBy(x => x.filial)
                         .ThenBy(x => x.unidade)
                         .ThenBy(x => x.dtinc).GetEnumerator();
-                    using (gerararDuplicadorEnum)
+                    using (gerarDocAutoEnum)
                     {
-                        while (gerararDuplicadorEnum.MoveNext())
+                        while (gerarDocAutoEnum.MoveNext())
                         {
-                            gerardocumentoautomatico gerardocaut = gerararDuplicadorEnum.Current;
+                            gerardocumentoautomatico gerardocaut = gerarDocAutoEnum.Current;
 
                             using (gerardocumentoautomatico_manifestoRepositorio gerardocatmanRep = new gerardocumentoautomatico_manifestoRepositorio(log.GravaLog))
                             {
@@ -186,7 +186,7 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                                 else
                                 {
                                     string mensagem = string.Format("Coleta número: {0}, Mensagem: Não é possível gerar o mdfe automaticamente pois existe manifesto gerado a partir desta coleta que não esta impresso.", gerardocaut.numero);
-                                    log.GravarLog(enuTipoLog.Warning, this.ToString() + ".ExecutarProcedimento", mensagem, null, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                                    log.GravarLog(enuTipoLog.Warning, this.ToString() + ".ExecutarProcedimento", mensagem, null, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                                 }
                             }
                         }
@@ -261,7 +261,7 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                     if (fgcac.erro || (!fgcac.erro && !fgcac.geradoconhecimento))
                     {
                         string mensagem = string.Format(@"Retorno método ""fnc_gerar_cte_apartir_coleta"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero, gerardocaut.filial, gerardocaut.unidade, gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgcac.mensagem;
-                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarCTeApartirColeta", mensagem, fgcac.exceptioncontext, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarCTeApartirColeta", mensagem, fgcac.exceptioncontext, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                     }
                 }
             }
@@ -301,7 +301,7 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                     // On success the log is keyed by the identifiers of the generated document
                     // returned by the function; each of them is read with .Value, so the function
                     // must return them all filled.
-                    log.GravarLog(enuTipoLog.Debug, this.ToString() + ".GerarCTeApartirXML", mensagem, null, new int?(6), new int?(fnc_gerar_cte_apartir_xml.grupo.Value), new int?(fnc_gerar_cte_apartir_xml.empresa.Value), new int?(fnc_gerar_cte_apartir_xml.filial.Value), new int?(fnc_gerar_cte_apartir_xml.unidade.Value), new int?(fnc_gerar_cte_apartir_xml.diferenciadornumero.Value), new int?(fnc_gerar_cte_apartir_xml.serie.Value), new long?((long)fnc_gerar_cte_apartir_xml.numero.Value), null, null, gerardocaut.chaveacesso);
+                    log.GravarLog(enuTipoLog.Debug, this.ToString() + ".GerarCTeApartirXML", mensagem, null, (int)enuTipoConhecimento.CTE, fnc_gerar_cte_apartir_xml.grupo.Value, fnc_gerar_cte_apartir_xml.empresa.Value, fnc_gerar_cte_apartir_xml.filial.Value, fnc_gerar_cte_apartir_xml.unidade.Value, fnc_gerar_cte_apartir_xml.diferenciadornumero.Value, fnc_gerar_cte_apartir_xml.serie.Value, fnc_gerar_cte_apartir_xml.numero.Value, null, null, gerardocaut.chaveacesso);
                 }
             }
         }
@@ -334,7 +334,7 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                 if (fgmac.erro)
                 {
                     string mensagem = string.Format(@"Retorno método ""fnc_gerar_manifesto_apartir_coleta"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero, gerardocaut.filial, gerardocaut.unidade, gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgmac.mensagem;
-                    log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, fgmac.exceptioncontext, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                    log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, fgmac.exceptioncontext, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                 }
                 else
                 {
@@ -343,25 +343,25 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                         string mensagem = string.Format(@"Retorno mensagem de advertência manifesto método ""fnc_gerar_manifesto_apartir_coleta"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero, gerardocaut.filial, gerardocaut.unidade, gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgmac.mensagemadvertencia;
                         // Once the manifest exists, logs are keyed by the manifest returned by the
                         // function rather than by the pickup.
-                        log.GravarLog(enuTipoLog.Warning, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, new int?((int)enuTipoDocumento.Manifesto), fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero.HasValue ? new long?((long)fgmac.numero.GetValueOrDefault()) : new long?());
+                        log.GravarLog(enuTipoLog.Warning, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, (int)enuTipoDocumento.Manifesto, fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero);
                     }
 
                     if (!string.IsNullOrEmpty(fgmac.mensagemerro))
                     {
                         string mensagem = string.Format(@"Retorno mensagem de erro manifesto método ""fnc_gerar_manifesto_apartir_coleta"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero, gerardocaut.filial, gerardocaut.unidade, gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgmac.mensagemerro;
-                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, new int?((int)enuTipoDocumento.Manifesto), fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero.HasValue ? new long?((long)fgmac.numero.GetValueOrDefault()) : new long?());
+                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, (int)enuTipoDocumento.Manifesto, fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero);
                     }
 
                     if (!string.IsNullOrEmpty(fgmac.mensagemadvertenciaafretamento))
                     {
                         string mensagem = string.Format(@"Retorno mensagem de advertência afretamento método ""fnc_gerar_manifesto_apartir_coleta"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero, gerardocaut.filial, gerardocaut.unidade, gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgmac.mensagemadvertenciaafretamento;
-                        log.GravarLog(enuTipoLog.Warning, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, new int?((int)enuTipoDocumento.Manifesto), fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero.HasValue ? new long?((long)fgmac.numero.GetValueOrDefault()) : new long?());
+                        log.GravarLog(enuTipoLog.Warning, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, (int)enuTipoDocumento.Manifesto, fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero);
                     }
 
                     if (!string.IsNullOrEmpty(fgmac.mensagemerroafretamento))
                     {
                         string mensagem = string.Format(@"Retorno mensagem de erro afretamento método ""fnc_gerar_manifesto_apartir_coleta"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero, gerardocaut.filial, gerardocaut.unidade, gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgmac.mensagemerroafretamento;
-                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, new int?((int)enuTipoDocumento.Manifesto), fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero.HasValue ? new long?((long)fgmac.numero.GetValueOrDefault()) : new long?());
+                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, (int)enuTipoDocumento.Manifesto, fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero);
                     }
 
                     // The toll lookup is requested by the database function. It has its own
@@ -375,14 +375,14 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                             {
                                 // Finds the manifest just generated by its full key as returned by
                                 // the function.
-                                manifesto manifesto = manRep.Find((object)fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero);
+                                manifesto manifesto = manRep.Find(fgmac.grupo, fgmac.empresa, fgmac.filial, fgmac.unidade, fgmac.diferenciadornumero, fgmac.serie, fgmac.numero);
                                 if (manifesto != null)
                                 {
                                     using (afretamentoRepositorio afrRep = new afretamentoRepositorio(log.GravaLog))
                                     {
                                         // The charter is found through the charter fields stored
                                         // on the manifest, not through the manifest's own key.
-                                        afretamento afretamento = afrRep.Find((object)manifesto.grupo, manifesto.empresa, manifesto.filialafretamento, manifesto.unidadeafretamento, manifesto.diferenciadornumeroafretamento, manifesto.numeroafretamento);
+                                        afretamento afretamento = afrRep.Find(manifesto.grupo, manifesto.empresa, manifesto.filialafretamento, manifesto.unidadeafretamento, manifesto.diferenciadornumeroafretamento, manifesto.numeroafretamento);
                                         if (afretamento != null)
                                         {
                                             PEF PEF = new PEF();
@@ -406,13 +406,13 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                                             else
                                             {
                                                 string mensagem = string.Format("Ocorreu um erro ao buscar o valor do vale pedágio, sequencia geração automatica: {0}, código administradora: {1}, mensagem: {2}.", gerardocaut.sequencia, retwsroteri.CodigoMensagemAdministradora, retwsroteri.MensagemCompleta);
-                                                log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, new int?((int)enuTipoConhecimento.CTE), new int?(afretamento.grupo), new int?(afretamento.empresa), new int?(afretamento.filial), new int?(afretamento.unidade), new int?(afretamento.diferenciadornumero), null, new long?((long)afretamento.numero));
+                                                log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, (int)enuTipoConhecimento.CTE, afretamento.grupo, afretamento.empresa, afretamento.filial, afretamento.unidade, afretamento.diferenciadornumero, null, afretamento.numero);
                                             }
                                         }
                                         else
                                         {
                                             string mensagem = string.Format("Não foi possível encontrar o afretamento do manifesto ao buscar o valor do vale pedágio.");
-                                            log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, new int?((int)enuTipoDocumento.Manifesto), new int?(manifesto.grupo), new int?(manifesto.empresa), new int?(manifesto.filial), new int?(manifesto.unidade), new int?(manifesto.diferenciadornumero), new int?(manifesto.serie), new long?((long)manifesto.numero));
+                                            log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarManifestoApartirColeta", mensagem, null, (int)enuTipoDocumento.Manifesto, manifesto.grupo, manifesto.empresa, manifesto.filial, manifesto.unidade, manifesto.diferenciadornumero, manifesto.serie, manifesto.numero);
                                         }
                                     }
                                 }
@@ -450,18 +450,18 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
             {
                 // Takes the first manifest linked to the sequence; with none, an error is logged
                 // and no PEF is attempted.
-                gerardocumentoautomatico_manifesto gerardocumamnifesto = new gerardocumentoautomatico_manifestoRepositorio(log.GravaLog).Get(x => x.sequencia == gerardocaut.sequencia).FirstOrDefault();
-                if (gerardocumamnifesto != null)
+                gerardocumentoautomatico_manifesto gerardocautmanifesto = new gerardocumentoautomatico_manifestoRepositorio(log.GravaLog).Get(x => x.sequencia == gerardocaut.sequencia).FirstOrDefault();
+                if (gerardocautmanifesto != null)
                 {
                     fnc_gerar_pef fgp = fnc_gerar_pef.ExecuteProc("fnc_gerar_pef", new string[] {
                     ((int)enuTipoDocumento.Manifesto).ToString(),
-                    gerardocumamnifesto.grupo.ToString(),
-                    gerardocumamnifesto.empresa.ToString(),
-                    gerardocumamnifesto.filial.ToString(),
-                    gerardocumamnifesto.unidade.ToString(),
-                    gerardocumamnifesto.diferenciadornumero.ToString(),
-                    gerardocumamnifesto.serie.ToString(),
-                    gerardocumamnifesto.numero.ToString(),
+                    gerardocautmanifesto.grupo.ToString(),
+                    gerardocautmanifesto.empresa.ToString(),
+                    gerardocautmanifesto.filial.ToString(),
+                    gerardocautmanifesto.unidade.ToString(),
+                    gerardocautmanifesto.diferenciadornumero.ToString(),
+                    gerardocautmanifesto.serie.ToString(),
+                    gerardocautmanifesto.numero.ToString(),
                     "NULL",
                     gerardocaut.usuariocodigoemissor.ToString(),
                     gerardocaut.sequencia.ToString()
@@ -471,14 +471,14 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
                     // the manifest arguments actually sent.
                     if (fgp.erro)
                     {
-                        string mensagem = string.Format(@"Retorno método ""fnc_gerar_pef"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", (int)enuTipoDocumento.Manifesto, gerardocumamnifesto.grupo, gerardocumamnifesto.empresa, gerardocumamnifesto.filial, gerardocumamnifesto.unidade, gerardocumamnifesto.diferenciadornumero, gerardocumamnifesto.serie, gerardocumamnifesto.numero, "NULL", gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgp.mensagem;
-                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarPefApartirColeta", mensagem, fgp.exceptioncontext, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                        string mensagem = string.Format(@"Retorno método ""fnc_gerar_pef"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", (int)enuTipoDocumento.Manifesto, gerardocautmanifesto.grupo, gerardocautmanifesto.empresa, gerardocautmanifesto.filial, gerardocautmanifesto.unidade, gerardocautmanifesto.diferenciadornumero, gerardocautmanifesto.serie, gerardocautmanifesto.numero, "NULL", gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgp.mensagem;
+                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarPefApartirColeta", mensagem, fgp.exceptioncontext, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                     }
                 }
                 else
                 {
                     string mensagem = string.Format("Manifesto não encontrado ao gerar o PEF.");
-                    log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarPefApartirColeta", mensagem, null, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                    log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarPefApartirColeta", mensagem, null, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                 }
             }
         }
@@ -492,18 +492,18 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
             {
                 // Takes the first manifest linked to the sequence; with none, an error is logged
                 // and no MDFe is attempted.
-                gerardocumentoautomatico_manifesto gerardocumamnifesto = new gerardocumentoautomatico_manifestoRepositorio(log.GravaLog).Get(x => x.sequencia == gerardocaut.sequencia).FirstOrDefault();
-                if (gerardocumamnifesto != null)
+                gerardocumentoautomatico_manifesto gerardocautmanifesto = new gerardocumentoautomatico_manifestoRepositorio(log.GravaLog).Get(x => x.sequencia == gerardocaut.sequencia).FirstOrDefault();
+                if (gerardocautmanifesto != null)
                 {
                     fnc_gerar_mdfe fgmdfe = fnc_gerar_mdfe.ExecuteProc("fnc_gerar_mdfe", new string[] {
                     ((int)enuTipoDocumento.Manifesto).ToString(),
-                    gerardocumamnifesto.grupo.ToString(),
-                    gerardocumamnifesto.empresa.ToString(),
-                    gerardocumamnifesto.filial.ToString(),
-                    gerardocumamnifesto.unidade.ToString(),
-                    gerardocumamnifesto.diferenciadornumero.ToString(),
-                    gerardocumamnifesto.serie.ToString(),
-                    gerardocumamnifesto.numero.ToString(),
+                    gerardocautmanifesto.grupo.ToString(),
+                    gerardocautmanifesto.empresa.ToString(),
+                    gerardocautmanifesto.filial.ToString(),
+                    gerardocautmanifesto.unidade.ToString(),
+                    gerardocautmanifesto.diferenciadornumero.ToString(),
+                    gerardocautmanifesto.serie.ToString(),
+                    gerardocautmanifesto.numero.ToString(),
                     "NULL",
                     gerardocaut.usuariocodigoemissor.ToString(),
                     gerardocaut.sequencia.ToString()
@@ -511,14 +511,14 @@ namespace Repositorio.Services.GerarDocumentoAutomatico
 
                     if (fgmdfe.erro)
                     {
-                        string mensagem = string.Format(@"Retorno método ""fnc_gerar_mdfe"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", (int)enuTipoDocumento.Manifesto, gerardocumamnifesto.grupo, gerardocumamnifesto.empresa, gerardocumamnifesto.filial, gerardocumamnifesto.unidade, gerardocumamnifesto.diferenciadornumero, gerardocumamnifesto.serie, gerardocumamnifesto.numero, "NULL", gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgmdfe.mensagem;
-                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarMDFeApartirColeta", mensagem, fgmdfe.exceptioncontext, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                        string mensagem = string.Format(@"Retorno método ""fnc_gerar_mdfe"" paramêtros({0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}): ", (int)enuTipoDocumento.Manifesto, gerardocautmanifesto.grupo, gerardocautmanifesto.empresa, gerardocautmanifesto.filial, gerardocautmanifesto.unidade, gerardocautmanifesto.diferenciadornumero, gerardocautmanifesto.serie, gerardocautmanifesto.numero, "NULL", gerardocaut.usuariocodigoemissor, gerardocaut.sequencia) + fgmdfe.mensagem;
+                        log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarMDFeApartirColeta", mensagem, fgmdfe.exceptioncontext, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                     }
                 }
                 else
                 {
                     string mensagem = string.Format("Manifesto não encontrado ao gerar o MDFe.");
-                    log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarMDFeApartirColeta", mensagem, null, new int?((int)enuTipoConhecimento.CTE), gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero.HasValue ? new long?((long)gerardocaut.numero.GetValueOrDefault()) : new long?());
+                    log.GravarLog(enuTipoLog.Error, this.ToString() + ".GerarMDFeApartirColeta", mensagem, null, (int)enuTipoConhecimento.CTE, gerardocaut.grupo, gerardocaut.empresa, gerardocaut.filial, gerardocaut.unidade, gerardocaut.diferenciadornumero, gerardocaut.serie, gerardocaut.numero);
                 }
             }
         }
