@@ -81,18 +81,16 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                             // The next number is the highest plus one: existing 41 and 57 give
                             // 58, and the first note of a new
                             // grupo/empresa/filial/unidade/diferenciadorsequencia key gets 1.
-                            int numeroSequencia = (new notafiscasimplesRepositorio(false).TransactionGet(trans.ctx, x => x.grupo == prenota.grupo && x.empresa == prenota.empresa && x.filial == prenota.filial && x.unidade == prenota.unidade && x.diferenciadorsequencia == prenota.diferenciadorsequencia).Max(x => (int?)x.sequencia) ?? 0) + 1;
+                            int numeroSequencia = (new notafiscalsimplesRepositorio(false).TransactionGet(trans.ctx, x => x.grupo == prenota.grupo && x.empresa == prenota.empresa && x.filial == prenota.filial && x.unidade == prenota.unidade && x.diferenciadorsequencia == prenota.diferenciadorsequencia).Max(x => (int?)x.sequencia) ?? 0) + 1;
 
-                            DateTime tt = prenota.dtemissao;
                             // The date is passed to database functions as a 'yyyy-MM-dd' literal,
                             // so the time of day is dropped: 2020-03-05 14:30 becomes
                             // '2020-03-05'.
-                            string dtemissao = tt.ToString("yyyy-MM-dd");
-                            decimal? valortotal = prenota.valorapagar;
+                            string dtemissao = prenota.dtemissao.ToString("yyyy-MM-dd");
                             // decimal? formats with the current culture, so the comma decimal
                             // separator is turned into a dot for the SQL argument. For example,
                             // 1234,56 becomes 1234.56. A null value gives an empty string.
-                            string valortotaling = valortotal.ToString().Replace(",", ".");
+                            string valortotaling = prenota.valorapagar.ToString().Replace(",", ".");
                             fnc_busca_cavalo cavalo = null;
                             fnc_busca_marcador_veiculo marcador = null;
                             fnc_marcador_calculadiferenca diferenca = null;
@@ -107,7 +105,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                             }
                             try
                             {
-                                fnc_verifica_bloqueio_contabilidade verificaBoq = new fnc_verifica_bloqueio_contabilidadeFuncao(false).TransactionExecuteProc(trans.ctx, "fnc_verifica_bloqueio_contabilidade", $"{tipodocumento}",
+                                fnc_verifica_bloqueio_contabilidade verificaBloqueio = new fnc_verifica_bloqueio_contabilidadeFuncao(false).TransactionExecuteProc(trans.ctx, "fnc_verifica_bloqueio_contabilidade", $"{tipodocumento}",
                                                                                                                                        $"{prenota.grupo}",
                                                                                                                                        $"{prenota.empresa}",
                                                                                                                                        $"{prenota.filial}",
@@ -133,20 +131,20 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                 // Unless the lock check returns "S" (the user may change documents
                                 // despite the accounting lock), the document is rolled back and
                                 // its message is recorded as an error.
-                                if (verificaBoq.UsuarioPossuiAcessoEspecialDocumentoParaAlterarIgnorandoBloqueioContabilidade != "S")
+                                if (verificaBloqueio.UsuarioPossuiAcessoEspecialDocumentoParaAlterarIgnorandoBloqueioContabilidade != "S")
                                 {
                                     trans.Rollback();
-                                    gravarLogRetorno(verificaBoq.mensagem.ToString(), Convert.ToInt32(prenota.id));
+                                    gravarLogRetorno(verificaBloqueio.mensagem.ToString(), Convert.ToInt32(prenota.id));
                                     continue;
                                 }
                             }
-                            catch (Exception ee)
+                            catch (Exception ex)
                             {
                                 trans.Rollback();
                                 // Uses the innermost exception's message because it carries the
                                 // database function's error text; an exception with no inner
                                 // exception gives its own message.
-                                gravarLogRetorno(ee.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
                             try
@@ -156,10 +154,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                               $"{prenota.grupo}",
                                                               $"{prenota.empresa}", $"'{dtemissao.ToString()}'").FirstOrDefault();
                             }
-                            catch (Exception eee)
+                            catch (Exception ex)
                             {
                                 trans.Rollback();
-                                gravarLogRetorno(eee.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
 
@@ -178,10 +176,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                               TextoSql(prenota.veiculo), $"{prenota.marcador}", $"{prenota.tipodocumento}", $"'{dtemissao.ToString()}'", $"NULL::INTEGER", $"NULL::VARCHAR").FirstOrDefault();
 
                                     }
-                                    catch (Exception exad)
+                                    catch (Exception ex)
                                     {
                                         trans.Rollback();
-                                        gravarLogRetorno(exad.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                        gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                         continue;
                                     }
                                     try
@@ -191,10 +189,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                         // above.
                                         diferenca = new fnc_marcador_calculadiferencaFuncao(false).TransactionExecuteProc(trans.ctx, "fnc_marcador_calculadiferenca", "1", "NULL", "NULL", "NULL", $"{prenota.marcador}", "NULL", $"{marcador.marcadorveiculo}", TextoSql(prenota.veiculo)).FirstOrDefault();
                                     }
-                                    catch (Exception eee)
+                                    catch (Exception ex)
                                     {
                                         trans.Rollback();
-                                        gravarLogRetorno(eee.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                        gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                         continue;
                                     }
                                 }
@@ -286,7 +284,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                 nota.numeroparcelas = 0;
                                 nota.diasentreparcelas = 0;
                             }
-                            using (var repNota = new notafiscasimplesRepositorio(false))
+                            using (var repNota = new notafiscalsimplesRepositorio(false))
                             {
                                 try
                                 {
@@ -296,12 +294,12 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                     repNota.TransactionAdicionar(trans.ctx, nota);
                                     repNota.TransactionSaveAll(trans.ctx);
                                 }
-                                catch (Exception eqq)
+                                catch (Exception ex)
                                 {
                                     trans.Rollback();
                                     // The database message of a save error sits on the innermost
                                     // exception.
-                                    gravarLogRetorno(eqq.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                    gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                     continue;
                                 }
                             }
@@ -382,11 +380,11 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                                                                                             "0").FirstOrDefault();
 
                                             }
-                                            catch (Exception eeew)
+                                            catch (Exception ex)
                                             {
                                                 // Leaves the item loop; the note is rolled back
                                                 // below.
-                                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                                 exec = false;
                                                 break;
                                             }
@@ -412,10 +410,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                                                           TextoSql(veiculo.tipoveiculo)).FirstOrDefault();
 
                                             }
-                                            catch (Exception eeew)
+                                            catch (Exception ex)
                                             {
                                                 // Same as above.
-                                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                                 exec = false;
                                                 break;
                                             }
@@ -441,10 +439,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                                                                                                      $"'{dtemissao.ToString()}'").FirstOrDefault();
 
                                             }
-                                            catch (Exception eeew)
+                                            catch (Exception ex)
                                             {
                                                 trans.Rollback();
-                                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                                 exec = false;
                                                 break;
                                             }
@@ -472,10 +470,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                                                                                                  "0").FirstOrDefault();
 
                                             }
-                                            catch (Exception eeew)
+                                            catch (Exception ex)
                                             {
                                                 trans.Rollback();
-                                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                                 exec = false;
                                                 break;
                                             }
@@ -484,19 +482,19 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                         // loop, so each item overwrites the fuel and consumption
                                         // totals. The values from the last completed item are the
                                         // ones saved.
-                                        using (var repNota = new notafiscasimplesRepositorio(false))
+                                        using (var repNota = new notafiscalsimplesRepositorio(false))
                                         {
-                                            var notauppdate = repNota.TransactionFind(trans.ctx, nota.grupo, nota.empresa, nota.filial, nota.unidade, nota.diferenciadorsequencia, nota.sequencia);
+                                            var notaUpdate = repNota.TransactionFind(trans.ctx, nota.grupo, nota.empresa, nota.filial, nota.unidade, nota.diferenciadorsequencia, nota.sequencia);
                                             // For type 31 the values come from the internal
                                             // calculation. Otherwise they come from the external
                                             // one, so exactly one of the two must have run for
                                             // this item.
-                                            notauppdate.quantidadetotalcombustivel = tipodocumento == 31 ? calculaInterno.quantidadetotalcombustivel : calculaExterno.quantidadetotalcombustivel;
-                                            notauppdate.mediaconsumo = tipodocumento == 31 ? calculaInterno.mediaconsumo : calculaExterno.mediaconsumo;
-                                            notauppdate.mediaconsumorefrigeracao = tipodocumento == 31 ? calculaInterno.mediaconsumorefrigeracao : calculaExterno.mediaconsumorefrigeracao;
-                                            notauppdate.marcadoranteriorrefrigeracao = tipodocumento == 31 ? calculaInterno.marcadorveiculo : calculaExterno.marcadoranteriorrefrigeracao;
-                                            notauppdate.diferencamarcadorrefrigeracao = tipodocumento == 31 ? calculaInterno.diferencamarcadorrefrigeracao : calculaExterno.diferencamarcadorrefrigeracao;
-                                            repNota.TransactionAtualizar(trans.ctx, notauppdate);
+                                            notaUpdate.quantidadetotalcombustivel = tipodocumento == 31 ? calculaInterno.quantidadetotalcombustivel : calculaExterno.quantidadetotalcombustivel;
+                                            notaUpdate.mediaconsumo = tipodocumento == 31 ? calculaInterno.mediaconsumo : calculaExterno.mediaconsumo;
+                                            notaUpdate.mediaconsumorefrigeracao = tipodocumento == 31 ? calculaInterno.mediaconsumorefrigeracao : calculaExterno.mediaconsumorefrigeracao;
+                                            notaUpdate.marcadoranteriorrefrigeracao = tipodocumento == 31 ? calculaInterno.marcadorveiculo : calculaExterno.marcadoranteriorrefrigeracao;
+                                            notaUpdate.diferencamarcadorrefrigeracao = tipodocumento == 31 ? calculaInterno.diferencamarcadorrefrigeracao : calculaExterno.diferencamarcadorrefrigeracao;
+                                            repNota.TransactionAtualizar(trans.ctx, notaUpdate);
                                             repNota.TransactionSaveAll(trans.ctx);
                                         }
                                         // exec becomes true only when an item gets through insert,
@@ -507,10 +505,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                     }
                                 }
                             }
-                            catch (Exception eit)
+                            catch (Exception ex)
                             {
                                 trans.Rollback();
-                                gravarLogRetorno(eit.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
 
@@ -590,17 +588,17 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                         continue;
                                     }
                                 }
-                                catch (Exception eeew)
+                                catch (Exception ex)
                                 {
                                     trans.Rollback();
-                                    gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                    gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                     continue;
                                 }
                                 try
                                 {
                                     // Odometer data for later notes is recalculated after this
                                     // note is inserted, so the check above must run first.
-                                    var viagemKm = new fnc_notafiscalsimples_recalcula_odometroFuncao(false).TransactionExecuteProc(trans.ctx, "fnc_notafiscalsimples_recalcula_odometro",
+                                    var recalculaOdometro = new fnc_notafiscalsimples_recalcula_odometroFuncao(false).TransactionExecuteProc(trans.ctx, "fnc_notafiscalsimples_recalcula_odometro",
                                                                                                                                 "30",
                                                                                                                                 $"{prenota.grupo}",
                                                                                                                                 $"{prenota.empresa}",
@@ -614,10 +612,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                                                                                 ).FirstOrDefault();
 
                                 }
-                                catch (Exception eeew)
+                                catch (Exception ex)
                                 {
                                     trans.Rollback();
-                                    gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                    gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                     continue;
                                 }
                             }
@@ -637,15 +635,15 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                                                                         $"{prenota.codigousuario}",
                                                                                                                         "1").FirstOrDefault();
                             }
-                            catch (Exception eeew)
+                            catch (Exception ex)
                             {
                                 trans.Rollback();
-                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
                             try
                             {
-                                var trocaSemaforo = new fnc_notafiscalsimplesFuncao(false).TransactionExecuteProc(trans.ctx, "fnc_notafiscalsimples", $"{prenota.grupo}",
+                                var processaNota = new fnc_notafiscalsimplesFuncao(false).TransactionExecuteProc(trans.ctx, "fnc_notafiscalsimples", $"{prenota.grupo}",
                                                                                                                         $"{prenota.empresa}",
                                                                                                                         $"{prenota.filial}",
                                                                                                                         $"{prenota.unidade}",
@@ -659,10 +657,10 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                                                                                                                         "'NOTAFISCALSIMPLES'",
                                                                                                                         "0").FirstOrDefault();
                             }
-                            catch (Exception eeew)
+                            catch (Exception ex)
                             {
                                 trans.Rollback();
-                                gravarLogRetorno(eeew.GetBaseException().Message, Convert.ToInt32(prenota.id));
+                                gravarLogRetorno(ex.GetBaseException().Message, Convert.ToInt32(prenota.id));
                                 continue;
                             }
 
@@ -679,15 +677,15 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
                             }
                             trans.Commit();
                         }
-                        catch (Exception eee)
+                        catch (Exception ex)
                         {
                             // Any error not caught by a step above rolls back the document. It is
                             // written to the Windows event log and the service log, but no error
                             // row is created, so the document stays at status 1.
                             trans.Rollback();
-                            var Message = eee.Message == null ? "" : eee.Message.ToString();
-                            var InnerException = eee.InnerException == null ? "" : eee.InnerException.ToString();
-                            var StackTrace = eee.StackTrace == null ? "" : eee.StackTrace.ToString();
+                            var Message = ex.Message == null ? "" : ex.Message.ToString();
+                            var InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
+                            var StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
                             EventoWindows.GravarEvento(PelvivioProcessaDocumentoPendente.EventoWindowsLog, PelvivioProcessaDocumentoPendente.EventoWindowsFonte,
                               $"Message: {Message};\r\n InnerException: {InnerException};\r\n StackTrace: {StackTrace}",
                   EventLogEntryType.Error);
@@ -727,7 +725,6 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
             var notaerroRepositorio = new pre_notafiscalsimples_erroRepositorio(false);
             var notacabRepositorio = new pre_notafiscalsimplesRepositorio(false);
             var preErro = new pre_notafiscalsimples_erro();
-            var preNotaCab = new pre_notafiscalsimples();
             // The error id comes from the pre_notafiscalsimples_erro_seq sequence in schema public
             // rather than from the entity.
             preErro.id = notaerroRepositorio.TransactionNextVal(trans.ctx, "pre_notafiscalsimples_erro_seq", "public");
@@ -740,7 +737,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
             // The error row is saved before the header is read. A failure while updating the
             // header is logged, and the error row is not removed.
             notaerroRepositorio.TransactionSaveAll(trans.ctx);
-            preNotaCab = notacabRepositorio.TransactionFind(trans.ctx, idnota);
+            var preNotaCab = notacabRepositorio.TransactionFind(trans.ctx, idnota);
             preNotaCab.status = 3;
             preNotaCab.dtprocessado = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 
@@ -777,7 +774,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
             try
             {
                 var fnc_prenotafiscalsimples_processa = new fnc_prenotafiscalsimples_processaFuncao(false);
-                var fnc_notafiscalsimples = fnc_prenotafiscalsimples_processa.TransactionExecuteProc(trans.ctx, "fnc_prenotafiscalsimples_processa", $"{nota.grupo}", $"{nota.empresa}", $"{nota.filial}", $"{nota.unidade}", $"{nota.diferenciadorsequencia}", $"{nota.sequencia}").FirstOrDefault();
+                var retornoProcessa = fnc_prenotafiscalsimples_processa.TransactionExecuteProc(trans.ctx, "fnc_prenotafiscalsimples_processa", $"{nota.grupo}", $"{nota.empresa}", $"{nota.filial}", $"{nota.unidade}", $"{nota.diferenciadorsequencia}", $"{nota.sequencia}").FirstOrDefault();
             }
             catch (Exception ex)
             {
@@ -839,7 +836,6 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
             veiculo veiculo = null;
             tipoveiculo tipoveiculo = null;
             manifesto manifesto = null;
-            retorno = "";
             try
             {
                 // An attachment record redirects to its parent vehicle. Otherwise the search
@@ -913,7 +909,7 @@ namespace Repositorio.Services.PelvivioProcessaDocumentoPendente
         {
             RetornoBuscaMarcadorVeiculo retorno = null;
             var trans = new Transaction(log.GravaLog);
-            var repNota = new notafiscasimplesRepositorio(false);
+            var repNota = new notafiscalsimplesRepositorio(false);
             var notaanterior = repNota.TransactionGet(trans.ctx, x => x.grupo == pGrupo).FirstOrDefault();
 
             return retorno;
