@@ -15,16 +15,10 @@ namespace Repositorio.Entidades
 
 		public string cnpjcpfcodigoempresafilial { get; set;}
 
-		/// <summary>
-		/// Spelled with a capital I as its readers write it; the column maps whatever its case.
-		/// </summary>
 		public Nullable<int> numeroInicialaserimpresso_tela { get; set;}
 
 		public Nullable<int> numerofinalaserimpresso_tela { get; set;}
 
-		/// <summary>
-		/// int: one reader assigns it to an int, the other casts it.
-		/// </summary>
 		public int numeroinicial_tela { get; set;}
 
 		public Nullable<int> numerocontroleformulario_tela { get; set;}

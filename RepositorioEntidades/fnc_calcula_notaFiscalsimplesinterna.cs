@@ -1,7 +1,7 @@
 namespace Repositorio.Entidades
 {
 	/// <summary>
-	/// Result of fnc_calcula_notafiscalsimplesinterna, under the name its caller spells.
+	/// Result of fnc_calcula_notafiscalsimplesinterna.
 	/// </summary>
 	public class fnc_calcula_notaFiscalsimplesinterna
 	{
