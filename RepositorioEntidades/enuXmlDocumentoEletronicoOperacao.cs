@@ -1,7 +1,7 @@
 namespace Repositorio.Entidades
 {
 	/// <summary>
-	/// Stored as xmldocumentoeletronico.operacao; the DFE4 service writes the same 1 as a literal.
+	/// Stored as xmldocumentoeletronico.operacao.
 	/// </summary>
 	public enum enuXmlDocumentoEletronicoOperacao
 	{

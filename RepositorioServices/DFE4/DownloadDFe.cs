@@ -214,9 +214,9 @@ namespace Repositorio.Services.DFE4
                     XmlDocument XMLDocument = new XmlDocument();
 
                     Services.DFE4.xml.v100.distDFeInt consulta = GerarXml(filial, filial_configuracao);
-                    string xmlStirng = consulta.Serialize();
+                    string xmlString = consulta.Serialize();
 
-                    XMLDocument.LoadXml(xmlStirng);
+                    XMLDocument.LoadXml(xmlString);
 
                     XmlDocument Doc_XMLNFeResponse = new XmlDocument();
 
@@ -533,7 +533,7 @@ namespace Repositorio.Services.DFE4
                                 return retorno;
                             }
 
-                            int tipodocumento = 12;
+                            int tipodocumento = (int)enuTipoDocumento.NFe;
                             versaolayout = infNFe.Attributes["versao"].Value;
                             chaveacesso = infNFe.Attributes["Id"].Value;
                             // The Id attribute has the "NFe" prefix before the key. Removing it
@@ -598,7 +598,7 @@ namespace Repositorio.Services.DFE4
                                     xml_doc.grupo = filial.grupo;
                                     xml_doc.empresa = filial.empresa;
                                     xml_doc.filial = filial.codigo;
-                                    xml_doc.sequencia = (long)sequencia_primaria.sequencia;
+                                    xml_doc.sequencia = sequencia_primaria.sequencia;
                                     xml_doc.dtinc = DateTime.Now;
                                     xml_doc.tipodocumento = tipodocumento;
                                     xml_doc.cnpjcpfcodigoemissor = cnpjcpfcodigoemissor;
@@ -606,8 +606,8 @@ namespace Repositorio.Services.DFE4
                                     xml_doc.chaveacesso = chaveacesso;
                                     xml_doc.conteudoxml = output;
                                     xml_doc.tipoinclusao = ParametroSistema.TipoInclusao_XmlDocumentoEletronico;
-                                    xml_doc.operacao = 1;
-                                    xml_doc.geradodocumentoidee = 2;
+                                    xml_doc.operacao = (short)enuXmlDocumentoEletronicoOperacao.Incluir;
+                                    xml_doc.geradodocumentoidee = (int)enuXmlDocumentoEletronicoGeradoDocumentoIDEE.NaoGerado;
 
                                     r_xmldocumentoeletronico.Adicionar(xml_doc);
                                     r_xmldocumentoeletronico.SaveAll();
