@@ -61,11 +61,11 @@ namespace Repositorio.Services.Omnilink_IAS
                     }
                 }
             }
-            catch (Exception erroTeste)
+            catch (Exception ex)
             {
-                string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
-                string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
-                string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
+                string Error_Message = ex.Message == null ? "" : ex.Message.ToString();
+                string Error_InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
+                string Error_StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
                 string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
@@ -117,11 +117,11 @@ namespace Repositorio.Services.Omnilink_IAS
                             }
                         }
                     }
-                    catch (Exception erroTeste)
+                    catch (Exception ex)
                     {
-                        string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
-                        string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
-                        string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
+                        string Error_Message = ex.Message == null ? "" : ex.Message.ToString();
+                        string Error_InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
+                        string Error_StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
                         string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                         EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
@@ -133,11 +133,11 @@ namespace Repositorio.Services.Omnilink_IAS
                     Thread.Sleep(ParametroSistema.TempoBuscarDadosServer);
                 }
             }
-            catch (Exception erroTeste)
+            catch (Exception ex)
             {
-                string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
-                string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
-                string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
+                string Error_Message = ex.Message == null ? "" : ex.Message.ToString();
+                string Error_InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
+                string Error_StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
                 string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
@@ -171,7 +171,7 @@ namespace Repositorio.Services.Omnilink_IAS
             {
                 byte[] arrayBytesReceive = new Byte[tcpClient.ReceiveBufferSize];
 
-                int bytesLidos = network.Read(arrayBytesReceive, 0, (int)tcpClient.ReceiveBufferSize);
+                int bytesLidos = network.Read(arrayBytesReceive, 0, tcpClient.ReceiveBufferSize);
                 if (bytesLidos == 0)
                     throw new System.IO.IOException("A conexão foi encerrada pelo servidor.");
 
@@ -192,7 +192,7 @@ namespace Repositorio.Services.Omnilink_IAS
 
         public void SalvarXML(string ConteudoXml)
         {
-            string erro = "";
+            string codMsg = "";
 
             try
             {
@@ -206,7 +206,7 @@ namespace Repositorio.Services.Omnilink_IAS
                     XmlNode nodeTelemetria = node.SelectSingleNode("//*[local-name()='CodMsg']");
                     if (nodeTelemetria != null)
                     {
-                        erro = nodeTelemetria.InnerXml.ToString();
+                        codMsg = nodeTelemetria.InnerXml.ToString();
                     }
                 }
             }
@@ -219,7 +219,7 @@ namespace Repositorio.Services.Omnilink_IAS
                     xmlomnilink_ias xmlomnilink_ias = new xmlomnilink_ias();
 
                     xmlomnilink_ias.sequencia = xmlomnilink_iasRepositorio.NextVal("xmlomnilink_ias_seq", "manutencao");
-                    xmlomnilink_ias.codmsg = erro;
+                    xmlomnilink_ias.codmsg = codMsg;
                     xmlomnilink_ias.conteudoxml = ConteudoXml;
                     xmlomnilink_ias.dtinc = DateTime.Now;
                     xmlomnilink_ias.situacaoprocessado = 1;
@@ -228,16 +228,16 @@ namespace Repositorio.Services.Omnilink_IAS
                     xmlomnilink_iasRepositorio.SaveAll();
                 }
             }
-            catch (Exception erroTeste)
+            catch (Exception ex)
             {
-                string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
-                string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
-                string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
+                string Error_Message = ex.Message == null ? "" : ex.Message.ToString();
+                string Error_InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
+                string Error_StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
                 string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
 
-                erro = string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", Error_Message, Error_InnerException, Error_StackTrace);
+                string erro = string.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", Error_Message, Error_InnerException, Error_StackTrace);
                 log.GravarLog(enuTipoLog.Error, this.ToString() + ".ExecutarProcedimento", erro);
             }
         }
@@ -251,11 +251,11 @@ namespace Repositorio.Services.Omnilink_IAS
                     xmlomnilink_iasRepositorio.ExcluirXML(null, ParametroSistema.diaManterXML);
                 }
             }
-            catch (Exception erroTeste)
+            catch (Exception ex)
             {
-                string Error_Message = erroTeste.Message == null ? "" : erroTeste.Message.ToString();
-                string Error_InnerException = erroTeste.InnerException == null ? "" : erroTeste.InnerException.ToString();
-                string Error_StackTrace = erroTeste.StackTrace == null ? "" : erroTeste.StackTrace.ToString();
+                string Error_Message = ex.Message == null ? "" : ex.Message.ToString();
+                string Error_InnerException = ex.InnerException == null ? "" : ex.InnerException.ToString();
+                string Error_StackTrace = ex.StackTrace == null ? "" : ex.StackTrace.ToString();
                 string StringConnection = System.Text.RegularExpressions.Regex.Replace(System.Configuration.ConfigurationManager.ConnectionStrings["ConnDB"].ConnectionString, @"(?i)\b(password|pwd)\s*=[^;]*", "$1=***");
 
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2};\r\n Conexao: {3}", Error_Message, Error_InnerException, Error_StackTrace, StringConnection), EventLogEntryType.Error);
