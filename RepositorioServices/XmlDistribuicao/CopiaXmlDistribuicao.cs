@@ -142,7 +142,7 @@ namespace Repositorio.Services.XmlDistribuicao
             {
                 // File name is the access key plus "-cte.xml" for type 6 and "-nfe.xml" for every
                 // other type.
-                var nomeXML = pChaveAcesso + "-" + (pTipoDocumento == 6 ? "cte" : "nfe") + ".xml";
+                var nomeXML = pChaveAcesso + "-" + (pTipoDocumento == (int)TipoDocumento.Conhecimento ? "cte" : "nfe") + ".xml";
                 XmlDocument xml = new XmlDocument();
                 using (fnc_documentoeletronico_exportarxmlFuncao _func = new fnc_documentoeletronico_exportarxmlFuncao(this.log.GravaLog))
                 {
@@ -161,14 +161,14 @@ namespace Repositorio.Services.XmlDistribuicao
                 // XML is still kept in retorno for a possible FTP batch.
                 if (ParametroSistema.XMLDistribuicao_Salvar)
                 {
-                    if (pTipoDocumento == 6 || pTipoDocumento == 12)
+                    if (pTipoDocumento == (int)TipoDocumento.Conhecimento || pTipoDocumento == (int)TipoDocumento.NFE)
                     {
                         if (!string.IsNullOrEmpty(ParametroSistema.XMLDistribuicao_Caminho))
                         {
                             using (documentoeletronicolote_documentoRepositorio _docRepositorio = new documentoeletronicolote_documentoRepositorio(this.log.GravaLog))
                             {
                                 string cnpjcpf = "";
-                                if (pTipoDocumento == 6)
+                                if (pTipoDocumento == (int)TipoDocumento.Conhecimento)
                                 {
                                     //determina o caminho a partir do xml
                                     XmlNode infCTE = xml.GetElementsByTagName("infCte")[0];
@@ -203,7 +203,7 @@ namespace Repositorio.Services.XmlDistribuicao
                                         cnpjcpf = NodeCNPJCPF.InnerXml.ToString();
                                     }
                                 }
-                                else if (pTipoDocumento == 12)
+                                else if (pTipoDocumento == (int)TipoDocumento.NFE)
                                 {
                                     //determina o caminho a partir do xml
                                     XmlNode infNFE = xml.GetElementsByTagName("infNFe")[0];
@@ -300,7 +300,7 @@ namespace Repositorio.Services.XmlDistribuicao
 
                 if (ParametroSistema.XMLDistribuicao_Salvar)
                 {
-                    if (pTipoDocumento == 6 || pTipoDocumento == 12)
+                    if (pTipoDocumento == (int)TipoDocumento.Conhecimento || pTipoDocumento == (int)TipoDocumento.NFE)
                     {
                         if (!string.IsNullOrEmpty(ParametroSistema.XMLDistribuicao_Caminho))
                         {
@@ -308,7 +308,7 @@ namespace Repositorio.Services.XmlDistribuicao
 
                             switch (pTipoDocumento)
                             {
-                                case 6: //CTe
+                                case (int)TipoDocumento.Conhecimento: //CTe
                                     // Setting 1 selects the sender, matching the rule used for
                                     // issued CT-e. If the record is missing, cnpjcpf stays empty
                                     // and nothing is saved.
@@ -327,7 +327,7 @@ namespace Repositorio.Services.XmlDistribuicao
                                     }
                                     break;
 
-                                case 12: //NFe
+                                case (int)TipoDocumento.NFE: //NFe
                                     notafiscalsaida notaSaida = new notafiscalsaidaRepositorio(log.GravaLog).Find(pGrupo, pEmpresa, pFilial, pUnidade, pCnpjCpfCodigoEmissor, pDiferenciadorNumero, pSerie, pNumero);
                                     if (notaSaida != null)
                                     {
@@ -388,7 +388,7 @@ namespace Repositorio.Services.XmlDistribuicao
             if (ParametroSistema.XMLDistribuicao_PastaPorDocumento)
             {
                 // Every type other than 6 goes to the "NFe" folder.
-                path = Path.Combine(path, (pTipoDocumento == 6 ? "CTe" : "NFe"));
+                path = Path.Combine(path, (pTipoDocumento == (int)TipoDocumento.Conhecimento ? "CTe" : "NFe"));
             }
             if (ParametroSistema.XMLDistribuicao_PastaPorCliente)
             {
