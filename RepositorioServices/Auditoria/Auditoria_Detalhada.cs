@@ -60,10 +60,10 @@ namespace Repositorio.Services.Auditoria
 
                                 using (var gerenciamentoservico_parametroRepositorio = new gerenciamentoservico_parametroRepositorio(true))
                                 {
-                                    // The parameter is looked up by service code 19 and name
+                                    // The parameter is looked up by this service's code and name
                                     // "VersaoDratevio". A null result would throw on the next
                                     // line.
-                                    var parametro = gerenciamentoservico_parametroRepositorio.Find(19, "VersaoDratevio");
+                                    var parametro = gerenciamentoservico_parametroRepositorio.Find((int)Maintenance.Enums.enuCodigoServico.PelvivioAuditoria, "VersaoDratevio");
                                     parametro.valorparametro = versaoSistema;
                                     gerenciamentoservico_parametroRepositorio.Atualizar(parametro);
                                     gerenciamentoservico_parametroRepositorio.SaveAll();
@@ -140,18 +140,18 @@ namespace Repositorio.Services.Auditoria
             {
                 // A stored last sequence of 0 means none has been recorded yet, so processing
                 // starts from 1.
-                long automation_id = 1;
+                long sequencia = 1;
                 if (tabela.ultimasequencia != 0)
-                    automation_id = tabela.ultimasequencia;
+                    sequencia = tabela.ultimasequencia;
 
                 using (var autoria_detalhe_funcao = new fnc_autoria_detalheFuncao(log.GravaLog))
                 {
-                    while (automation_id > 0)
+                    while (sequencia > 0)
                     {
-                        var retorno = autoria_detalhe_funcao.ExecuteProc<fnc_autoria_detalhe>("fnc_autoria_detalhe", automation_id.ToString(), "'" + tabela.tabela.ToString().Replace("'", "''") + "'", "True").FirstOrDefault();
+                        var retorno = autoria_detalhe_funcao.ExecuteProc<fnc_autoria_detalhe>("fnc_autoria_detalhe", sequencia.ToString(), "'" + tabela.tabela.ToString().Replace("'", "''") + "'", "True").FirstOrDefault();
                         // Processing continues until the function returns a next sequence of 0 or
                         // less. If it keeps returning a positive value, the loop does not end.
-                        automation_id = retorno.proximasequencia;
+                        sequencia = retorno.proximasequencia;
                     }
                 }
             }

@@ -107,12 +107,12 @@ namespace Repositorio.Services.Averbacao
 
                                 while (match.Success)
                                 {
-                                    var colecaoErroRetorno = match.Groups[1].Value;
+                                    var codigoErroRetorno = match.Groups[1].Value;
 
                                     // The match is an exact, case-sensitive string comparison
                                     // against codigoerroadministradora; IgnoreCase applies only to
                                     // the tag names, not to this comparison.
-                                    if (codigoerro.Contains(colecaoErroRetorno))  //Reprocessar caso o ErroRetorno esteja na flag Reprocessar Erro da tabela "averbacaoseguro_listaerro";
+                                    if (codigoerro.Contains(codigoErroRetorno))  //Reprocessar caso o ErroRetorno esteja na flag Reprocessar Erro da tabela "averbacaoseguro_listaerro";
                                     {
                                         msgValida = true;
                                         break;

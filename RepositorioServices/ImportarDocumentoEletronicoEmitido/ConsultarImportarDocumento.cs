@@ -346,13 +346,13 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                                 //Obtem o arquivo
                                 foreach (var codigoArquivo in retResultado.codigoArquivos)
                                 {
-                                    int cf = (int)codigoArquivo.Value;
+                                    int nCodigoArquivo = (int)codigoArquivo.Value;
                                     //Monta o log
-                                    msgLog = String.Format("Consumindo método 'realizarDownloadArquivos', idsesscaohbsis: {0}, cnpjembarcador: {1}.", unidConf.idsessaohbsis, cf);
+                                    msgLog = String.Format("Consumindo método 'realizarDownloadArquivos', idsesscaohbsis: {0}, cnpjembarcador: {1}.", unidConf.idsessaohbsis, nCodigoArquivo);
                                     log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Debug, this.ToString() + ".ImportarDocumentoEletronicoEmitido", msgLog);
 
                                     //Busca o arquivo pelo código de referência Unidocs
-                                    var retDownload = ws.realizarDownloadArquivos(unidConf.idsessaohbsis, cf);
+                                    var retDownload = ws.realizarDownloadArquivos(unidConf.idsessaohbsis, nCodigoArquivo);
 
                                     if (retDownload.codigo != (int)RealizarDownloadArquivosEnum.Sucesso)
                                     {
@@ -751,7 +751,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                     try
                     {
                         var queryXml = xmlDocumentoEletronicoRep.Get(pxe => pxe.tipoinclusao == nTipoInclusao &&
-                                                                               pxe.tipodocumento == 6 && //Tipo CTe
+                                                                               pxe.tipodocumento == (int)TipoDocumento.Conhecimento && //Tipo CTe
                                                                                pxe.geradodocumentoidee == (int)enuXmlDocumentoEletronicoGeradoDocumentoIDEE.NaoGerado &&
                                                                                pxe.dtinc >= dtInclusaoFiltro);
                         foreach (var xmlDoc in queryXml)
@@ -817,7 +817,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
 
                                     try
                                     {
-                                        var averbSeguro = averbSeguroRep.Get(pw => pw.tipodocumento == 6 && pw.grupo == funcaoRetorno.grupo && pw.empresa == funcaoRetorno.empresa &&
+                                        var averbSeguro = averbSeguroRep.Get(pw => pw.tipodocumento == (int)TipoDocumento.Conhecimento && pw.grupo == funcaoRetorno.grupo && pw.empresa == funcaoRetorno.empresa &&
                                                                                    pw.filialdocumento == funcaoRetorno.filial && pw.unidadedocumento == funcaoRetorno.unidade && pw.diferenciadornumerodocumento == funcaoRetorno.diferenciadornumero &&
                                                                                    pw.seriedocumento == funcaoRetorno.serie && pw.numerodocumento == funcaoRetorno.numero && pw.evento == 1).FirstOrDefault();
                                         if (averbSeguro != null)
@@ -827,9 +827,9 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                                             empresa_configuracao empConfig = empresaConfigRep.Find(averbSeguro.grupo, averbSeguro.empresa);
 
                                             //Faz a solicitação da averbação do documento.
-                                            var retAverbacao = new Repositorio.Services.Averbacao.Averbacao();
+                                            var objAverbacao = new Repositorio.Services.Averbacao.Averbacao();
 
-                                            var retornoAverb = retAverbacao.AverbarDocumento(ParametroSistema.EDIWS_RaizUrl + @"DrateVio/EDIWS/Averbacao.asmx", empConfig.chaveacessowebservicedocumentoeletronico, averbSeguro.grupo, averbSeguro.empresa, averbSeguro.sequencia);
+                                            var retornoAverb = objAverbacao.AverbarDocumento(ParametroSistema.EDIWS_RaizUrl + @"DrateVio/EDIWS/Averbacao.asmx", empConfig.chaveacessowebservicedocumentoeletronico, averbSeguro.grupo, averbSeguro.empresa, averbSeguro.sequencia);
 
                                             if (retornoAverb.gravarlog)
                                                 log.GravarLog(retornoAverb.tipolog, retornoAverb.rotina, retornoAverb.mensagem);
@@ -903,7 +903,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                         IQueryable<unidade_configuracao> queryUnidadConfigRep = null;
                         if (nTipoInclusao == ((int)enuTipoInclusaoXmlDocumentoEletronico.HBSIS))
                         {
-                            queryUnidadConfigRep = unidConfigRep.Get(pture => pture.importacaoautomaticahbsis == 1);
+                            queryUnidadConfigRep = unidConfigRep.Get(pre => pre.importacaoautomaticahbsis == 1);
                         }
                         else if (nTipoInclusao == ((int)enuTipoInclusaoXmlDocumentoEletronico.MULTICTE))
                         {
@@ -940,7 +940,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                             try
                             {
                                 var queryXml = xmlDocumentoEletronicoRep.Get(pxe => pxe.tipoinclusao == nTipoInclusao &&
-                                                                                    pxe.tipodocumento == 6 && //Tipo CTe
+                                                                                    pxe.tipodocumento == (int)TipoDocumento.Conhecimento && //Tipo CTe
                                                                                     pxe.geradodocumentoidee == (int)enuXmlDocumentoEletronicoGeradoDocumentoIDEE.NaoGerado &&
                                                                                     pxe.cnpjcpfcodigoemissor == filial.cnpj &&
                                                                                     pxe.dtinc >= dtInclusaoFiltro);
@@ -959,14 +959,14 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                                     {
                                         //Monta log
                                         msgLog = String.Format("Gerado documento com sucesso, Grupo: {0}, Empresa: {1}, Filial: {2}, Unidade: {3}, DiferenciadorNumero: {4}, Serie: {5}, Numero: {6}.", funcaoRetorno.grupo, funcaoRetorno.empresa, funcaoRetorno.filial, funcaoRetorno.unidade, funcaoRetorno.diferenciadornumero, funcaoRetorno.serie, funcaoRetorno.numero);
-                                        log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Debug, this.ToString() + ".GerarDocumentoXmlDocumentoEletronico", msgLog, null, 6, funcaoRetorno.grupo, funcaoRetorno.empresa, funcaoRetorno.filial, funcaoRetorno.unidade, funcaoRetorno.diferenciadornumero, funcaoRetorno.serie, funcaoRetorno.numero);
+                                        log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Debug, this.ToString() + ".GerarDocumentoXmlDocumentoEletronico", msgLog, null, (int)TipoDocumento.Conhecimento, funcaoRetorno.grupo, funcaoRetorno.empresa, funcaoRetorno.filial, funcaoRetorno.unidade, funcaoRetorno.diferenciadornumero, funcaoRetorno.serie, funcaoRetorno.numero);
 
                                         //Busca a averbação do documento e faz a averbação
                                         var averbSeguroRep = new averbacaoseguroRepositorio(log.GravaLog);
 
                                         try
                                         {
-                                            var averbSeguro = averbSeguroRep.Get(pw => pw.tipodocumento == 6 && pw.grupo == funcaoRetorno.grupo && pw.empresa == funcaoRetorno.empresa &&
+                                            var averbSeguro = averbSeguroRep.Get(pw => pw.tipodocumento == (int)TipoDocumento.Conhecimento && pw.grupo == funcaoRetorno.grupo && pw.empresa == funcaoRetorno.empresa &&
                                                                                        pw.filialdocumento == funcaoRetorno.filial && pw.unidadedocumento == funcaoRetorno.unidade && pw.diferenciadornumerodocumento == funcaoRetorno.diferenciadornumero &&
                                                                                        pw.seriedocumento == funcaoRetorno.serie && pw.numerodocumento == funcaoRetorno.numero && pw.evento == 1).FirstOrDefault();
                                             if (averbSeguro != null)
@@ -977,12 +977,12 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                                                 empresaConfigRep.Dispose();
 
                                                 //Faz a solicitação da averbação do documento.
-                                                var retAverbacao = new Repositorio.Services.Averbacao.Averbacao();
+                                                var objAverbacao = new Repositorio.Services.Averbacao.Averbacao();
 
-                                                var retornoAverb = retAverbacao.AverbarDocumento(ParametroSistema.EDIWS_RaizUrl + @"DrateVio/EDIWS/Averbacao.asmx", empConfig.chaveacessowebservicedocumentoeletronico, averbSeguro.grupo, averbSeguro.empresa, averbSeguro.sequencia);
+                                                var retornoAverb = objAverbacao.AverbarDocumento(ParametroSistema.EDIWS_RaizUrl + @"DrateVio/EDIWS/Averbacao.asmx", empConfig.chaveacessowebservicedocumentoeletronico, averbSeguro.grupo, averbSeguro.empresa, averbSeguro.sequencia);
 
                                                 if (retornoAverb.gravarlog)
-                                                    log.GravarLog(retornoAverb.tipolog, retornoAverb.rotina, retornoAverb.mensagem, null, 6, funcaoRetorno.grupo, funcaoRetorno.empresa, funcaoRetorno.filial, funcaoRetorno.unidade, funcaoRetorno.diferenciadornumero, funcaoRetorno.serie, funcaoRetorno.numero);
+                                                    log.GravarLog(retornoAverb.tipolog, retornoAverb.rotina, retornoAverb.mensagem, null, (int)TipoDocumento.Conhecimento, funcaoRetorno.grupo, funcaoRetorno.empresa, funcaoRetorno.filial, funcaoRetorno.unidade, funcaoRetorno.diferenciadornumero, funcaoRetorno.serie, funcaoRetorno.numero);
                                             }
                                             else
                                             {
@@ -1006,7 +1006,7 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
 
                                 //Busca os xmls de cancelamento baixado do portal sefaz.
                                 var queryXmlCancelado = xmlDocumentoEletronicoRep.Get(pxe => pxe.tipoinclusao == nTipoInclusao &&
-                                                                                    pxe.tipodocumento == 6 && //Tipo CTe
+                                                                                    pxe.tipodocumento == (int)TipoDocumento.Conhecimento && //Tipo CTe
                                                                                     pxe.cancelardocumentoidee == 1 &&
                                                                                     pxe.cnpjcpfcodigoemissor == filial.cnpj &&
                                                                                     pxe.dtalt >= dtInclusaoFiltro);
@@ -1044,13 +1044,13 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                                             if (funcaoRetorno.erro)
                                             {
                                                 msgLog = String.Format("Ocorreu um erro ao cancelar o documento, ChaveAcesso: {0}, Erro: {1}.", xmlDoc.chaveacesso, funcaoRetorno.mensagem);
-                                                log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".GerarDocumentoXmlDocumentoEletronico", msgLog, null, 6, conhecimento.grupo, conhecimento.empresa, conhecimento.filial, conhecimento.unidade, conhecimento.diferenciadornumero, conhecimento.serie, conhecimento.numero);
+                                                log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".GerarDocumentoXmlDocumentoEletronico", msgLog, null, (int)TipoDocumento.Conhecimento, conhecimento.grupo, conhecimento.empresa, conhecimento.filial, conhecimento.unidade, conhecimento.diferenciadornumero, conhecimento.serie, conhecimento.numero);
                                             }
                                             else
                                             {
                                                 //Monta log
                                                 msgLog = String.Format("Cancelado documento com sucesso, Grupo: {0}, Empresa: {1}, Filial: {2}, Unidade: {3}, DiferenciadorNumero: {4}, Serie: {5}, Numero: {6}.", conhecimento.grupo, conhecimento.empresa, conhecimento.filial, conhecimento.unidade, conhecimento.diferenciadornumero, conhecimento.serie, conhecimento.numero);
-                                                log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Debug, this.ToString() + ".GerarDocumentoXmlDocumentoEletronico", msgLog, null, 6, conhecimento.grupo, conhecimento.empresa, conhecimento.filial, conhecimento.unidade, conhecimento.diferenciadornumero, conhecimento.serie, conhecimento.numero);
+                                                log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Debug, this.ToString() + ".GerarDocumentoXmlDocumentoEletronico", msgLog, null, (int)TipoDocumento.Conhecimento, conhecimento.grupo, conhecimento.empresa, conhecimento.filial, conhecimento.unidade, conhecimento.diferenciadornumero, conhecimento.serie, conhecimento.numero);
 
                                                 //Verifica se cancelou e se o doc está averbado, tras o retorno da função cancelar doc para cá.
                                                 if (funcaoRetorno.averbar)
@@ -1060,8 +1060,8 @@ namespace Repositorio.Services.ImportarDocumentoEletronicoEmitido
                                                     empresa_configuracao empConfig = empresaConfigRep.Find(unidC.grupo, unidC.empresa);
 
                                                     //Faz a solicitação da averbação do documento.
-                                                    var retAverbacao = new Repositorio.Services.Averbacao.Averbacao();
-                                                    var retornoAverbacao = retAverbacao.AverbarDocumento(ParametroSistema.EDIWS_RaizUrl + @"DrateVio/EDIWS/Averbacao.asmx", empConfig.chaveacessowebservicedocumentoeletronico, funcaoRetorno.grupoaverbacao.Value, funcaoRetorno.empresaaverbacao.Value, funcaoRetorno.sequenciaaverbacao.Value);
+                                                    var objAverbacao = new Repositorio.Services.Averbacao.Averbacao();
+                                                    var retornoAverbacao = objAverbacao.AverbarDocumento(ParametroSistema.EDIWS_RaizUrl + @"DrateVio/EDIWS/Averbacao.asmx", empConfig.chaveacessowebservicedocumentoeletronico, funcaoRetorno.grupoaverbacao.Value, funcaoRetorno.empresaaverbacao.Value, funcaoRetorno.sequenciaaverbacao.Value);
 
                                                     if (retornoAverbacao.gravarlog)
                                                         log.GravarLog(retornoAverbacao.tipolog, retornoAverbacao.rotina, retornoAverbacao.mensagem);
