@@ -437,10 +437,7 @@ namespace Repositorio.Services.PelvivioImportaNotaFiscalSimples
         {
             Transaction t = new Transaction(log.GravaLog);
             var erroRepositorio = new pre_notafiscalsimples_erroRepositorio(false);
-            var nfRepositorio = new pre_notafiscalsimplesRepositorio(false);
             pre_notafiscalsimples_erro erro = new pre_notafiscalsimples_erro();
-            // Not used by this method.
-            pre_notafiscalsimples registroBanco = new pre_notafiscalsimples();
 
             erro.id = erroRepositorio.TransactionNextVal(t.ctx, "pre_notafiscalsimples_erro_seq", "public");
             erro.idnota = idnota;
