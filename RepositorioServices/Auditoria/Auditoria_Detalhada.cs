@@ -23,8 +23,8 @@ namespace Repositorio.Services.Auditoria
         private LogIncluir log = new LogIncluir(Maintenance.Enums.enuCodigoServico.PelvivioAuditoria, EventoWindowsLog, EventoWindowsFonte);
 
         /// <summary>
-        /// Same as the copy in Agendamento: the "ConnDB" connection string without its password or
-        /// pwd segments, for use in event-log messages.
+        /// The "ConnDB" connection string without its password or pwd segments, for use in
+        /// event-log messages.
         /// </summary>
         private static string ConexaoSemSenha()
         {

@@ -86,8 +86,8 @@ namespace Repositorio.Services.Averbacao
                             {
                                 var msgValida = false;
 
-                                // Kept alongside the narrowed query: if the list is empty, a
-                                // situation 3 record is always skipped here and never sent again.
+                                // If the list is empty, a situation 3 record is always skipped here
+                                // and never sent again.
                                 if (codigoerro.Count() == 0) //Nenhum erro para reprocessar;
                                 {
                                     continue;

@@ -237,9 +237,8 @@ namespace Repositorio.Services.ProcessamentoDocumentoEletronico
                         if (retorno.SituacaoEnvio == WS.PEF.SituacaoEnvio.Item2)
                         {
                             string mensagem = retorno.MensagemCompleta;
-                            // 133 tags the log entry as an electronic freight payment, per the
-                            // trailing comment, together with the contract key: grupo, empresa and
-                            // sequencia.
+                            // 133 tags the log entry as an electronic freight payment, together
+                            // with the contract key: grupo, empresa and sequencia.
                             log.GravarLog(enuTipoLog.Error, ToString() + ".ExecutarProcedimentoPEF", mensagem, null, 133, pef.grupo, pef.empresa, null, null, null, null, pef.sequencia); // Pagamento eletrônico frete
                         }
                         else
