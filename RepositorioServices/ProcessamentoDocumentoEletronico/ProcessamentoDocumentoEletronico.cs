@@ -197,7 +197,7 @@ namespace Repositorio.Services.ProcessamentoDocumentoEletronico
                     WS.PEF.PEF PEFWS = new WS.PEF.PEF();
                     // A single client is created and reused for every contract in the loop,
                     // whereas the batch flows create a new client for each call.
-                    PEFWS.Url = string.Concat(cUrlWebService, "DrateVio/EDIWS/PEF.asmx");
+                    PEFWS.Url = cUrlWebService + "DrateVio/EDIWS/PEF.asmx";
 
                     DateTime dtInclusaoFiltro = DateTime.Now.AddDays(-ParametroSistema.DiaAnteriorProcessarDocumento);
 

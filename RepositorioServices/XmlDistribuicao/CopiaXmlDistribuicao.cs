@@ -70,7 +70,7 @@ namespace Repositorio.Services.XmlDistribuicao
                         }
                         catch (InvalidOperationException ex)
                         {
-                            this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, string.Concat(this.ToString(), ".ExecutarProcedimento"), string.Format("Item {0} da fila: {1}", fila.sequencia, ex.Message));
+                            this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".ExecutarProcedimento", string.Format("Item {0} da fila: {1}", fila.sequencia, ex.Message));
                         }
 
                         if (_rxml.sucesso)
@@ -122,7 +122,7 @@ namespace Repositorio.Services.XmlDistribuicao
                 //Grava evento no Windows
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", message, inner, stack), EventLogEntryType.Error);
                 var msg = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", message, inner, stack);
-                this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, string.Concat(this.ToString(), ".ExecutarProcedimento"), msg);
+                this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".ExecutarProcedimento", msg);
             }
         }
 
@@ -264,7 +264,7 @@ namespace Repositorio.Services.XmlDistribuicao
                 //Grava evento no Windows
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", message, inner, stack), EventLogEntryType.Error);
                 var msg = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", message, inner, stack);
-                this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, string.Concat(this.ToString(), ".Consultar"), msg);
+                this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".Consultar", msg);
             }
 
             return retorno;
@@ -371,7 +371,7 @@ namespace Repositorio.Services.XmlDistribuicao
                 //Grava evento no Windows
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", message, inner, stack), EventLogEntryType.Error);
                 var msg = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", message, inner, stack);
-                this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, string.Concat(this.ToString(), ".Consultar"), msg);
+                this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".Consultar", msg);
             }
 
             return retorno;
@@ -497,7 +497,7 @@ namespace Repositorio.Services.XmlDistribuicao
                 //Grava evento no Windows
                 EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", message, inner, stack), EventLogEntryType.Error);
                 var msg = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", message, inner, stack);
-                this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, string.Concat(this.ToString(), ".EnviarFTP"), msg);
+                this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".EnviarFTP", msg);
             }
             finally
             {
@@ -535,7 +535,7 @@ namespace Repositorio.Services.XmlDistribuicao
                     //Grava evento no Windows
                     EventoWindows.GravarEvento(EventoWindowsLog, EventoWindowsFonte, String.Format("Message: {0};\r\n InnerException: {1};\r\n StackTrace: {2}", message, inner, stack), EventLogEntryType.Error);
                     var msg = String.Format("Message: {0}," + Environment.NewLine + " InnerException: {1}," + Environment.NewLine + " StackTrace: {2}", message, inner, stack);
-                    this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, string.Concat(this.ToString(), ".EnviarFTP"), msg);
+                    this.log.GravarLog(Repositorio.Services.Maintenance.Enums.enuTipoLog.Error, this.ToString() + ".EnviarFTP", msg);
 
                 }
 
